@@ -609,9 +609,9 @@ namespace FenvoVan
             {
                 sortIdx[n] = n;
             }
-            for (int n = 0; n < sortKeys.Length; n++)
+            for (int n = 0; n < keyCount; n++)
             {
-                for (int j = 0; j < sortKeys.Length - 1 - n; j++)
+                for (int j = 0; j < keyCount - 1 - n; j++)
                 {
                     if (sortKeys[j] > sortKeys[j + 1])
                     {

@@ -663,8 +663,8 @@ public class CRRegionRoof
     {
         if (m_LineList.Remove(line))
         {
-            line.p1.withLines.Remove(line);
-            line.p2.withLines.Remove(line);
+            line.p1.RemoveLine(line);
+            line.p2.RemoveLine(line);
 
             DoLineEvent(line, CREventType.Delete);
 

@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine.Rect (Unity is not here).
+namespace UnityEngine
+{
+  public struct Rect
+  {
+    public float x;
+    public float y;
+    public float width;
+    public float height;
+
+    public Rect( float x , float y , float width , float height )
+    {
+      this.x = x;
+      this.y = y;
+      this.width = width;
+      this.height = height;
+    }
+
+    public Rect( Vector2 position , Vector2 size ) : this( position.x , position.y , size.x , size.y )
+    {
+    }
+  }
+}

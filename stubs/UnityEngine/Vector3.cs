@@ -1,0 +1,83 @@
+// Stand-in for UnityEngine.Vector3 (Unity is not here), with Unity's semantics for the members called.
+using System;
+
+namespace UnityEngine
+{
+  public struct Vector3
+  {
+    public float x;
+    public float y;
+    public float z;
+
+    public Vector3( float x , float y , float z )
+    {
+      this.x = x;
+      this.y = y;
+      this.z = z;
+    }
+
+    public static Vector3 zero { get { return new Vector3( 0f , 0f , 0f ); } }
+    public static Vector3 up { get { return new Vector3( 0f , 1f , 0f ); } }
+
+    public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+
+    public static float Dot( Vector3 a , Vector3 b ) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+
+    public static Vector3 Cross( Vector3 a , Vector3 b )
+    {
+      return new Vector3( a.y * b.z - a.z * b.y , a.z * b.x - a.x * b.z , a.x * b.y - a.y * b.x );
+    }
+
+    // Angle in degrees, 0..180.
+    public static float Angle( Vector3 from , Vector3 to )
+    {
+      double denominator = Math.Sqrt( (double)from.sqrMagnitude * to.sqrMagnitude );
+      if( denominator < 1e-15 )
+      {
+        return 0f;
+      }
+      double dot = Math.Max( -1.0 , Math.Min( 1.0 , Dot( from , to ) / denominator ) );
+      return (float)( Math.Acos( dot ) * 180.0 / Math.PI );
+    }
+
+    public static float SignedAngle( Vector3 from , Vector3 to , Vector3 axis )
+    {
+      float angle = Angle( from , to );
+      return Dot( axis , Cross( from , to ) ) < 0f ? -angle : angle;
+    }
+
+    public static Vector3 Project( Vector3 vector , Vector3 onNormal )
+    {
+      float sqrMag = Dot( onNormal , onNormal );
+      if( sqrMag < float.Epsilon )
+      {
+        return zero;
+      }
+      return onNormal * ( Dot( vector , onNormal ) / sqrMag );
+    }
+
+    public static Vector3 operator +( Vector3 a , Vector3 b ) { return new Vector3( a.x + b.x , a.y + b.y , a.z + b.z ); }
+    public static Vector3 operator -( Vector3 a , Vector3 b ) { return new Vector3( a.x - b.x , a.y - b.y , a.z - b.z ); }
+    public static Vector3 operator *( Vector3 a , float d ) { return new Vector3( a.x * d , a.y * d , a.z * d ); }
+
+    public static bool operator ==( Vector3 a , Vector3 b ) { return ( a - b ).sqrMagnitude < 9.99999944E-11f; }
+    public static bool operator !=( Vector3 a , Vector3 b ) { return !( a == b ); }
+
+    public override bool Equals( object other )
+    {
+      if( !( other is Vector3 ) )
+      {
+        return false;
+      }
+      Vector3 v = (Vector3)other;
+      return x.Equals( v.x ) && y.Equals( v.y ) && z.Equals( v.z );
+    }
+
+    public override int GetHashCode() { return x.GetHashCode() ^ ( y.GetHashCode() << 2 ) ^ ( z.GetHashCode() >> 2 ); }
+
+    public override string ToString()
+    {
+      return string.Format( System.Globalization.CultureInfo.InvariantCulture , "({0:F1}, {1:F1}, {2:F1})" , x , y , z );
+    }
+  }
+}
