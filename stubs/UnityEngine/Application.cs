@@ -1,9 +1,15 @@
-// Stand-in for UnityEngine.Application (Unity is not here). The host (player or test) sets the paths.
+// Stand-in for UnityEngine.Application (Unity is not here). The host (player or test) sets the platform and paths.
 namespace UnityEngine
 {
   public static class Application
   {
     private static string m_persistentDataPath;
+
+    public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
+
+    public static string dataPath = System.AppDomain.CurrentDomain.BaseDirectory;
+
+    public static string streamingAssetsPath = System.IO.Path.Combine( System.AppDomain.CurrentDomain.BaseDirectory , "StreamingAssets" );
 
     public static string persistentDataPath
     {
@@ -18,5 +24,24 @@ namespace UnityEngine
       }
       set { m_persistentDataPath = value; }
     }
+
+    public static bool isPlaying { get { return true; } }
+
+    public static void Quit()
+    {
+      Debug.Log( "Application.Quit" );
+    }
+  }
+
+  // Unity's numbering, which the game compares with < and >.
+  public enum RuntimePlatform
+  {
+    OSXEditor = 0,
+    OSXPlayer = 1,
+    WindowsPlayer = 2,
+    WindowsEditor = 7,
+    IPhonePlayer = 8,
+    Android = 11,
+    LinuxPlayer = 13,
   }
 }

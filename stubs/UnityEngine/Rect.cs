@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Rect (Unity is not here).
+// Stand-in for UnityEngine.Rect (Unity is not here), with value equality as in Unity.
 namespace UnityEngine
 {
   public struct Rect
@@ -18,6 +18,31 @@ namespace UnityEngine
 
     public Rect( Vector2 position , Vector2 size ) : this( position.x , position.y , size.x , size.y )
     {
+    }
+
+    public float xMin { get { return x; } }
+    public float yMin { get { return y; } }
+    public float xMax { get { return x + width; } }
+    public float yMax { get { return y + height; } }
+    public Vector2 position { get { return new Vector2( x , y ); } }
+    public Vector2 size { get { return new Vector2( width , height ); } }
+    public Vector2 center { get { return new Vector2( x + width / 2f , y + height / 2f ); } }
+    public Vector2 min { get { return new Vector2( xMin , yMin ); } }
+    public Vector2 max { get { return new Vector2( xMax , yMax ); } }
+
+    public bool Contains( Vector2 point )
+    {
+      return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+    }
+
+    public static bool operator ==( Rect a , Rect b ) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
+    public static bool operator !=( Rect a , Rect b ) { return !( a == b ); }
+    public override bool Equals( object other ) { return other is Rect && this == (Rect)other; }
+    public override int GetHashCode() { return x.GetHashCode() ^ ( width.GetHashCode() << 2 ) ^ ( y.GetHashCode() >> 2 ) ^ ( height.GetHashCode() >> 1 ); }
+
+    public override string ToString()
+    {
+      return string.Format( System.Globalization.CultureInfo.InvariantCulture , "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})" , x , y , width , height );
     }
   }
 }

@@ -16,16 +16,61 @@ namespace UnityEngine
       this.z = z;
     }
 
+    public Vector3( float x , float y ) : this( x , y , 0f )
+    {
+    }
+
     public static Vector3 zero { get { return new Vector3( 0f , 0f , 0f ); } }
+    public static Vector3 one { get { return new Vector3( 1f , 1f , 1f ); } }
     public static Vector3 up { get { return new Vector3( 0f , 1f , 0f ); } }
+    public static Vector3 down { get { return new Vector3( 0f , -1f , 0f ); } }
+    public static Vector3 right { get { return new Vector3( 1f , 0f , 0f ); } }
+    public static Vector3 left { get { return new Vector3( -1f , 0f , 0f ); } }
+    public static Vector3 forward { get { return new Vector3( 0f , 0f , 1f ); } }
+    public static Vector3 back { get { return new Vector3( 0f , 0f , -1f ); } }
 
     public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+    public float magnitude { get { return (float)Math.Sqrt( sqrMagnitude ); } }
+
+    public Vector3 normalized
+    {
+      get
+      {
+        float m = magnitude;
+        return m > 1E-05f ? this / m : zero;
+      }
+    }
+
+    public float this[int index]
+    {
+      get { return index == 0 ? x : index == 1 ? y : z; }
+      set
+      {
+        if( index == 0 ) x = value;
+        else if( index == 1 ) y = value;
+        else z = value;
+      }
+    }
 
     public static float Dot( Vector3 a , Vector3 b ) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 
     public static Vector3 Cross( Vector3 a , Vector3 b )
     {
       return new Vector3( a.y * b.z - a.z * b.y , a.z * b.x - a.x * b.z , a.x * b.y - a.y * b.x );
+    }
+
+    public static float Distance( Vector3 a , Vector3 b ) { return ( a - b ).magnitude; }
+
+    public static Vector3 Scale( Vector3 a , Vector3 b ) { return new Vector3( a.x * b.x , a.y * b.y , a.z * b.z ); }
+
+    public static Vector3 Lerp( Vector3 a , Vector3 b , float t )
+    {
+      return LerpUnclamped( a , b , Mathf.Clamp01( t ) );
+    }
+
+    public static Vector3 LerpUnclamped( Vector3 a , Vector3 b , float t )
+    {
+      return new Vector3( a.x + ( b.x - a.x ) * t , a.y + ( b.y - a.y ) * t , a.z + ( b.z - a.z ) * t );
     }
 
     // Angle in degrees, 0..180.
@@ -56,9 +101,15 @@ namespace UnityEngine
       return onNormal * ( Dot( vector , onNormal ) / sqrMag );
     }
 
+    public static Vector3 Min( Vector3 a , Vector3 b ) { return new Vector3( Math.Min( a.x , b.x ) , Math.Min( a.y , b.y ) , Math.Min( a.z , b.z ) ); }
+    public static Vector3 Max( Vector3 a , Vector3 b ) { return new Vector3( Math.Max( a.x , b.x ) , Math.Max( a.y , b.y ) , Math.Max( a.z , b.z ) ); }
+
     public static Vector3 operator +( Vector3 a , Vector3 b ) { return new Vector3( a.x + b.x , a.y + b.y , a.z + b.z ); }
     public static Vector3 operator -( Vector3 a , Vector3 b ) { return new Vector3( a.x - b.x , a.y - b.y , a.z - b.z ); }
+    public static Vector3 operator -( Vector3 a ) { return new Vector3( -a.x , -a.y , -a.z ); }
     public static Vector3 operator *( Vector3 a , float d ) { return new Vector3( a.x * d , a.y * d , a.z * d ); }
+    public static Vector3 operator *( float d , Vector3 a ) { return new Vector3( a.x * d , a.y * d , a.z * d ); }
+    public static Vector3 operator /( Vector3 a , float d ) { return new Vector3( a.x / d , a.y / d , a.z / d ); }
 
     public static bool operator ==( Vector3 a , Vector3 b ) { return ( a - b ).sqrMagnitude < 9.99999944E-11f; }
     public static bool operator !=( Vector3 a , Vector3 b ) { return !( a == b ); }
