@@ -2,8 +2,8 @@
 # Builds everything and runs the tests under Mono; ends with the line "N passed, N failed".
 set -e
 cd "$(dirname "$0")"
-for p in stubs/Stubs.csproj src/Game.csproj player/Player.csproj tests/Tests.csproj; do
-  dotnet build "$p" -nologo -v q -clp:NoSummary -clp:ErrorsOnly
+for p in player/Player.csproj tests/Tests.csproj; do
+  dotnet build "$p" -nologo -v q
 done
 out=tests/bin/Debug
 rm -f "$out/results.xml"

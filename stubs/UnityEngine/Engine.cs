@@ -555,11 +555,16 @@ namespace UnityEngine
       return condition();
     }
 
+    // Frames; while a download runs, real time passes too, so that it can finish.
     public static void Frames( int count )
     {
       for( int i = 0; i < count; i++ )
       {
         Frame();
+        if( PendingIO() )
+        {
+          System.Threading.Thread.Sleep( 1 );
+        }
       }
     }
 

@@ -1,0 +1,78 @@
+// "dump [PATH]": the scene tree as text, the stand-in for a screen: names, active state, components, positions,
+// sizes, and the values a player would see (texts, slider values, toggles).
+using System;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class Dump
+{
+  public static void Print( string path )
+  {
+    if( path == null )
+    {
+      foreach( GameObject root in Engine.Roots() )
+      {
+        Print( root.transform , 0 );
+      }
+      return;
+    }
+    GameObject go = GameObject.Find( path );
+    if( go == null )
+    {
+      Console.WriteLine( "no object " + path );
+      return;
+    }
+    Print( go.transform , 0 );
+  }
+
+  private static void Print( Transform t , int depth )
+  {
+    var line = new StringBuilder();
+    line.Append( new string( ' ' , depth * 2 ) ).Append( t.gameObject.name );
+    if( !t.gameObject.activeSelf )
+    {
+      line.Append( " [inactive]" );
+    }
+    var rt = t as RectTransform;
+    if( rt != null )
+    {
+      line.Append( " pos=" ).Append( rt.anchoredPosition ).Append( " size=" ).Append( rt.rect.size );
+    }
+    else
+    {
+      line.Append( " pos=" ).Append( t.position );
+    }
+    foreach( Component c in t.gameObject.GetComponents<Component>() )
+    {
+      if( c is Transform )
+      {
+        continue;
+      }
+      line.Append( " | " ).Append( c.GetType().Name );
+      var b = c as Behaviour;
+      if( b != null && !b.enabled )
+      {
+        line.Append( "(disabled)" );
+      }
+      Values( c , line );
+    }
+    Console.WriteLine( line.ToString() );
+    foreach( Transform child in t )
+    {
+      Print( child , depth + 1 );
+    }
+  }
+
+  private static void Values( Component c , StringBuilder line )
+  {
+    foreach( string name in new[] { "text" , "value" , "isOn" } )
+    {
+      PropertyInfo p = c.GetType().GetProperty( name , BindingFlags.Instance | BindingFlags.Public );
+      if( p != null && p.CanRead && ( p.PropertyType.IsPrimitive || p.PropertyType == typeof( string ) ) )
+      {
+        line.Append( " " ).Append( name ).Append( "=" ).Append( Convert.ToString( p.GetValue( c , null ) , System.Globalization.CultureInfo.InvariantCulture ) );
+      }
+    }
+  }
+}
