@@ -1,0 +1,13 @@
+namespace DrawLineUtility
+{
+    /// <summary>
+    /// The 2D editor's drawing mode (FindUIObject.drawLineType).
+    /// </summary>
+    public enum DrawLineType
+    {
+        HouseType,
+        SkyDivide,
+        PointLine,
+        Classic,
+    }
+}
