@@ -416,6 +416,7 @@ namespace UnityEngine
     }
   }
 
+  [RequireComponent( typeof( RectTransform ) )]
   public sealed class Canvas : Behaviour
   {
     public int sortingOrder;
