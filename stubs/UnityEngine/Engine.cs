@@ -484,6 +484,7 @@ namespace UnityEngine
       {
         c.Step();
       }
+      DG.Tweening.Core.TweenManager.Update( Time.deltaTime );
       foreach( MonoBehaviour mb in behaviours )
       {
         if( Live( mb ) )
