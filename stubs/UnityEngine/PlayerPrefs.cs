@@ -57,6 +57,12 @@ namespace UnityEngine
       return int.TryParse( GetString( key , null ) , out value ) ? value : defaultValue;
     }
 
+    public static float GetFloat( string key , float defaultValue = 0f )
+    {
+      float value;
+      return float.TryParse( GetString( key , null ) , System.Globalization.NumberStyles.Float , System.Globalization.CultureInfo.InvariantCulture , out value ) ? value : defaultValue;
+    }
+
     public static void SetString( string key , string value )
     {
       Values[key] = value;
