@@ -102,6 +102,7 @@ public class DataRequestTests
 
             Run(RequestData.RequestHouseThing(true));
             RDThingAsset outside = RequestData.GetHouseThingList().Single();
+            Assert.Equal(RDThingType.HouseThing, outside.type);
             queue = ThingDownload.DownloadHouseThing(RequestData.GetHouseThingList(), false);
             Assert.True(Engine.RunUntil(() => { queue.Update(); return queue.IsDone; }, 3000));
             Assert.True(File.Exists(Utility.GetDLCPakPath() + "HouseThing/HT_outside_outside_v1.unity3d"));
@@ -162,7 +163,7 @@ public class DataRequestTests
             Assert.Equal(online.hallItem.asset_file, offline.hallItem.asset_file);
             Assert.Equal(online.thingList.Keys, offline.thingList.Keys);
             AssertCaseOnDisk(offline);
-            Assert.Equal("", CheckCase("23").xml_file);
+            Assert.Equal("", CheckCase("999").xml_file);
         }
         finally
         {
@@ -206,8 +207,7 @@ public class DataRequestTests
             var missing = Assert.Throws<WebException>(() => client.DownloadString(server.Root + "/v1/none"));
             Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)missing.Response).StatusCode);
             Assert.Equal("{}", client.UploadString(server.Root + "/v2/program/", "<case/>"));
-            string posted = Path.Combine(Path.GetDirectoryName(server.MapFile("/v1/common/resource", "")), "../../posted");
-            Assert.Contains(Directory.GetFiles(posted, "*_v2_program"), f => File.ReadAllText(f) == "<case/>");
+            Assert.Contains(Directory.GetFiles(Path.Combine(TestServer.DataDir, "posted"), "*_v2_program"), f => File.ReadAllText(f) == "<case/>");
         }
     }
 

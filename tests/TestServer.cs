@@ -10,11 +10,13 @@ public static class TestServer
     private static string s_apiRoot;
     private static string s_uploadRoot;
 
+    // The sample data set (stubs/server/data), copied beside the build.
+    public static readonly string DataDir = Path.Combine(Path.GetDirectoryName(typeof(TestServer).Assembly.Location), "server-data");
+
     public static ApiServer Start()
     {
         TestHost.Init();
-        string data = Path.Combine(Path.GetDirectoryName(typeof(TestServer).Assembly.Location), "server-data");
-        ApiServer server = ApiServer.Start(0, data);
+        ApiServer server = ApiServer.Start(0, DataDir);
         PointMyGlobalAt(server.Root);
         return server;
     }

@@ -67,7 +67,7 @@ public sealed class ApiServer : IDisposable
   }
 
   // The file a request path and query map to, or null.
-  public string MapFile( string path , string query )
+  private string MapFile( string path , string query )
   {
     string relative = Uri.UnescapeDataString( path ).Trim( '/' );
     if( Array.IndexOf( relative.Split( '/' ) , ".." ) >= 0 )
