@@ -256,26 +256,41 @@ namespace UnityEngine.SceneManagement
     public string name { get; internal set; }
   }
 
+  public enum LoadSceneMode
+  {
+    Single = 0,
+    Additive = 1,
+  }
+
   public static class SceneManager
   {
     private static string s_active = string.Empty;
 
     public static Scene GetActiveScene() { return new Scene { name = s_active }; }
 
-    // A scene of a loaded bundle replaces the scene's objects; any other name goes to the host.
     public static void LoadScene( string sceneName )
     {
-      s_active = sceneName;
+      LoadScene( sceneName , LoadSceneMode.Single );
+    }
+
+    // A scene of a loaded bundle replaces the scene's objects (Additive: joins them); any other name goes to the host.
+    public static void LoadScene( string sceneName , LoadSceneMode mode )
+    {
       List<string> lines = AssetBundle.FindScene( sceneName );
       if( lines == null )
       {
+        s_active = sceneName;
         if( Engine.onLoadScene != null )
         {
           Engine.onLoadScene( sceneName );
         }
         return;
       }
-      Engine.ClearScene();
+      if( mode == LoadSceneMode.Single )
+      {
+        s_active = sceneName;
+        Engine.ClearScene();
+      }
       foreach( GameObject root in PlainFormat.Read( lines , true ) )
       {
         Engine.SetAsset( root , false );
@@ -286,7 +301,12 @@ namespace UnityEngine.SceneManagement
 
     public static AsyncOperation LoadSceneAsync( string sceneName )
     {
-      LoadScene( sceneName );
+      return LoadSceneAsync( sceneName , LoadSceneMode.Single );
+    }
+
+    public static AsyncOperation LoadSceneAsync( string sceneName , LoadSceneMode mode )
+    {
+      LoadScene( sceneName , mode );
       return new AsyncOperation { isDone = true };
     }
   }
