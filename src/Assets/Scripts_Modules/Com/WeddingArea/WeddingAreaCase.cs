@@ -17,7 +17,7 @@ public class WeddingAreaCase : WeddingArea
 	
 	public bool hallMatchMode {
 		get { return m_IsHallMatchMode; }
-		set { m_IsHallMatchMode = true; }
+		set { m_IsHallMatchMode = value; }
 	}
 	
 	private bool m_IsLoadDone = true;
@@ -119,7 +119,7 @@ public class WeddingAreaCase : WeddingArea
 	{
 		int tm = 0;
 		foreach(WeddingArea wa in m_AreaList){
-			if(forCase && wa.AreaType != WeddingAreaType.Decorate)
+			if(!forCase || wa.AreaType != WeddingAreaType.Decorate)
 				tm += wa.ThingList.Count;
 		}
 		return tm;
@@ -403,7 +403,7 @@ public class WeddingAreaCase : WeddingArea
 				if(thing.type == FenvoVan.CRThingType.TrussLight){
 					Vector3 anchorPos = new Vector3(thing.position.x, 0f, thing.position.y) * 1e-3f;
 					Vector3 anchorScale = Vector3.one;
-					float deltaHeight = Hall3D.GetHeightContainPosWithRegion(thing.position) * 1e-3f;
+					float deltaHeight = (FenvoVan.CloseRegionManager.Instance.GetRegionIncludePoint(thing.position) ?? FenvoVan.CloseRegionManager.Instance.regionList[0]).hallHeight * 1e-3f;
 					float itemSize = thing.size * 1e-3f;
 					anchorScale.x = itemSize / 20f;
 					if(deltaHeight < 6f)

@@ -56,7 +56,7 @@ public class LoadingProgress : MonoBehaviour
     {
         switch (type)
         {
-            case ThingEventType.TET_CREATED:
+            case ThingEventType.Create:
                 ShowObectListManage.CreateUIItemDependentThingObject(to, true, !this.isStartLoad);
                 break;
         }

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The grow things of one wedding area (one table of a table area).
+/// </summary>
+public class GrowThingArea
+{
+    private List<GrowThing> m_GrowThings = new List<GrowThing>();
+
+    public GrowThingArea(WeddingAreaType areaType, GameObject areaObject)
+    {
+        AreaType = areaType;
+        AreaObject = areaObject;
+    }
+
+    public WeddingAreaType AreaType { get; private set; }
+
+    public GameObject AreaObject { get; set; }
+
+    public int GetGrowThingCount()
+    {
+        return m_GrowThings.Count;
+    }
+
+    public void AddGrowThing(GrowThing growThing, bool bUnique)
+    {
+        if (bUnique && m_GrowThings.Exists(t => t.BaseObject == growThing.BaseObject))
+        {
+            return;
+        }
+        m_GrowThings.Add(growThing);
+    }
+}
