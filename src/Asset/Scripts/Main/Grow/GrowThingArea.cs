@@ -18,6 +18,17 @@ public class GrowThingArea
 
     public GameObject AreaObject { get; set; }
 
+    //never null: the things of one kind, in the order they were added
+    public List<GrowThing> GetGrowThingList(GrowThingType thingType)
+    {
+        return m_GrowThings.FindAll(t => t.ThingType == thingType);
+    }
+
+    public bool IsGrowObject(Transform node)
+    {
+        return m_GrowThings.Exists(t => t.BaseObject && (t.BaseObject.transform.IsChildOf(node) || node.IsChildOf(t.BaseObject.transform)));
+    }
+
     public int GetGrowThingCount()
     {
         return m_GrowThings.Count;

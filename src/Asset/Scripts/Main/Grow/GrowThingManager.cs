@@ -24,6 +24,7 @@ public class GrowThingManager
 
     private List<GrowThingArea> m_AreaList = new List<GrowThingArea>();
     private GrowThingArea m_CurrentArea;
+    private List<GameObject> m_HiddenNodes = new List<GameObject>();
 
     //the case things grow after loading (PlayerPrefs "diyCaseGrow")
     public bool EnableGrow { get; set; }
@@ -37,6 +38,48 @@ public class GrowThingManager
     {
         m_AreaList.Clear();
         m_CurrentArea = null;
+        m_HiddenNodes.Clear();
+    }
+
+    //the table areas, one for each table: the main tables or the guest tables
+    public List<GrowThingArea> GetTableList(bool isMainTable)
+    {
+        WeddingAreaType areaType = isMainTable ? WeddingAreaType.MainTable : WeddingAreaType.GuestTable;
+        return m_AreaList.FindAll(area => area.AreaType == areaType && area.GetGrowThingCount() > 0);
+    }
+
+    //hides the things of the areas that do not grow (all of them with IsAllMale; lights only with IsShowLightFunc), until ShowAllArea
+    public void HideAllArea(bool IsAllMale, bool IsShowLightFunc)
+    {
+        foreach (GrowThingArea area in m_AreaList)
+        {
+            if (!area.AreaObject)
+            {
+                continue;
+            }
+            foreach (Transform node in area.AreaObject.transform)
+            {
+                bool isLight = node.GetComponentInChildren<Light>(true) != null;
+                if (node.gameObject.activeSelf && (IsAllMale || !area.IsGrowObject(node)) && (IsShowLightFunc || !isLight))
+                {
+                    node.gameObject.SetActive(false);
+                    m_HiddenNodes.Add(node.gameObject);
+                }
+            }
+        }
+    }
+
+    //shows again what HideAllArea hid (the lights only with IsShowLightFunc)
+    public void ShowAllArea(bool IsAllMale, bool IsShowLightFunc)
+    {
+        foreach (GameObject node in m_HiddenNodes.ToArray())
+        {
+            if (node && (IsShowLightFunc || node.GetComponentInChildren<Light>(true) == null))
+            {
+                node.SetActive(true);
+                m_HiddenNodes.Remove(node);
+            }
+        }
     }
 
     //the area that AddGrowThing fills from now on
