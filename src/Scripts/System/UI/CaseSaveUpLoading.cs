@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The case save panel (UIPrefabs/SaveCasePanel); FindUIObject only creates it.
+/// </summary>
+public class CaseSaveUpLoading : MonoBehaviour
+{
+}

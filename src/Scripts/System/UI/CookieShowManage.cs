@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The cookie (light pattern) panel (UIPrefabs/CookieShowPanle); FindUIObject only creates it.
+/// </summary>
+public class CookieShowManage : MonoBehaviour
+{
+}
