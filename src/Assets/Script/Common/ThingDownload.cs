@@ -126,13 +126,7 @@ public static class ThingDownload
     }
     DownloadFileQueue queue = NewQueue();
     AddFile( queue , item.id , item.xml_file , item.type , false );
-    RDHallItem hall = item.hallItem;
-    if( !string.IsNullOrEmpty( hall.id ) )
-    {
-      AddFile( queue , hall.id , hall.asset_file , hall.type , false );
-      AddFile( queue , hall.id , hall.asset_file_lm , hall.type , false );
-      AddThings( queue , hall.thingList.Values , false );
-    }
+    AddHall( queue , item.hallItem );
     AddThings( queue , item.thingList.Values , false );
     item.downstate = RDThingState.Downloading;
     item.downprogress = 0f;
@@ -181,6 +175,27 @@ public static class ThingDownload
     AddThings( queue , list , forceDownload );
     queue.Update();
     return queue;
+  }
+
+  /// <summary>
+  /// Downloads the hall's files and its things' bundles that are missing (the editor's hall change).
+  /// </summary>
+  public static DownloadFileQueue DownloadHall( RDHallItem hall )
+  {
+    DownloadFileQueue queue = NewQueue();
+    AddHall( queue , hall );
+    queue.Update();
+    return queue;
+  }
+
+  private static void AddHall( DownloadFileQueue queue , RDHallItem hall )
+  {
+    if( !string.IsNullOrEmpty( hall.id ) )
+    {
+      AddFile( queue , hall.id , hall.asset_file , hall.type , false );
+      AddFile( queue , hall.id , hall.asset_file_lm , hall.type , false );
+      AddThings( queue , hall.thingList.Values , false );
+    }
   }
 
   /// <summary>
