@@ -54,7 +54,6 @@ namespace DrawLineUtility
             if (multiSky.MainCeilingObj != null && IsFullCeilList(multiSky.CeilList) && multiSky.FillObj != null)
             {
                 AIndex = 0;
-                BIndex = 0;
                 multiSky.MainCeilingObj.SetActive(true);
                 for (int i = 0; i < multiSky.CeilList.Count; i++)
                 {
@@ -280,7 +279,7 @@ namespace DrawLineUtility
             float computY = (surWidth - mainWidth) * 0.5f;
             if (computX > 0 && computY > 0)
             {
-                Vector3 mainPos = multiSky.transform.position;
+                Vector3 mainPos = multiSky.transform.localPosition;
                 mainPos.x += surLength * 0.5f;
                 mainPos.z -= surWidth * 0.5f;
 
@@ -804,11 +803,11 @@ namespace DrawLineUtility
 
                 for (int i = 0; i < yCnt; i++)
                 {
-                    GameObject leftObj = Instantiate(mainObj, multiSky.transform);
-                    leftObj.transform.localPosition = mainPos;
+                    GameObject leftMainObj = Instantiate(mainObj, multiSky.transform);
+                    leftMainObj.transform.localPosition = mainPos;
 
-                    GameObject rightObj = Instantiate(mainObj, multiSky.transform);
-                    rightObj.transform.localPosition = mainPos + new Vector3(mainLength + computX, 0.0f, 0.0f);
+                    GameObject rightMainObj = Instantiate(mainObj, multiSky.transform);
+                    rightMainObj.transform.localPosition = mainPos + new Vector3(mainLength + computX, 0.0f, 0.0f);
 
                     if (isStyle && i < yCnt - 1)
                     {
@@ -1502,7 +1501,7 @@ namespace DrawLineUtility
                 computX = (surLength - mLength * yCnt + fixSpace) * 0.5f;
                 computY = (surWidth - mWidth * xCnt + fixSpace) * 0.5f;
 
-                Vector3 tmpPos = multiSky.transform.position;
+                Vector3 tmpPos = multiSky.transform.localPosition;
                 tmpPos.z -= mainWidth * 0.5f + computY;
 
                 for (int i = 0; i < xCnt; i++)
@@ -1874,8 +1873,8 @@ namespace DrawLineUtility
 
                 for (int i = 0; i < yCnt; i++)
                 {
-                    GameObject leftObj = Instantiate(mainObj, multiSky.transform);
-                    leftObj.transform.localPosition = mainPos;
+                    GameObject leftMainObj = Instantiate(mainObj, multiSky.transform);
+                    leftMainObj.transform.localPosition = mainPos;
 
                     GameObject upObj = Instantiate(mainObj, multiSky.transform);
                     upObj.transform.localPosition = mainPos + new Vector3(mainLength + computX, 0.0f);

@@ -1,5 +1,6 @@
 // Stand-in for DOTween's value plugins and their options (DG.Tweening.Plugins*; the DOTween package is not here):
-// how a Vector3 (position, scale, one axis of them) and a rotation given in euler angles are interpolated.
+// how a Vector3 (position, scale, one axis of them), a rotation given in euler angles, a colour and a float are
+// interpolated.
 using DG.Tweening.Core;
 using UnityEngine;
 
@@ -34,6 +35,14 @@ namespace DG.Tweening.Plugins.Options
 
   // Only DOTween's default RotateMode.Fast is used: the shortest way to the end angles, so no option is kept.
   public struct QuaternionOptions
+  {
+  }
+
+  public struct ColorOptions
+  {
+  }
+
+  public struct FloatOptions
   {
   }
 }
@@ -107,6 +116,38 @@ namespace DG.Tweening.Plugins
     internal override void EvaluateAndApply( TweenerCore<Quaternion, Vector3, QuaternionOptions> t , float easeVal )
     {
       t.setter( Quaternion.Euler( t.startValue + t.changeValue * easeVal ) );
+    }
+  }
+
+  internal sealed class ColorPlugin : ABSTweenPlugin<Color, Color, ColorOptions>
+  {
+    internal static readonly ColorPlugin instance = new ColorPlugin();
+
+    internal override Color ConvertToStartValue( Color value ) { return value; }
+
+    internal override void SetChangeValue( TweenerCore<Color, Color, ColorOptions> t )
+    {
+      t.changeValue = new Color( t.endValue.r - t.startValue.r , t.endValue.g - t.startValue.g , t.endValue.b - t.startValue.b , t.endValue.a - t.startValue.a );
+    }
+
+    internal override void EvaluateAndApply( TweenerCore<Color, Color, ColorOptions> t , float easeVal )
+    {
+      Color s = t.startValue, c = t.changeValue;
+      t.setter( new Color( s.r + c.r * easeVal , s.g + c.g * easeVal , s.b + c.b * easeVal , s.a + c.a * easeVal ) );
+    }
+  }
+
+  internal sealed class FloatPlugin : ABSTweenPlugin<float, float, FloatOptions>
+  {
+    internal static readonly FloatPlugin instance = new FloatPlugin();
+
+    internal override float ConvertToStartValue( float value ) { return value; }
+
+    internal override void SetChangeValue( TweenerCore<float, float, FloatOptions> t ) { t.changeValue = t.endValue - t.startValue; }
+
+    internal override void EvaluateAndApply( TweenerCore<float, float, FloatOptions> t , float easeVal )
+    {
+      t.setter( t.startValue + t.changeValue * easeVal );
     }
   }
 }

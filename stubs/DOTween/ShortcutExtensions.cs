@@ -1,4 +1,4 @@
-// Stand-in for DOTween's Transform shortcuts (DG.Tweening; the DOTween package is not here). Each makes a tweener
+// Stand-in for DOTween's Transform and Light shortcuts (DG.Tweening; the DOTween package is not here). Each makes a tweener
 // that plays on the next update and takes its start value when it starts, not here.
 using DG.Tweening.Core;
 using DG.Tweening.Plugins;
@@ -47,6 +47,17 @@ namespace DG.Tweening
     public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale( this Transform target , Vector3 endValue , float duration )
     {
       return DOTween.To( Vector3Plugin.instance , () => target.localScale , x => target.localScale = x , endValue , duration , target );
+    }
+
+    // A light's colour and intensity.
+    public static TweenerCore<Color, Color, ColorOptions> DOColor( this Light target , Color endValue , float duration )
+    {
+      return DOTween.To( ColorPlugin.instance , () => target.color , x => target.color = x , endValue , duration , target );
+    }
+
+    public static TweenerCore<float, float, FloatOptions> DOIntensity( this Light target , float endValue , float duration )
+    {
+      return DOTween.To( FloatPlugin.instance , () => target.intensity , x => target.intensity = x , endValue , duration , target );
     }
   }
 }

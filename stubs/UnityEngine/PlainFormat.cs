@@ -5,8 +5,8 @@
 //   Main: MeshFilter(mesh=cube), MeshRenderer(sharedMaterial=Standard{Use_Detail;_Tiling=(1,1,0,0)})
 // In a prefab the first line is the root and the other paths are under it; in a scene every path starts at a root.
 // "@path" names another object of the same prefab ("@." the root); a component-typed field takes that object's
-// component. "[a, b]" is a list. GameObject(...) sets active, tag and layer; Transform/RectTransform(...) set the
-// transform. Lines starting with "#" are comments.
+// component. "[a, b]" is a list, "{field=value; ...}" an object of a [Serializable] class. GameObject(...) sets
+// active, tag and layer; Transform/RectTransform(...) set the transform. Lines starting with "#" are comments.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -368,7 +368,33 @@ namespace UnityEngine
       {
         return new AudioClip { name = value };
       }
+      if( value.StartsWith( "{" ) )
+      {
+        return ParseObject( value , type , root );
+      }
       return Activator.CreateInstance( type , value );
+    }
+
+    // "{field=value; ...}": an object of a [Serializable] class, as a component's field or a list's item.
+    private static object ParseObject( string value , Type type , GameObject root )
+    {
+      object result = Activator.CreateInstance( type , true );
+      foreach( string part in Split( value.Trim().Substring( 1 , value.Trim().Length - 2 ) , ';' ) )
+      {
+        int eq = part.IndexOf( '=' );
+        if( eq < 0 )
+        {
+          continue;
+        }
+        string name = part.Substring( 0 , eq ).Trim();
+        FieldInfo f = type.GetField( name , BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic );
+        if( f == null )
+        {
+          throw new FormatException( "Unknown member " + name + " of " + type.Name );
+        }
+        f.SetValue( result , Parse( part.Substring( eq + 1 ).Trim() , f.FieldType , root ) );
+      }
+      return result;
     }
 
     // "Name{KEYWORD;_Prop=value}": a material of the named shader with keywords and values.

@@ -134,7 +134,7 @@ public class LightManger : MonoBehaviour
                         {
                             TrailTween(j, ref seqPlayAllTween, startTime, item.loopNum);
                         }
-                        startTime += seqPlayAllTween.Duration();
+                        startTime = seqPlayAllTween.Duration();
                         break;
                     case "Across":
                         if (startTime == 0)
@@ -145,7 +145,7 @@ public class LightManger : MonoBehaviour
                         {
                             AcrossTween(j, ref seqPlayAllTween, startTime, item.loopNum);
                         }
-                        startTime += seqPlayAllTween.Duration();
+                        startTime = seqPlayAllTween.Duration();
                         break;
                     case "DualLightAcross":
                         if (startTime == 0)
@@ -156,7 +156,7 @@ public class LightManger : MonoBehaviour
                         {
                             DualLightAcrossTween(j, ref seqPlayAllTween, startTime, item.loopNum);
                         }
-                        startTime += seqPlayAllTween.Duration();
+                        startTime = seqPlayAllTween.Duration();
                         break;
                     case "FourLightTween":
                         if (startTime == 0)
@@ -167,7 +167,7 @@ public class LightManger : MonoBehaviour
                         {
                             FourLightTween(j, ref seqPlayAllTween, startTime, item.loopNum);
                         }
-                        startTime += seqPlayAllTween.Duration();
+                        startTime = seqPlayAllTween.Duration();
                         break;
                 }
             }

@@ -40,7 +40,7 @@ public class ManageAnimate: MonoBehaviour
     public void AddTweener(BaseAnimate baseAnimat, AnimateClass excuteType)
     {//AnimatRoot
         baseAnimat.AddTweener(excuteType);
-        for (int i = 0; i < baseAnimat.m_animatList.Count; i++)
+        if (baseAnimat.m_animatList.ContainsKey(excuteType))
         {
             Tweener tween = baseAnimat.m_animatList[excuteType];
             tween.onComplete -= excuteType.Callback;
