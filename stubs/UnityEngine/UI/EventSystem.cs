@@ -246,8 +246,8 @@ namespace UnityEngine.EventSystems
     }
 
     // Every raycast target under the point, the top-most (drawn last) first. A target is the RectTransform of an
-    // active, enabled Graphic with raycastTarget under an enabled Canvas; root canvases of a higher sortingOrder
-    // come first, then the later in hierarchy order.
+    // active, enabled Graphic with raycastTarget under an enabled Canvas, where its Raycast lets the point through;
+    // root canvases of a higher sortingOrder come first, then the later in hierarchy order.
     public void RaycastAll( PointerEventData eventData , List<RaycastResult> raycastResults )
     {
       raycastResults.Clear();
@@ -278,7 +278,7 @@ namespace UnityEngine.EventSystems
       order++;
       var graphic = rootCanvas != null ? go.GetComponent<UnityEngine.UI.Graphic>() : null;
       var rect = t as RectTransform;
-      if( graphic != null && graphic.enabled && graphic.raycastTarget && rect != null && rect.ContainsScreenPoint( point ) )
+      if( graphic != null && graphic.enabled && graphic.raycastTarget && rect != null && rect.ContainsScreenPoint( point ) && graphic.Raycast( point , null ) )
       {
         hits.Add( new RaycastResult { gameObject = go , depth = order , sortingOrder = rootCanvas.sortingOrder , screenPosition = point } );
       }

@@ -14,6 +14,23 @@ namespace UnityEngine.UI
     public virtual Color color { get { return m_Color; } set { m_Color = value; } }
 
     public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+
+    // The point counts only where every enabled ICanvasRaycastFilter on the object and its parents lets it.
+    public virtual bool Raycast( Vector2 sp , Camera eventCamera )
+    {
+      for( Transform t = transform; t != null; t = t.parent )
+      {
+        foreach( ICanvasRaycastFilter filter in t.GetComponents<ICanvasRaycastFilter>() )
+        {
+          var behaviour = filter as Behaviour;
+          if( ( behaviour == null || behaviour.enabled ) && !filter.IsRaycastLocationValid( sp , eventCamera ) )
+          {
+            return false;
+          }
+        }
+      }
+      return true;
+    }
   }
 
   public class Image : Graphic
@@ -46,5 +63,14 @@ namespace UnityEngine.UI
     public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
 
     public FontStyle fontStyle { get { return m_FontStyle; } set { m_FontStyle = value; } }
+  }
+}
+
+namespace UnityEngine
+{
+  // A component that narrows where its Graphic takes raycasts (Graphic.Raycast asks it).
+  public interface ICanvasRaycastFilter
+  {
+    bool IsRaycastLocationValid( Vector2 sp , Camera eventCamera );
   }
 }

@@ -292,7 +292,7 @@ public class UIRayCastCollider : MonoBehaviour , IPointerEnterHandler, IPointerE
                 }
             }
 
-            GameObject gameObj = PointLineManage.colliderObj;//鼠标移动得很快时，鼠标去点没有获取已经在线上时，但点已经知道了。
+            GameObject gameObj = FindUIObject.drawLineType == DrawLineUtility.DrawLineType.SkyDivide ? SkyDivideManage.colliderObj : PointLineManage.colliderObj;//鼠标移动得很快时，鼠标去点没有获取已经在线上时，但点已经知道了。
 
             if (gameObj != this.gameObject)//不大区域，放大镜放大后增加的覆盖物
             {

@@ -100,6 +100,7 @@ public class UISkyDivideManage : MonoBehaviour {
 
     private void OnDestroy()
     {
+        if (siggleToggle == null) return;
         siggleToggle.onValueChanged.RemoveListener(OnSiggleChange);
         blendToggle.onValueChanged.RemoveListener(OnBlendChange);
         styleFillTog.onValueChanged.RemoveListener(OnStyleFillChange);
@@ -294,7 +295,7 @@ public class UISkyDivideManage : MonoBehaviour {
                 }
             }
             
-            GameObject go = GameObject.Instantiate(topTemplate);
+            GameObject go = topTemplate;
             if (go)
             {
             }

@@ -286,7 +286,7 @@ public class SkyDivideControll : MonoBehaviour
         }
         else if (Input.GetMouseButtonUp(2))
         {
-            if (SkyDivideManage.brushType == SkyDivideManage.BrushType.Hand)
+            if (SkyDivideManage.brushType == SkyDivideManage.BrushType.None)
             {
                 Cursor.SetCursor(null, new Vector2(moveTexture.width * 0.5f, moveTexture.height * 0.5f), CursorMode.Auto);
             }

@@ -43,7 +43,7 @@ public class Show2DPropertyManage : MonoBehaviour
     private UISelectType uISelectType;
     public OnPropertyChange onPropertyChange = new OnPropertyChange();
     private float fixedHeight = 15;//每条属性的固定高度
-    public static float doorLength = 30;
+    public static float doorLength = 1500;
 
     public Transform CurrentTrans
     {
@@ -368,6 +368,7 @@ public class Show2DPropertyManage : MonoBehaviour
                 m_length = m_doorNum * (doorLength * PointLineManage.narrowConversion);
                 uiThing.Length = m_length;
                 uiThing.CrThing.size = m_length * PointLineManage.enlargeConversion;
+                OnSendEvent();
             }
         }
     }
@@ -450,7 +451,7 @@ public class Show2DPropertyManage : MonoBehaviour
                     m_yScale = uiThing.YScale;
                     if (uiThing.elementType == UIThingElement.ElementType.MultiDoor)
                     {
-                        m_doorNum = (int)(uiThing.Length / doorLength);
+                        m_doorNum = (int)(uiThing.CrThing.size / doorLength);
                     }
                     m_styleType = uiThing.CrThing.decoStyle;
                 }
@@ -511,7 +512,7 @@ public class Show2DPropertyManage : MonoBehaviour
 
     public void ShowAttributPlane(Transform trans)
     {
-        if (FindUIObject.drawLineType == DrawLineUtility.DrawLineType.PointLine)
+        if (FindUIObject.drawLineType == DrawLineUtility.DrawLineType.Classic)
         {
             if (PointLineManage.brushType == PointLineManage.BrushType.PointLine
                 || PointLineManage.brushType == PointLineManage.BrushType.CopyMeasuring)
@@ -782,7 +783,7 @@ public class Show2DPropertyManage : MonoBehaviour
 
     public void HideAtrribute()
     {
-        if (FindUIObject.drawLineType == DrawLineUtility.DrawLineType.PointLine)
+        if (FindUIObject.drawLineType == DrawLineUtility.DrawLineType.Classic)
         {
             float propertyHeight = 80;
             propertyNode.sizeDelta = new Vector2(propertyNode.sizeDelta.x, propertyHeight);
