@@ -403,7 +403,7 @@ public class WeddingAreaCase : WeddingArea
 				if(thing.type == FenvoVan.CRThingType.TrussLight){
 					Vector3 anchorPos = new Vector3(thing.position.x, 0f, thing.position.y) * 1e-3f;
 					Vector3 anchorScale = Vector3.one;
-					float deltaHeight = (FenvoVan.CloseRegionManager.Instance.GetRegionIncludePoint(thing.position) ?? FenvoVan.CloseRegionManager.Instance.regionList[0]).hallHeight * 1e-3f;
+					float deltaHeight = Hall3D.GetHeightContainPosWithRegion(thing.position) * 1e-3f;
 					float itemSize = thing.size * 1e-3f;
 					anchorScale.x = itemSize / 20f;
 					if(deltaHeight < 6f)
