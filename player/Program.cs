@@ -1,6 +1,8 @@
 // The start: the engine host's part. Sets the screen, the paths and the web API's address, builds the scene the
 // Unity scene held, then runs frames and reads host commands, one a line, from a file or stdin.
-//   mono Player.exe [--scene diy|editor] [--data DIR] [COMMANDS-FILE]
+//   mono Player.exe [--scene diy|editor] [--data DIR] [--port N | --api URL | --offline] [COMMANDS-FILE]
+// Unless --api or --offline, the web API stand-in (stubs/server) runs in the player on 127.0.0.1 with its sample
+// data. The same port and data folder let a later --offline run read what an online run cached.
 using System;
 using System.IO;
 using UnityEngine;
@@ -9,16 +11,28 @@ public static class Program
 {
   public static int Main( string[] args )
   {
-    string scene = null, commands = null;
+    string scene = null, commands = null, api = null;
+    int port = 8642;
     for( int i = 0; i < args.Length; i++ )
     {
       switch( args[i] )
       {
         case "--scene": scene = args[++i]; break;
         case "--data": Application.persistentDataPath = Path.GetFullPath( args[++i] ); break;
+        case "--port": port = int.Parse( args[++i] ); break;
+        case "--api": api = args[++i]; break;
+        case "--offline": MySettings.IsOnlineMode = false; break;
         default: commands = args[i]; break;
       }
     }
+    Scenes.SetUpHost();
+    ApiServer server = null;
+    if( api == null )
+    {
+      server = ApiServer.Start( port , Path.Combine( AppDomain.CurrentDomain.BaseDirectory , "server-data" ) );
+      api = server.Root;
+    }
+    WebApi.PointMyGlobalAt( api );
     Engine.onLoadScene = name =>
     {
       Console.WriteLine( "LoadScene " + name );
@@ -44,6 +58,10 @@ public static class Program
       {
         break;
       }
+    }
+    if( server != null )
+    {
+      server.Dispose();
     }
     return Engine.errors.Count == 0 ? 0 : 1;
   }
