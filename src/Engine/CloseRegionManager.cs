@@ -27,6 +27,18 @@ namespace FenvoVan
         CRLine m_MoveLine;
         List<CRThing> m_MoveThings = new List<CRThing>();
 
+        // A roof point is a point that a roof line meets: kept so as roof lines are drawn, removed and rebuilt.
+        private CloseRegionManager()
+        {
+            m_RoofShape.RegisterLineEvent(OnRoofLine, "Plan");
+        }
+
+        private static void OnRoofLine(CRLine line, CREventType type)
+        {
+            line.p1.isRoof = line.p1.RoofLineCount > 0;
+            line.p2.isRoof = line.p2.RoofLineCount > 0;
+        }
+
         public static CloseRegionManager Instance
         {
             get
@@ -195,14 +207,10 @@ namespace FenvoVan
             return new Vector2(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture));
         }
 
-        // The roof shape started again from the house regions, keeping its roof lines; a point of a roof line is a roof point.
+        // The roof shape started again from the house regions, keeping its roof lines.
         private void StartRoof()
         {
             m_RoofShape.StartWithRegion(m_RegionList);
-            foreach (CRPoint point in m_RoofShape.pointList)
-            {
-                point.isRoof = point.RoofLineCount > 0;
-            }
         }
 
         /// <summary>

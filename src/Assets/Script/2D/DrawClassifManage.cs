@@ -59,11 +59,10 @@ public class DrawClassifManage : MonoBehaviour
 			//由户型区域和已有的天际线重新生成顶面，界面在回调中创建
 			SkyDivideControll.ClearCanvas();
 			CloseRegionManager.Instance.roofShape.StartWithRegion(CloseRegionManager.Instance.regionList);
-			//天际线上的点是顶面点（与户型加载时一样）
+			//天际线上的点（顶面点）用顶面色
 			for (int i = 0; i < FindUIObject.skyDivPointRect.childCount; i++)
 			{
 				UIPoint uip = FindUIObject.skyDivPointRect.GetChild(i).GetComponent<UIPoint>();
-				uip.crpoint.isRoof = uip.crpoint.RoofLineCount > 0;
 				if (uip.crpoint.isRoof)
 				{
 					uip.SetColor(uip.skyDivideColor);

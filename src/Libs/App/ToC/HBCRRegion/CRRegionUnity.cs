@@ -162,6 +162,7 @@ public class CRRegionRoof
             }
         }
        
+        List<CRRegion> oldRegions = new List<CRRegion>(m_RegionList);
         m_RegionList.Clear();
         m_LineList.Clear();
         m_PointList.Clear();
@@ -222,6 +223,7 @@ public class CRRegionRoof
         }
 
         FindAllCloseRegions();
+        CopCRRegionAttribute(m_RegionList, oldRegions);
     }
 
     private void CopCRRegionAttribute(List<CRRegion> newRegions, List<CRRegion> attRegions)
