@@ -1,5 +1,5 @@
 // "dump [PATH]": the scene tree as text, the stand-in for a screen: names, active state, components, positions,
-// sizes, and the values a player would see (texts, slider values, toggles).
+// sizes, and the values a player would see (texts, slider values, toggles) or hear (music).
 using System;
 using System.Reflection;
 using System.Text;
@@ -73,6 +73,12 @@ public static class Dump
       {
         line.Append( " " ).Append( name ).Append( "=" ).Append( Convert.ToString( p.GetValue( c , null ) , System.Globalization.CultureInfo.InvariantCulture ) );
       }
+    }
+    // what a listener would hear
+    var audio = c as AudioSource;
+    if( audio != null )
+    {
+      line.Append( " clip=" ).Append( audio.clip != null ? audio.clip.name : "none" ).Append( audio.isPlaying ? " playing" : string.Empty );
     }
   }
 }

@@ -417,6 +417,7 @@ public class diyScene : MonoBehaviour
 
     public void ResumeGame()
     {
+        StartCoroutine(LoadMusic());
         InitPlayerPosition();
 
         ResetPlayer(false);
@@ -953,6 +954,7 @@ public class diyScene : MonoBehaviour
         }
         else
         {
+            m_isWaitCameraFade = true;
             FadeFinished();
         }
         m_isWaitCameraFade = true;

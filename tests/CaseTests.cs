@@ -308,7 +308,7 @@ public class CaseTests
         Vector3 offset = player.transform.position - new Vector3(0, 1, -3);
         Assert.Equal(new[] { 2f, 0f }, new[] { (float)System.Math.Round(offset.magnitude, 3), offset.y });
 
-        Assert.True(Engine.RunUntil(() => !path.IsPlaying, 300));
+        Assert.True(Engine.RunUntil(() => ended == 1, 300));
         Assert.Equal(new[] { 1, 1 }, new[] { begun, ended });
         // The end: past the food area (6, 0, -2, facing -x), 6.8 m in front of it and 2 m to its side.
         Near(new Vector3(-0.8f, 1.5f, 0), player.transform.position);

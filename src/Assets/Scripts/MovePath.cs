@@ -38,6 +38,8 @@ public class MovePath : MonoBehaviour
     private List<PathClip> m_Clips = new List<PathClip>();
     private float m_PlaySpeed = 1f;
     private bool m_IsPlaying;
+    //OnPlayBegin or OnPlayEnd is told on the next frame, when the caller has taken in the change
+    private bool m_IsChanged;
     private int m_ClipIdx;
     private float m_ClipTime;
     private string m_VoiceName = string.Empty;
@@ -94,7 +96,7 @@ public class MovePath : MonoBehaviour
         m_VoiceName = string.IsNullOrEmpty(voiceName) ? string.Empty : voiceName + caseId;
     }
 
-    //true when it starts or stops
+    //true when it starts or stops; OnPlayBegin or OnPlayEnd follows on the next frame
     public bool PlayMovePath(bool play)
     {
         if (play == m_IsPlaying || (play && (m_MoveObject == null || m_Clips.Count == 0)))
@@ -105,18 +107,11 @@ public class MovePath : MonoBehaviour
         m_IsPlaying = play;
         m_ClipIdx = 0;
         m_ClipTime = 0f;
+        m_IsChanged = true;
         PlayVoice(play);
         if (play)
         {
             MoveTo(m_Clips[0], 0f);
-            if (OnPlayBegin != null)
-            {
-                OnPlayBegin();
-            }
-        }
-        else if (OnPlayEnd != null)
-        {
-            OnPlayEnd();
         }
         return true;
     }
@@ -141,6 +136,15 @@ public class MovePath : MonoBehaviour
 
     void Update()
     {
+        if (m_IsChanged)
+        {
+            m_IsChanged = false;
+            Action told = m_IsPlaying ? OnPlayBegin : OnPlayEnd;
+            if (told != null)
+            {
+                told();
+            }
+        }
         if (!m_IsPlaying)
         {
             return;
