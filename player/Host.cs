@@ -1,5 +1,7 @@
-// The host commands: input between frames, frames, prefs, the host app's SendMessage, and dump.
+// The host commands: input between frames, frames, prefs, the host app's SendMessage, dump, and the editor's picks that
+// no first-commit code makes (a hall or case to load, the spinner, the anchor check, the save-hall prompt, a typed value).
 using System;
+using System.Collections;
 using System.Globalization;
 using UnityEngine;
 
@@ -36,6 +38,12 @@ public class Host
       case "prefs": PlayerPrefs.SetString( a[1] , a.Length > 2 ? a[2] : string.Empty ); break;
       case "send": Send( a ); break;
       case "dump": Dump.Print( a.Length > 1 ? a[1] : null ); break;
+      case "hall": LoadHall( a[1] , a.Length > 2 && a[2] == "change" ); break;
+      case "case": LoadCase( a[1] , a.Length > 2 && a[2] == "only" ); break;
+      case "spinner": FindUIObject.loadingWait.ShowLoadingPanel( a.Length < 2 || a[1] != "left" ); Engine.Frame(); break;
+      case "anchor": Anchor( a ); break;
+      case "savehall": SaveHall( a.Length > 1 && a[1] == "as" ); break;
+      case "set": Set( a[1] , string.Join( " " , a , 2 , a.Length - 2 ) ); break;
       case "quit": return false;
       default: Console.WriteLine( "unknown command: " + a[0] ); break;
     }
@@ -84,6 +92,85 @@ public class Host
     else
     {
       target.SendMessage( a[2] );
+    }
+    Engine.Frame();
+  }
+
+  // "hall ID [change]": the editor's banquet hall panel picks a hall (none of the first commit's code does): the
+  // hall asked for, then loaded for a new case, or with "change" under the case edited now, through the loading
+  // progress panel, as the panel's button would.
+  private static void LoadHall( string id , bool change )
+  {
+    RDHallItem hall = null;
+    bool answered = false;
+    IEnumerator request = ThingDownload.RequestHall( id , item => { hall = item; answered = true; } );
+    UnityEngine.Object.FindObjectOfType<FindUIObject>().StartCoroutine( request );
+    Engine.RunUntil( () => answered , 3000 );
+    if( hall == null )
+    {
+      Console.WriteLine( "no hall " + id );
+      return;
+    }
+    ShowHallManage.loadHallType = change ? LoadHallType.ChangeHall : LoadHallType.FirstLoadHall;
+    FindUIObject.loadingProgress.ShowLoadingProgressPanel( hall , LoadProgressDataType.LOAD_HALL );
+    Engine.Frame();
+  }
+
+  // "case ID [only]": the editor's case panel picks a case: loaded with its hall, or with "only" into the hall
+  // loaded now, through the loading progress panel.
+  private static void LoadCase( string id , bool only )
+  {
+    var item = new RDCaseItem( false );
+    item.id = id;
+    ShowHallManage.loadHallType = only ? LoadHallType.OnlyCase : LoadHallType.CaseAndHall;
+    FindUIObject.loadingProgress.ShowLoadingProgressPanel( item , LoadProgressDataType.LOAD_CASE );
+    Engine.Frame();
+  }
+
+  // "anchor TYPE [MESSAGE]": the 2D plan asks whether its anchor (Stage, Sign, Food, Welcome) is placed already,
+  // the message shown when it is.
+  private static void Anchor( string[] a )
+  {
+    var type = (FenvoVan.CRThingType)Enum.Parse( typeof( FenvoVan.CRThingType ) , a[1] );
+    bool placed = FindUIObject.CheckAnchorLoad( type , a.Length > 2 , a.Length > 2 ? string.Join( " " , a , 2 , a.Length - 2 ) : string.Empty );
+    Console.WriteLine( "anchor " + type + ": " + placed );
+    Engine.Frame();
+  }
+
+  // "savehall [as]": the prompt to save the 2D hall layout (or save it as a new one) taken up.
+  private static void SaveHall( bool saveAs )
+  {
+    if( saveAs )
+    {
+      FindUIObject.TipSaveAs2DDrawHall();
+    }
+    else
+    {
+      FindUIObject.TipSave2DDrawHall();
+    }
+    Engine.Frame();
+  }
+
+  // "set PATH VALUE": what the user types into an input field (then Enter) or picks in a drop-down, which the
+  // stand-in's UI takes from code only.
+  private static void Set( string path , string value )
+  {
+    GameObject target = GameObject.Find( path );
+    UnityEngine.UI.InputField input = target != null ? target.GetComponent<UnityEngine.UI.InputField>() : null;
+    UnityEngine.UI.Dropdown dropdown = target != null ? target.GetComponent<UnityEngine.UI.Dropdown>() : null;
+    if( input != null )
+    {
+      input.text = value;
+      input.onEndEdit.Invoke( value );
+    }
+    else if( dropdown != null )
+    {
+      dropdown.value = int.Parse( value );
+    }
+    else
+    {
+      Console.WriteLine( "no input field or drop-down " + path );
+      return;
     }
     Engine.Frame();
   }

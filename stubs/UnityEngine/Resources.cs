@@ -265,6 +265,8 @@ namespace UnityEngine.SceneManagement
   public static class SceneManager
   {
     private static string s_active = string.Empty;
+    // the root objects of each scene loaded additively, for UnloadSceneAsync
+    private static Dictionary<string, List<GameObject>> s_additive = new Dictionary<string, List<GameObject>>();
 
     public static Scene GetActiveScene() { return new Scene { name = s_active }; }
 
@@ -290,13 +292,35 @@ namespace UnityEngine.SceneManagement
       {
         s_active = sceneName;
         Engine.ClearScene();
+        s_additive.Clear();
       }
-      foreach( GameObject root in PlainFormat.Read( lines , true ) )
+      List<GameObject> roots = PlainFormat.Read( lines , true );
+      if( mode == LoadSceneMode.Additive )
+      {
+        s_additive[sceneName] = roots;
+      }
+      foreach( GameObject root in roots )
       {
         Engine.SetAsset( root , false );
         Engine.AddRoot( root );
         Engine.Arrived( root );
       }
+    }
+
+    // An additive scene's root objects are destroyed; null for a scene not loaded so.
+    public static AsyncOperation UnloadSceneAsync( string sceneName )
+    {
+      List<GameObject> roots;
+      if( !s_additive.TryGetValue( sceneName , out roots ) )
+      {
+        return null;
+      }
+      s_additive.Remove( sceneName );
+      foreach( GameObject root in roots )
+      {
+        Object.DestroyImmediate( root );
+      }
+      return new AsyncOperation { isDone = true };
     }
 
     public static AsyncOperation LoadSceneAsync( string sceneName )

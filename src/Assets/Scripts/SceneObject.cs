@@ -52,6 +52,15 @@ public class SceneObject : MonoBehaviour
     public IEnumerator LoadFromFile(string assetFile, string lightmapFile)
     {
         m_IsLoadDone = false;
+        // the hall loaded before goes, with its bundles and lights
+        if (!string.IsNullOrEmpty(m_SceneName))
+        {
+            yield return SceneManager.UnloadSceneAsync(m_SceneName);
+            m_SceneName = string.Empty;
+        }
+        UnloadBundles();
+        m_HallLights.Clear();
+        m_CookieLights.Clear();
         if (!string.IsNullOrEmpty(lightmapFile) && File.Exists(lightmapFile))
         {
             m_LightmapBundle = AssetBundle.LoadFromFile(lightmapFile);
@@ -122,13 +131,20 @@ public class SceneObject : MonoBehaviour
 
     void OnDestroy()
     {
+        UnloadBundles();
+    }
+
+    private void UnloadBundles()
+    {
         if (m_SceneBundle != null)
         {
             m_SceneBundle.Unload(false);
+            m_SceneBundle = null;
         }
         if (m_LightmapBundle != null)
         {
             m_LightmapBundle.Unload(false);
+            m_LightmapBundle = null;
         }
     }
 }

@@ -87,6 +87,18 @@ public static class ThingDownload
     }
   }
 
+  /// <summary>
+  /// Asks for a hall (API_HallLayoutInfoUrl + id), as the banquet hall panel picks one, and hands on its item, or
+  /// null for an unknown hall.
+  /// </summary>
+  public static IEnumerator RequestHall( string id , System.Action<RDHallItem> onHall )
+  {
+    MyWebRequest request = RequestData.Request( MyGlobal.API_HallLayoutInfoUrl + id );
+    yield return request;
+    HallData data = RequestData.ReadData<HallData>( request );
+    onHall( data != null ? GetHallItem( data ) : null );
+  }
+
   private static RDHallItem GetHallItem( HallData data )
   {
     var hall = new RDHallItem();

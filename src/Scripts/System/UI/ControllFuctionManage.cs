@@ -27,6 +27,25 @@ public class ControllFuctionManage : MonoBehaviour
         modle2DAnd3DNode = transform.Find("Modle2DAnd3D").gameObject;
         m_3DToggle = modle2DAnd3DNode.transform.Find("3DToggle").GetComponent<Toggle>();
         m_2DToggle = modle2DAnd3DNode.transform.Find("2DToggle").GetComponent<Toggle>();
+        m_3DToggle.onValueChanged.AddListener(On3DToggle);
+        m_2DToggle.onValueChanged.AddListener(On2DToggle);
+    }
+
+    // The switch clicked: the 3D scene, or the 2D hall over the copy image shown last.
+    private void On3DToggle(bool isOn)
+    {
+        if (isOn && !m_3DSceneNode.activeSelf)
+        {
+            FindUIObject.Show3DSceneUIPlane(true, copyUrl);
+        }
+    }
+
+    private void On2DToggle(bool isOn)
+    {
+        if (isOn && !m_2DHallNode.activeSelf)
+        {
+            FindUIObject.Show3DSceneUIPlane(false, copyUrl);
+        }
     }
 
     /// <summary>

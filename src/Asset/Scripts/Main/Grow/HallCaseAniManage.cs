@@ -95,6 +95,10 @@ public class HallCaseAniManage
 
                 m_casedAniManage.OnAniPlay();
             }
+            else
+            {
+                ShowAreaNodeOfNoAni();
+            }
         }
     }
 
@@ -125,6 +129,7 @@ public class HallCaseAniManage
         }
         else
         {
+            ShowAreaNodeOfNoAni();
             OnGrowAnimateEnd();
         }
     }

@@ -691,25 +691,6 @@ public class InputSliderManage : MonoBehaviour
 			SetPropertyShow (sampThingRect);
 			SetLeftContentHeight (sampThingRect);
 
-			Quaternion currentRotation = currentTrans.rotation;
-			currentTrans.rotation = Quaternion.identity;
-			//GetComponentsInChildren inculdes itself.
-			Renderer[] renders = currentTrans.GetComponentsInChildren<Renderer> ();
-			Bounds tmpBounds = new Bounds(currentTrans.position,Vector3.zero);
-
-			foreach(Renderer temp in renders) {
-				if(!temp.name.EndsWith("_view") && !temp.name.EndsWith("_shadow")) {
-					tmpBounds.Encapsulate(temp.bounds);
-				}
-			}
-
-			currentBounds.size = new Vector3(tmpBounds.size.x/currentTrans.localScale.x,tmpBounds.size.y/currentTrans.localScale.y,tmpBounds.size.z/currentTrans.localScale.z);
-			currentTrans.rotation = currentRotation;
-
-			m_Length = currentTrans.localScale.x * currentBounds.size.x * 100f;
-			m_Height = currentTrans.localScale.y * currentBounds.size.y * 100f;
-			m_Width = currentTrans.localScale.z * currentBounds.size.z * 100f;
-			SendEvent ();
 			break;
 		case ThingBlendType.Blend:
 			propertyNodeRect.gameObject.SetActive (false);
@@ -719,6 +700,26 @@ public class InputSliderManage : MonoBehaviour
 		default:
 			break; 
 		}
+
+		Quaternion currentRotation = currentTrans.rotation;
+		currentTrans.rotation = Quaternion.identity;
+		//GetComponentsInChildren inculdes itself.
+		Renderer[] renders = currentTrans.GetComponentsInChildren<Renderer> ();
+		Bounds tmpBounds = new Bounds(currentTrans.position,Vector3.zero);
+
+		foreach(Renderer temp in renders) {
+			if(!temp.name.EndsWith("_view") && !temp.name.EndsWith("_shadow")) {
+				tmpBounds.Encapsulate(temp.bounds);
+			}
+		}
+
+		currentBounds.size = new Vector3(tmpBounds.size.x/currentTrans.localScale.x,tmpBounds.size.y/currentTrans.localScale.y,tmpBounds.size.z/currentTrans.localScale.z);
+		currentTrans.rotation = currentRotation;
+
+		m_Length = currentTrans.localScale.x * currentBounds.size.x * 100f;
+		m_Height = currentTrans.localScale.y * currentBounds.size.y * 100f;
+		m_Width = currentTrans.localScale.z * currentBounds.size.z * 100f;
+		SendEvent ();
 	}
 
 	void SetPropertyShow (RectTransform rectTrans)

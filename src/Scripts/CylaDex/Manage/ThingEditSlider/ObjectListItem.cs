@@ -1,7 +1,8 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 
-// A row of the scene object list: the thing it stands for.
-public class ObjectListItem : MonoBehaviour
+// A row of the scene object list: the thing it stands for; a click selects the thing.
+public class ObjectListItem : MonoBehaviour, IPointerClickHandler
 {
     private ThingObject m_ThingObject;
 
@@ -13,5 +14,13 @@ public class ObjectListItem : MonoBehaviour
     public ThingObject GetThingObject()
     {
         return m_ThingObject;
+    }
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        if (m_ThingObject)
+        {
+            SelectThing.SelectObject(m_ThingObject.gameOjbect.transform);
+        }
     }
 }
