@@ -1,13 +1,15 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml;
 using AnimatSpace;
 using DrawLineUtility;
 using FenvoVan;
 using UnityEngine;
 using Xunit;
 
-// L2, L3, E13 and the hall part of V7, on the style table and prefabs under Resources: ceilings, the decoration
-// stretch, the hall's grow animation, the stage light show.
+// V8, L2, L3, E13 and the hall part of V7, on the style table and prefabs under Resources: the hall built from its
+// plan, ceilings, the decoration stretch, the hall's grow animation, the stage light show.
 public class HallTests
 {
     private class FloatNear : IEqualityComparer<float>
@@ -16,15 +18,75 @@ public class HallTests
         public int GetHashCode(float f) { return 0; }
     }
 
-    // A style's prefab, found through the style table, in the scene.
-    private static GameObject Style(HallElementType type, string name, Transform parent = null)
+    private static void ReadStyles()
     {
         System.Collections.IEnumerator read = UtilityStruct.Instance.LoadStyleData();
         while (read.MoveNext())
         {
         }
+    }
+
+    // A style's prefab, found through the style table, in the scene.
+    private static GameObject Style(HallElementType type, string name, Transform parent = null)
+    {
+        ReadStyles();
         StylePrefab style = UtilityStruct.Instance.GetHallTyple(type).GetStylePrefab(name, true);
         return Object.Instantiate(Resources.Load<GameObject>(UtilityStruct.Instance.ResRoot + style.template1Path), parent);
+    }
+
+    private static string Data(string dir, string file)
+    {
+        return Path.Combine(Path.GetDirectoryName(typeof(HallTests).Assembly.Location), "data", dir, file);
+    }
+
+    // A clean scene and the sample plan read from its hall file as LoadDiyScene reads it.
+    private static void SamplePlan()
+    {
+        TestHost.Init();
+        Engine.ClearScene();
+        Engine.errors.Clear();
+        var plan = new XmlDocument();
+        plan.Load(Data("hall", "sample_hall.xml"));
+        CloseRegionManager.Instance.LoadFromXml(plan.SelectSingleNode("WeddingHall").ChildNodes, true);
+        ReadStyles();
+    }
+
+    // The hall that Hall3D (on "WsHall3D", started) builds from the plan.
+    private static Hall3D BuildHall(bool grow)
+    {
+        GrowHallManager.Instance.EnableGrow = true;
+        GrowHallManager.Instance.HasGrowHall = grow;
+        Hall3D hall3D = new GameObject("WsHall3D").AddComponent<Hall3D>();
+        Engine.Frame();
+        hall3D.MakeHall3D();
+        Engine.Frame();
+        return hall3D;
+    }
+
+    private static Bounds RendererBounds(Transform node)
+    {
+        Renderer[] renderers = node.GetComponentsInChildren<Renderer>();
+        Bounds bounds = renderers[0].bounds;
+        foreach (Renderer r in renderers)
+        {
+            bounds.Encapsulate(r.bounds);
+        }
+        return bounds;
+    }
+
+    // Whether the stretches [x, y] cover [from, to] with no gap over 1 cm.
+    private static bool Covers(IEnumerable<Vector2> spans, float from, float to)
+    {
+        float reach = from;
+        foreach (Vector2 span in spans.OrderBy(s => s.x))
+        {
+            if (span.x > reach + 0.01f)
+            {
+                break;
+            }
+            reach = Mathf.Max(reach, span.y);
+        }
+        return reach >= to - 0.01f;
     }
 
     private static float[] Ys(Transform node, string prefix)
@@ -47,9 +109,125 @@ public class HallTests
         }
     }
 
+    private static bool Near(Vector3 a, Vector3 b)
+    {
+        return Vector3.Distance(a, b) < 1e-3f;
+    }
+
     private static void AssertAngle(float expected, float angle)
     {
         Assert.True(Mathf.Abs(((angle - expected) % 360 + 540) % 360 - 180) < 0.5f, expected + " expected, " + angle + " found");
+    }
+
+    [Fact]
+    public void MakeHall3DBuildsTheSamplePlanCentred()
+    {
+        SamplePlan();
+        Hall3D hall3D = BuildHall(false);
+        Transform hall = hall3D.transform.Find("hall");
+        Vector3 root = hall3D.hallRootPosition;
+        CloseRegionManager plan = CloseRegionManager.Instance;
+        List<CRThing> doors = plan.thingList.Where(t => t.type == CRThingType.DoubleDoor || t.type == CRThingType.SingleDoor).ToList();
+
+        // Along each wall of each region, the pieces facing into it (pilasters and corner fillers aside) cover the wall
+        // from corner to corner but for the openings of its doors, and none reaches past a corner or into an opening.
+        foreach (CRRegion region in plan.regionList)
+        {
+            for (int i = 0; i < region.withPoints.Count; i++)
+            {
+                CRPoint a = region.withPoints[i], b = region.withPoints[(i + 1) % region.withPoints.Count];
+                int deco;
+                plan.GetWallDecoStyle(a, b, out deco);
+                if (deco != 0)
+                {
+                    continue;
+                }
+                Vector3 start = new Vector3(a.x, 0, a.y) * 0.001f + root;
+                float length = Vector2.Distance(a.point, b.point) * 0.001f;
+                Vector3 along = new Vector3(b.x - a.x, 0, b.y - a.y).normalized;
+                Vector3 inward = new Vector3(along.z, 0, -along.x);
+                var spans = new List<Vector2>();
+                foreach (Transform piece in hall.Find("wall"))
+                {
+                    Bounds bounds = RendererBounds(piece);
+                    float off = Vector3.Dot(bounds.center - start, inward);
+                    float s0 = Vector3.Dot(bounds.min - start, along), s1 = Vector3.Dot(bounds.max - start, along);
+                    if (!piece.name.StartsWith("WallPillar") && off > 0 && off < 0.45f && s0 + s1 > -2e-3f && s0 + s1 < 2 * length + 2e-3f)
+                    {
+                        spans.Add(new Vector2(Mathf.Min(s0, s1), Mathf.Max(s0, s1)));
+                    }
+                }
+                var openings = doors.Where(d => CRUtility.IsInRectangle(d.position, a.point, b.point)).Select(d => new Vector2(Vector2.Distance(a.point, d.position) - d.size * 0.5f, Vector2.Distance(a.point, d.position) + d.size * 0.5f) * 0.001f).OrderBy(o => o.x).ToList();
+                var walls = new List<Vector2>();
+                float from = 0;
+                foreach (Vector2 opening in openings)
+                {
+                    walls.Add(new Vector2(from, opening.x));
+                    from = opening.y;
+                }
+                walls.Add(new Vector2(from, length));
+                string edge = region.name + " " + a.point + "-" + b.point;
+                Assert.True(walls.All(w => Covers(spans, w.x, w.y)), edge + " not covered");
+                Assert.True(spans.All(s => s.x > -0.01f && s.y < length + 0.01f && openings.All(o => s.y < o.x + 0.01f || s.x > o.y - 0.01f)), edge + " overrun");
+            }
+        }
+
+        // The double door, in the wall between the hall and the corridor, built from each side facing into its region, its
+        // two leaves opened on the side it opens to (rotateAngle 90: +y, the corridor); the single door in the outside
+        // wall built once, closed.
+        MultiDoorProperty[] built = hall.Find("door").GetComponentsInChildren<MultiDoorProperty>();
+        Assert.Equal(3, built.Length);
+        MultiDoorProperty[] dual = built.Where(d => Vector3.Distance(d.transform.position, new Vector3(20, 0, 6) + root) < 1e-3f).OrderBy(d => d.transform.forward.x).ToArray();
+        Assert.Equal(2, dual.Length);
+        AssertNear(new[] { Vector3.left, Vector3.right }, dual.Select(d => d.transform.forward).ToArray());
+        Assert.All(dual, d => Assert.Equal(new object[] { MultiDoorProperty.DoorType.DualDoor, true, false, DoorProperty.OpenDoorType.Door_Minus90, DoorProperty.OpenDoorType.Door_Plus90 },
+            new object[] { d.doorType, d.twoDoor.gameObject.activeSelf, d.singleDoor.gameObject.activeSelf, d.twoDoor.openDoorType, d.twoDoor.openDoorType_1 }));
+        Assert.Equal(new[] { false, true }, dual.Select(d => d.twoDoor.openDoorObj.activeSelf && d.twoDoor.openDoorObj_1.activeSelf));
+        MultiDoorProperty single = built.Single(d => Vector3.Distance(d.transform.position, new Vector3(24, 0, 3) + root) < 1e-3f);
+        Assert.Equal(new object[] { MultiDoorProperty.DoorType.SingleDoor, true, false, DoorProperty.OpenDoorType.Close },
+            new object[] { single.doorType, single.singleDoor.gameObject.activeSelf, single.twoDoor.gameObject.activeSelf, single.singleDoor.openDoorType });
+        AssertNear(new[] { Vector3.left }, new[] { single.transform.forward });
+
+        // The pillar, of the plan's size, the hall's height.
+        Transform pillar = hall.Find("pillar").GetChild(0);
+        AssertNear(new[] { new Vector3(6, 0, 6) + root, new Vector3(0.6f, 1, 0.6f) }, new[] { pillar.position, pillar.localScale });
+        Assert.Equal(6f, RendererBounds(pillar).max.y, 3);
+
+        // Each rectangle of each region: a ceiling at the region's height 0.3 m inside the walls, tiled within it, and
+        // floor tiles covering it.
+        MultiSkyProperty[] ceilings = hall.Find("skyFloor").GetComponentsInChildren<MultiSkyProperty>();
+        Transform[] floors = hall.Find("floor").Cast<Transform>().ToArray();
+        int rects = 0;
+        foreach (CRRegion region in plan.regionList)
+        {
+            foreach (Rect rect in plan.SplitRegionToRectangles(region))
+            {
+                rects++;
+                Vector3 corner = new Vector3(rect.xMin * 0.001f + 0.3f, region.hallHeight * 0.001f, rect.yMax * 0.001f - 0.3f) + root;
+                MultiSkyProperty ceiling = ceilings.Single(c => Vector3.Distance(c.transform.position, corner) < 1e-3f);
+                Assert.Equal(new[] { rect.width * 0.001f - 0.6f, rect.height * 0.001f - 0.6f }, new[] { ceiling.Length, ceiling.Width }, new FloatNear());
+                Vector3[] tiles = Centres(ceiling, "Main(Clone)");
+                Assert.NotEmpty(tiles);
+                Assert.All(tiles, t => Assert.True(t.x > 1.2f && t.x < ceiling.Length - 1.2f && t.z < -1.2f && t.z > 1.2f - ceiling.Width));
+                Transform floor = floors.Single(f => Vector3.Distance(f.position, new Vector3(rect.xMin * 0.001f, 0, rect.yMax * 0.001f) + root) < 1e-3f);
+                Bounds[] floorTiles = floor.GetComponentsInChildren<Renderer>().Select(r => r.bounds).ToArray();
+                Assert.Equal(rect.width * rect.height * 1e-6f, floorTiles.Sum(t => t.size.x * t.size.z), 2);
+                Assert.All(floorTiles, t => Assert.True(t.min.x > rect.xMin * 0.001f + root.x - 1e-3f && t.max.x < rect.xMax * 0.001f + root.x + 1e-3f && t.min.z > rect.yMin * 0.001f + root.z - 1e-3f && t.max.z < rect.yMax * 0.001f + root.z + 1e-3f));
+            }
+        }
+        Assert.Equal(new[] { rects, rects }, new[] { ceilings.Length, floors.Length });
+
+        // Lights on a 10 m grid at half height, none within 5 m of another.
+        Vector3[] lights = hall.Find("light").Cast<Transform>().Select(t => t.position - root).ToArray();
+        AssertNear(new[] { new Vector3(5, 3, 6), new Vector3(15, 3, 6), new Vector3(22, 2, 6) }, lights);
+        Assert.True(lights.All(l => lights.All(m => m == l || Vector3.Distance(l, m) >= 5)));
+
+        // Centred: the hall's middle at the origin (within the unit box that Hall3D's bounds start from, at the plan's
+        // origin).
+        Bounds all = RendererBounds(hall);
+        Assert.Equal(root, hall.localPosition);
+        Assert.True(Mathf.Abs(all.center.x) < 0.3f && Mathf.Abs(all.center.z) < 0.3f, all.center.ToString());
+        Assert.Empty(Engine.errors);
     }
 
     [Fact]
@@ -126,6 +304,24 @@ public class HallTests
         Vector3[] around = Centres(blend, "Ceil2(Clone)");
         Assert.NotEmpty(around);
         Assert.All(around, c => Assert.True(c.x > 0 && c.x < 10 && c.z < 0 && c.z > -6 && (Mathf.Abs(c.x - 5) > 1.2f || Mathf.Abs(c.z + 3) > 1.2f)));
+
+        // Single, layout 6 with style strips, one tile wide: as many tiles as fit with their strips, within the board.
+        MultiSkyProperty column = Style(HallElementType.SkyBoard, "Sky1", ceiling).GetComponent<MultiSkyProperty>();
+        column.Length = 4;
+        column.Width = 7.3f;
+        AlgorithmUtility.Instance.SortMethod(column, 0, 0, SortType.SORT_6, FillThingType.OnlyThing, true);
+        Vector3[] tiles = Centres(column, "Main(Clone)");
+        Assert.Equal(2, tiles.Length);
+        Assert.All(tiles, c => Assert.InRange(c.z, -7.3f + 1.2f, -1.2f));
+
+        // Blend, layout 9: rows of each tile, the filler beside them textured to its size.
+        MultiSkyProperty rows = Style(HallElementType.SkyBoard, "Sky1", ceiling).GetComponent<MultiSkyProperty>();
+        rows.Length = 10;
+        rows.Width = 6;
+        AlgorithmUtility.Instance.SortMethod(rows, 0, 1, SortType.SORT_9, FillThingType.BlendThing);
+        Transform[] fills = rows.GetComponentsInChildren<Transform>().Where(t => t.name == "Fill(Clone)").ToArray();
+        Assert.NotEmpty(fills);
+        Assert.All(fills, f => Assert.Equal(new Vector4(f.localScale.x, f.localScale.z, 0, 0), f.GetComponentInChildren<MeshRenderer>().materials[0].GetVector("_Tiling")));
     }
 
     [Fact]
@@ -194,6 +390,163 @@ public class HallTests
             Assert.True(sky.transform.Cast<Transform>().Where(t => t.name.EndsWith("(Clone)")).All(t => t.gameObject.activeSelf && t.localPosition.y == 0));
             Assert.True(door.twoDoor.gameObject.activeSelf && !door.singleDoor.gameObject.activeSelf);
         }
+        Assert.Empty(Engine.errors);
+    }
+
+    // The viewer's objects for the grow as its scene and LoadDiyScene hold them: the player, its camera with the brain
+    // (off), the virtual camera following its target and aiming at its centre, and "GrowAnimate".
+    private static Transform GrowObjects()
+    {
+        Transform camera = new GameObject("FirstPersonCharacter").transform;
+        camera.SetParent(new GameObject("Player").transform);
+        camera.localPosition = new Vector3(0, 1.8f, 0);
+        camera.gameObject.AddComponent<Camera>();
+        camera.gameObject.AddComponent<Cinemachine.CinemachineBrain>().enabled = false;
+        var virtualCamera = new GameObject("VirtualCamera").AddComponent<Cinemachine.CinemachineVirtualCamera>();
+        virtualCamera.m_Follow = new GameObject("CameraTarget").transform;
+        virtualCamera.m_LookAt = new GameObject("CameraCenter").transform;
+        virtualCamera.m_Follow.SetParent(virtualCamera.transform);
+        virtualCamera.m_LookAt.SetParent(virtualCamera.transform);
+        GameObject grow = new GameObject("GrowAnimate");
+        grow.AddComponent<CaseAniManageTime>();
+        grow.AddComponent<HallAniManageTime>();
+        grow.AddComponent<CameraMoveAni>();
+        return camera;
+    }
+
+    // diyScene's start of the grow; counts the ends it is told of.
+    private static int[] PlayGrow()
+    {
+        GameObject grow = GameObject.Find("GrowAnimate");
+        HallCaseAniManage.Instance.PlayCaseHallAni(grow.GetComponent<CaseAniManageTime>(), grow.GetComponent<HallAniManageTime>());
+        int[] ends = { 0 };
+        HallCaseAniManage.Instance.OnPlayEnd += () => ends[0]++;
+        return ends;
+    }
+
+    // The viewer's grow as LoadDiyScene and diyScene set it up: the grow objects, the case "WaCase", the sample hall
+    // built, anchored, the sample case (its stage growing: the arch from below at layer 2, the prop zoomed at layer 3)
+    // loaded into it, the player at the hall's camera anchor.
+    private static WeddingAreaCase GrowScene(bool hallGrows, out Hall3D hall3D, out Transform camera)
+    {
+        SamplePlan();
+        camera = GrowObjects();
+        WeddingAreaCase wc = new GameObject("WaCase").AddComponent<WeddingAreaCase>();
+        wc.InitCase("WaCase", "方案", false);
+        hall3D = BuildHall(hallGrows);
+
+        CloseRegionManager plan = CloseRegionManager.Instance;
+        wc.SetAreaAnchorFromHall2D(plan.thingList, plan.tableList, plan.GetRegionWithType(true), hall3D.hallRootPosition, plan.tableList.Count);
+        string lamp = ThingDownload.GetThingLocalFile("5001", "lamp.unity3d", RDThingType.Thing);
+        Directory.CreateDirectory(Path.GetDirectoryName(lamp));
+        File.Copy(Data("case", "lamp.unity3d"), lamp, true);
+        ThingManager.UnloadAssetBundles();
+        ShaderPropertyTable.InitShaderProperty();
+        var item = new RDCaseItem(false);
+        item.thingList["5001"] = new RDThingAsset { id = "5001", asset_file = "lamp.unity3d" };
+        var doc = new XmlDocument();
+        doc.Load(Data("case", "sample_case.xml"));
+        GrowThingManager.Instance.EnableGrow = true;
+        wc.StartCoroutine(wc.LoadFromXml((XmlElement)doc.SelectSingleNode("WeddingCase/WeddingAreas"), item));
+        Assert.True(Engine.RunUntil(() => wc.IsLoadDone, 100));
+        wc.SwitchWorkingArea(WeddingAreaType.Hall);
+        AnchorObject anchor = wc.GetArea(WeddingAreaType.Hall).cameraAnchor;
+        camera.parent.position = new Vector3(anchor.position.x, 0, anchor.position.z);
+        return wc;
+    }
+
+    // The parts Hall3D builds and the grow shows: walls, doors, pillars, ceilings, floors.
+    private static GameObject[] HallParts(Hall3D hall3D)
+    {
+        return new[] { "wall", "door", "pillar", "skyFloor", "floor" }.SelectMany(n => hall3D.transform.Find("hall/" + n).Cast<Transform>()).Select(t => t.gameObject).ToArray();
+    }
+
+    [Fact]
+    public void TheHallGrowsThenTheCameraMovesInThenTheStageRises()
+    {
+        Hall3D hall3D;
+        Transform camera;
+        WeddingAreaCase wc = GrowScene(true, out hall3D, out camera);
+        GameObject[] parts = HallParts(hall3D);
+        Assert.True(parts.Length > 100 && parts.All(p => !p.activeSelf));
+        WeddingArea stage = wc.GetArea(WeddingAreaType.Stage);
+        Transform arch = stage.ThingList[0].transform, prop = stage.ThingList[1].transform;
+        Vector3 archAt = arch.position;
+        Transform wall = hall3D.transform.Find("hall/wall").GetChild(0);
+        Vector3 wallAt = wall.position;
+
+        int[] ends = PlayGrow();
+        Engine.Frame();
+        // The wall, its stand-in growing first, waits a metre out to slide in; the stage waits below, the prop unseen;
+        // the camera looks on from high above the hall.
+        Assert.True(Near(wallAt + wall.forward, wall.position) && Near(archAt + new Vector3(0, -0.8f, 0), arch.position));
+        Assert.Equal(Vector3.zero, prop.localScale);
+        Assert.True(camera.position.y > 10);
+        Assert.True(Engine.RunUntil(() => Near(wall.position, wallAt), 300));
+
+        // The camera comes down to where the player stands; then the stage rises, the arch (layer 2) first, the prop
+        // (layer 3) after it.
+        Vector3 eye = new Vector3(camera.parent.position.x, 1.5f, camera.parent.position.z);
+        Assert.True(Engine.RunUntil(() => !Near(arch.position, archAt + new Vector3(0, -0.8f, 0)), 300));
+        Assert.True(Near(camera.position, eye), camera.position.ToString());
+        Assert.False(camera.GetComponent<Cinemachine.CinemachineBrain>().enabled);
+        Assert.Equal(Vector3.zero, prop.localScale);
+        Assert.True(Engine.RunUntil(() => prop.localScale != Vector3.zero, 30));
+        Assert.True(arch.position.y < archAt.y);
+
+        Assert.True(Engine.RunUntil(() => ends[0] > 0, 300));
+        Engine.Wait(5);
+        Assert.Equal(1, ends[0]);
+        Assert.True(Near(archAt, arch.position) && Near(Vector3.one, prop.localScale));
+        // The hall in place, every part shown, the stand-ins and the platform gone.
+        Assert.False(GameObject.Find("GrowAnimate").GetComponent<HallAniManageTime>().IsPlaying());
+        Assert.True(parts.All(p => p.activeSelf));
+        Assert.True(GameObject.Find("AniRoot").transform.Cast<Transform>().All(t => !t.gameObject.activeSelf));
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void WithoutAGrowHallOnlyTheCaseGrows()
+    {
+        Hall3D hall3D;
+        Transform camera;
+        WeddingAreaCase wc = GrowScene(false, out hall3D, out camera);
+        Transform arch = wc.GetArea(WeddingAreaType.Stage).ThingList[0].transform;
+        Vector3 archAt = arch.position, cameraAt = camera.position;
+        GameObject lamp = wc.GetArea(WeddingAreaType.MainTable).ThingList[0].gameObject;
+
+        int[] ends = PlayGrow();
+        Engine.Frame();
+        // The stage rises at once; what does not grow waits hidden; the hall stands, the camera stays with the player.
+        Assert.True(arch.position.y < archAt.y && !lamp.activeInHierarchy);
+        Assert.True(Engine.RunUntil(() => ends[0] > 0, 300));
+        Engine.Wait(3);
+        Assert.Equal(1, ends[0]);
+        Assert.True(Near(archAt, arch.position) && lamp.activeInHierarchy);
+        Assert.True(HallParts(hall3D).All(p => p.activeSelf) && GameObject.Find("AniRoot").transform.childCount == 0);
+        Assert.True(Near(cameraAt, camera.position) && !camera.GetComponent<Cinemachine.CinemachineBrain>().enabled);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void AGrowWithNothingToGrowStillEnds()
+    {
+        // A layout hall whose plan holds nothing, and no grow things.
+        TestHost.Init();
+        Engine.ClearScene();
+        Engine.errors.Clear();
+        var plan = new XmlDocument();
+        plan.LoadXml("<WeddingHall/>");
+        CloseRegionManager.Instance.LoadFromXml(plan.DocumentElement.ChildNodes, true);
+        ReadStyles();
+        GrowObjects();
+        GrowThingManager.Instance.ClearAll();
+        BuildHall(true);
+        Assert.Empty(GrowHallManager.Instance.GetList());
+
+        int[] ends = PlayGrow();
+        Engine.Wait(3);
+        Assert.Equal(1, ends[0]);
         Assert.Empty(Engine.errors);
     }
 

@@ -850,7 +850,7 @@ namespace DrawLineUtility
             else if (surLength > mainLength && surWidth > mainWidth)
             {
                 computX = (surLength - mLength) * 0.5f;
-                int yCnt = (int)(surWidth / mainWidth);
+                int yCnt = (int)(surWidth / mWidth);
                 computY = (surWidth - yCnt * mWidth + fixSpace) * 0.5f;
 
                 Vector3 mainPos = multiSky.transform.localPosition;
@@ -1342,7 +1342,7 @@ namespace DrawLineUtility
             tmpPos.z -= mainWidth * 0.5f + mComputY;
 
             GameObject styleFillUpThing = GameObject.Instantiate<GameObject>(multiSky.FillObj, tilingObj.transform);
-            Vector3 upDs = new Vector3(mainLength, 1.0f, mComputY);
+            Vector2 upDs = new Vector2(styleFillUpThing.transform.localScale.x, styleFillUpThing.transform.localScale.z);
             styleFillUpThing.transform.localScale = new Vector3(mainLength, 1.0f, mComputY);
             ChangeFillMaterialTexture(styleFillUpThing.transform, upDs, new Vector2(mainLength, mComputY));
             styleFillUpThing.transform.localPosition = new Vector3(tmpPos.x, 0.0f, -mComputY * 0.5f);
@@ -1365,7 +1365,7 @@ namespace DrawLineUtility
             }
 
             GameObject styleFillDwThing = GameObject.Instantiate<GameObject>(multiSky.FillObj, tilingObj.transform);
-            Vector3 dwDs = new Vector3(mainLength, 1.0f, mComputY);
+            Vector2 dwDs = new Vector2(styleFillDwThing.transform.localScale.x, styleFillDwThing.transform.localScale.z);
             styleFillDwThing.transform.localScale = new Vector3(mainLength, 1.0f, mComputY);
             ChangeFillMaterialTexture(styleFillDwThing.transform, dwDs, new Vector2(mainLength, mComputY));
             styleFillDwThing.transform.localPosition = new Vector3(tmpPos.x, 0.0f, -(Width - mComputY * 0.5f));
@@ -1406,9 +1406,9 @@ namespace DrawLineUtility
             tmpPos.z -= mainWidth * 0.5f;
 
             GameObject styleFillUpThing = GameObject.Instantiate<GameObject>(multiSky.FillObj, tilingObj.transform);
-            Vector3 upDs = new Vector3(mComputY, 1.0f, mainWidth);
+            Vector2 upDs = new Vector2(styleFillUpThing.transform.localScale.x, styleFillUpThing.transform.localScale.z);
             styleFillUpThing.transform.localScale = new Vector3(mComputY, 1.0f, mainWidth);
-            ChangeFillMaterialTexture(styleFillUpThing.transform, upDs, new Vector3(mComputY, 1.0f, mainWidth));
+            ChangeFillMaterialTexture(styleFillUpThing.transform, upDs, new Vector2(mComputY, mainWidth));
             styleFillUpThing.transform.localPosition = new Vector3(mComputY * 0.5f, 0.0f, -mainWidth * 0.5f);
 
             for (int i = 0; i < mYCnt; i++)
@@ -1430,9 +1430,9 @@ namespace DrawLineUtility
             }
 
             GameObject styleFillDwThing = GameObject.Instantiate<GameObject>(multiSky.FillObj, tilingObj.transform);
-            Vector3 dwDs = new Vector3(mComputY, 1.0f, mainWidth);
+            Vector2 dwDs = new Vector2(styleFillDwThing.transform.localScale.x, styleFillDwThing.transform.localScale.z);
             styleFillDwThing.transform.localScale = new Vector3(mComputY, 1.0f, mainWidth);
-            ChangeFillMaterialTexture(styleFillDwThing.transform, dwDs, new Vector3(mComputY, 1.0f, mainWidth));
+            ChangeFillMaterialTexture(styleFillDwThing.transform, dwDs, new Vector2(mComputY, mainWidth));
             styleFillDwThing.transform.localPosition = new Vector3(Length - mComputY * 0.5f, 0.0f, tmpPos.z);
         }
 
@@ -1920,7 +1920,7 @@ namespace DrawLineUtility
             else if (surLength > mainLength && surWidth > mainWidth)
             {
                 computX = (surLength - mLength) * 0.5f;
-                int yCnt = (int)(surWidth / mainWidth);
+                int yCnt = (int)(surWidth / mWidth);
                 computY = (surWidth - yCnt * mWidth + fixSpace) * 0.5f;
 
                 Vector3 mainPos = multiSky.transform.localPosition;

@@ -1,6 +1,6 @@
 // Stand-in for DOTween's Sequence (DG.Tweening; the DOTween package is not here): tweens inserted at times on one
 // timeline. A nested tween runs only through its Sequence, starts (takes its start values) when the timeline first
-// reaches its insert time, and fires its own onComplete when it ends there.
+// reaches its insert time, and fires its own onComplete when the timeline reaches or passes its end.
 using System.Collections.Generic;
 using DG.Tweening.Core;
 using DG.Tweening.Core.Easing;
@@ -155,6 +155,11 @@ namespace DG.Tweening
           continue;
         }
         float gotoPos = toPos - t.sequencedPosition;
+        if( !backwards && toPos >= t.sequencedEndPosition )
+        {
+          // Past its end (the subtraction can fall a hair short of it on the fixed frame step): at its end.
+          gotoPos = t.duration * t.loops;
+        }
         if( TweenManager.Goto( t , gotoPos < 0f ? 0f : gotoPos , updateMode ) )
         {
           // A nested tween failed (its target is gone): DOTween keeps the Sequence going without it, unless

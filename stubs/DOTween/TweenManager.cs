@@ -127,7 +127,7 @@ namespace DG.Tweening.Core
       t.isPlaying = false;
       int toCompletedLoops = t.duration <= 0f ? 1 : (int)Math.Floor( to / t.duration );
       float toPosition = t.duration <= 0f ? 0f : to % t.duration;
-      if( t.loops != -1 && toCompletedLoops >= t.loops )
+      if( t.loops != -1 && ( toCompletedLoops >= t.loops || to >= t.duration * t.loops ) )
       {
         toCompletedLoops = t.loops;
         toPosition = t.duration;

@@ -2018,7 +2018,7 @@ public class Hall3D : MonoBehaviour
                         //余数 ending
 
                         //柱子1添加
-                        if (tempLength > length && withceil == 1)
+                        if (withceil == 1)
                         {
                             currValue -= w1 * 0.5f;
                         }

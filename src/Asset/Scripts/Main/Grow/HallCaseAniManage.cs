@@ -81,6 +81,10 @@ public class HallCaseAniManage
 
                     m_casedAniManage.OnAniPlay();
                 }
+                else
+                {
+                    m_casedAniManage.OnAniPlay();
+                }
             }
         }
         else
