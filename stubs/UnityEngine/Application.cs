@@ -7,8 +7,6 @@ namespace UnityEngine
 
     public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
 
-    public static string dataPath = System.AppDomain.CurrentDomain.BaseDirectory;
-
     public static string streamingAssetsPath = System.IO.Path.Combine( System.AppDomain.CurrentDomain.BaseDirectory , "StreamingAssets" );
 
     public static string persistentDataPath

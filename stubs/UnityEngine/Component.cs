@@ -215,12 +215,5 @@ namespace UnityEngine
     {
       m_invokes.RemoveAll( i => i.Key == methodName );
     }
-
-    public bool IsInvoking( string methodName )
-    {
-      return m_invokes.Exists( i => i.Key == methodName );
-    }
-
-    public static void print( object message ) { Debug.Log( message ); }
   }
 }

@@ -67,8 +67,6 @@ namespace UnityEngine
     public virtual bool isDone { get; internal set; }
 
     public virtual float progress { get { return isDone ? 1f : 0f; } }
-
-    public bool allowSceneActivation { get; set; }
   }
 
   public sealed class Coroutine : YieldInstruction

@@ -389,15 +389,12 @@ namespace UnityEngine
       mb.m_destroyed = true;
     }
 
-    // Removes every object of the scene but those kept across loads.
+    // Removes every object of the scene.
     public static void ClearScene()
     {
       foreach( GameObject root in s_roots.ToArray() )
       {
-        if( !root.m_keepOnLoad )
-        {
-          DestroyNow( root );
-        }
+        DestroyNow( root );
       }
       s_pendingDestroy.Clear();
     }

@@ -11,7 +11,6 @@ namespace UnityEngine
     [NonSerialized] internal Transform m_transform;
     [NonSerialized] internal bool m_activeSelf = true;
     [NonSerialized] internal bool m_isAsset;
-    [NonSerialized] internal bool m_keepOnLoad;
     [NonSerialized] internal int m_layer;
     [NonSerialized] internal string m_tag = "Untagged";
 
@@ -68,8 +67,6 @@ namespace UnityEngine
         return true;
       }
     }
-
-    public bool isStatic { get; set; }
 
     public int layer
     {

@@ -31,8 +31,6 @@ namespace UnityEngine
     public static bool GetKeyDown( KeyCode key ) { return s_down.Contains( key.ToString() ); }
     public static bool GetKeyUp( KeyCode key ) { return s_up.Contains( key.ToString() ); }
 
-    public static bool GetButton( string name ) { return s_held.Contains( name ); }
-    public static bool GetButtonDown( string name ) { return s_down.Contains( name ); }
     public static bool GetButtonUp( string name ) { return s_up.Contains( name ); }
 
     // A set axis holds its value; "Mouse X"/"Mouse Y" follow the mouse and "Mouse ScrollWheel" the wheel otherwise.
@@ -51,8 +49,6 @@ namespace UnityEngine
       }
       return 0f;
     }
-
-    public static float GetAxisRaw( string name ) { return GetAxis( name ); }
 
     public static void HostMouse( float x , float y ) { s_mouse = new Vector3( x , y , 0f ); }
 

@@ -7,10 +7,5 @@ namespace UnityEngine
     {
       return Newtonsoft.Json.JsonConvert.DeserializeObject<T>( json );
     }
-
-    public static string ToJson( object obj )
-    {
-      return Newtonsoft.Json.JsonConvert.SerializeObject( obj );
-    }
   }
 }

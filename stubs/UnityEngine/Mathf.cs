@@ -24,7 +24,6 @@ namespace UnityEngine
     public static float Atan2( float y , float x ) { return (float)Math.Atan2( y , x ); }
     public static float Pow( float f , float p ) { return (float)Math.Pow( f , p ); }
     public static float Floor( float f ) { return (float)Math.Floor( f ); }
-    public static float Ceil( float f ) { return (float)Math.Ceiling( f ); }
     public static float Round( float f ) { return (float)Math.Round( f ); }
     public static int FloorToInt( float f ) { return (int)Math.Floor( f ); }
     public static int CeilToInt( float f ) { return (int)Math.Ceiling( f ); }
@@ -35,10 +34,5 @@ namespace UnityEngine
     public static int Clamp( int value , int min , int max ) { return value < min ? min : value > max ? max : value; }
     public static float Clamp01( float value ) { return Clamp( value , 0f , 1f ); }
     public static float Lerp( float a , float b , float t ) { return a + ( b - a ) * Clamp01( t ); }
-
-    public static bool Approximately( float a , float b )
-    {
-      return Math.Abs( b - a ) < Math.Max( 1E-06f * Math.Max( Math.Abs( a ) , Math.Abs( b ) ) , Epsilon * 8f );
-    }
   }
 }

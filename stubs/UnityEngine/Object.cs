@@ -23,8 +23,6 @@ namespace UnityEngine
       set { m_name = value; }
     }
 
-    public int GetInstanceID() { return m_instanceId; }
-
     private static bool IsNull( Object o )
     {
       return ReferenceEquals( o , null ) || o.m_destroyed;
@@ -105,15 +103,6 @@ namespace UnityEngine
     public static void DestroyImmediate( Object obj , bool allowDestroyingAssets )
     {
       Engine.Destroy( obj , true );
-    }
-
-    public static void DontDestroyOnLoad( Object target )
-    {
-      GameObject go = target as GameObject ?? ( target is Component ? ( (Component)target ).gameObject : null );
-      if( go != null )
-      {
-        go.transform.root.gameObject.m_keepOnLoad = true;
-      }
     }
 
     public static T FindObjectOfType<T>() where T : Object

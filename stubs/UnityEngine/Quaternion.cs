@@ -78,33 +78,6 @@ namespace UnityEngine
 
     public static Quaternion LookRotation( Vector3 forward ) { return LookRotation( forward , Vector3.up ); }
 
-    public static Quaternion Slerp( Quaternion a , Quaternion b , float t )
-    {
-      t = Mathf.Clamp01( t );
-      double dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-      if( dot < 0 )
-      {
-        b = new Quaternion( -b.x , -b.y , -b.z , -b.w );
-        dot = -dot;
-      }
-      double wa, wb;
-      if( dot > 0.9995 )
-      {
-        wa = 1 - t;
-        wb = t;
-      }
-      else
-      {
-        double theta = Math.Acos( dot );
-        double sin = Math.Sin( theta );
-        wa = Math.Sin( ( 1 - t ) * theta ) / sin;
-        wb = Math.Sin( t * theta ) / sin;
-      }
-      var q = new Quaternion( (float)( wa * a.x + wb * b.x ) , (float)( wa * a.y + wb * b.y ) , (float)( wa * a.z + wb * b.z ) , (float)( wa * a.w + wb * b.w ) );
-      float m = (float)Math.Sqrt( q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w );
-      return new Quaternion( q.x / m , q.y / m , q.z / m , q.w / m );
-    }
-
     // Euler angles in degrees, each in [0, 360).
     public Vector3 eulerAngles
     {

@@ -132,12 +132,6 @@ namespace UnityEngine
       return true;
     }
 
-    public static bool ScreenPointToLocalPointInRectangle( RectTransform rect , Vector2 screenPoint , Camera cam , out Vector2 localPoint )
-    {
-      localPoint = rect.InverseTransformPoint( new Vector3( screenPoint.x , screenPoint.y , rect.position.z ) );
-      return true;
-    }
-
     public static bool RectangleContainsScreenPoint( RectTransform rect , Vector2 screenPoint )
     {
       return rect.ContainsScreenPoint( screenPoint );

@@ -181,12 +181,6 @@ namespace UnityEngine
       set { SetTexture( "_MainTex" , value ); }
     }
 
-    public string[] shaderKeywords
-    {
-      get { return new List<string>( m_keywords ).ToArray(); }
-      set { m_keywords = new HashSet<string>( value ); }
-    }
-
     public void EnableKeyword( string keyword ) { m_keywords.Add( keyword ); }
     public void DisableKeyword( string keyword ) { m_keywords.Remove( keyword ); }
     public bool IsKeywordEnabled( string keyword ) { return m_keywords.Contains( keyword ); }
@@ -222,7 +216,6 @@ namespace UnityEngine
     public void SetTexture( string name , Texture value ) { m_values[name] = value; }
 
     public void SetTextureScale( string name , Vector2 value ) { m_values[name + "_ST.scale"] = value; }
-    public Vector2 GetTextureScale( string name ) { return Get<Vector2>( name + "_ST.scale" ); }
   }
 
   public class Texture : Object
@@ -286,13 +279,6 @@ namespace UnityEngine
     ForceVertex = 2,
   }
 
-  public enum LightShadows
-  {
-    None = 0,
-    Hard = 1,
-    Soft = 2,
-  }
-
   public sealed class Light : Behaviour
   {
     public LightType type = LightType.Point;
@@ -302,15 +288,12 @@ namespace UnityEngine
     public float spotAngle = 30f;
     public int cullingMask = -1;
     public LightRenderMode renderMode;
-    public LightShadows shadows;
     public Texture cookie;
   }
 
   public sealed class Camera : Behaviour
   {
     public float fieldOfView = 60f;
-    public float nearClipPlane = 0.3f;
-    public float farClipPlane = 1000f;
     public int cullingMask = -1;
 
     // The first enabled camera tagged "MainCamera".
@@ -339,9 +322,7 @@ namespace UnityEngine
   public sealed class AudioSource : Behaviour
   {
     public AudioClip clip;
-    public float volume = 1f;
     public bool loop;
-    public bool playOnAwake = true;
     [NonSerialized] private bool m_playing;
 
     public bool isPlaying { get { return m_playing && clip != null && isActiveAndEnabled; } }

@@ -149,21 +149,6 @@ namespace UnityEngine
       return null;
     }
 
-    public bool isStreamedSceneAssetBundle
-    {
-      get
-      {
-        foreach( string key in m_sections.Keys )
-        {
-          if( key.StartsWith( "scene:" ) )
-          {
-            return true;
-          }
-        }
-        return false;
-      }
-    }
-
     public string[] GetAllScenePaths()
     {
       var list = new List<string>();
@@ -251,11 +236,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-  public struct Scene
-  {
-    public string name { get; internal set; }
-  }
-
   public enum LoadSceneMode
   {
     Single = 0,
@@ -264,11 +244,8 @@ namespace UnityEngine.SceneManagement
 
   public static class SceneManager
   {
-    private static string s_active = string.Empty;
     // the root objects of each scene loaded additively, for UnloadSceneAsync
     private static Dictionary<string, List<GameObject>> s_additive = new Dictionary<string, List<GameObject>>();
-
-    public static Scene GetActiveScene() { return new Scene { name = s_active }; }
 
     public static void LoadScene( string sceneName )
     {
@@ -281,7 +258,6 @@ namespace UnityEngine.SceneManagement
       List<string> lines = AssetBundle.FindScene( sceneName );
       if( lines == null )
       {
-        s_active = sceneName;
         if( Engine.onLoadScene != null )
         {
           Engine.onLoadScene( sceneName );
@@ -290,7 +266,6 @@ namespace UnityEngine.SceneManagement
       }
       if( mode == LoadSceneMode.Single )
       {
-        s_active = sceneName;
         Engine.ClearScene();
         s_additive.Clear();
       }

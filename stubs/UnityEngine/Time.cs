@@ -7,8 +7,6 @@ namespace UnityEngine
     public static float time { get; private set; }
     public static int frameCount { get; private set; }
     public static float timeScale { get; set; }
-    public static float unscaledDeltaTime { get { return deltaTime; } }
-    public static float realtimeSinceStartup { get { return time; } }
 
     static Time()
     {

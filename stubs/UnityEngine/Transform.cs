@@ -157,12 +157,6 @@ namespace UnityEngine
       return new Vector3( Div( p.x , m_localScale.x ) , Div( p.y , m_localScale.y ) , Div( p.z , m_localScale.z ) );
     }
 
-    public Vector3 TransformDirection( Vector3 direction ) { return rotation * direction; }
-
-    public Vector3 InverseTransformDirection( Vector3 direction ) { return Quaternion.Inverse( rotation ) * direction; }
-
-    public void Translate( Vector3 translation ) { position = position + rotation * translation; }
-
     public void Rotate( Vector3 eulers ) { m_localRotation = m_localRotation * Quaternion.Euler( eulers ); }
 
     public void Rotate( Vector3 axis , float angle ) { m_localRotation = m_localRotation * Quaternion.AngleAxis( angle , axis ); }
@@ -201,8 +195,6 @@ namespace UnityEngine
       return t;
     }
 
-    public Transform FindChild( string path ) { return Find( path ); }
-
     public bool IsChildOf( Transform parent )
     {
       for( Transform t = this; t != null; t = t.m_parent )
@@ -215,11 +207,6 @@ namespace UnityEngine
       return false;
     }
 
-    public int GetSiblingIndex()
-    {
-      return m_parent != null ? m_parent.m_children.IndexOf( this ) : 0;
-    }
-
     public void SetSiblingIndex( int index )
     {
       if( m_parent != null )
@@ -229,17 +216,7 @@ namespace UnityEngine
       }
     }
 
-    public void SetAsFirstSibling() { SetSiblingIndex( 0 ); }
-
     public void SetAsLastSibling() { SetSiblingIndex( int.MaxValue ); }
-
-    public void DetachChildren()
-    {
-      foreach( Transform child in m_children.ToArray() )
-      {
-        child.SetParent( null , true );
-      }
-    }
 
     // The path from the root, as the host's dump prints it.
     internal string Path()

@@ -31,8 +31,6 @@ namespace UnityEngine.Networking
   {
     internal UnityWebRequest m_request;
 
-    public UnityWebRequest webRequest { get { return m_request; } }
-
     public override bool isDone
     {
       get { return m_request.isDone; }
@@ -53,7 +51,6 @@ namespace UnityEngine.Networking
     public long responseCode { get; private set; }
     public bool isDone { get { return m_done; } }
     public bool isNetworkError { get; private set; }
-    public bool isHttpError { get { return responseCode >= 400; } }
     public float downloadProgress { get; private set; }
     public DownloadHandler downloadHandler { get; set; }
     public UploadHandler uploadHandler { get; set; }
