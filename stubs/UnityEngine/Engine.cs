@@ -453,9 +453,16 @@ namespace UnityEngine
       return !mb.m_destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
     }
 
-    // One frame: Start, Update, Invoke, coroutines, LateUpdate, OnGUI, then the destroys of the frame.
+    // One frame: Start, Update, Invoke, coroutines, LateUpdate, OnGUI, then the destroys of the frame. A download
+    // still running holds the frame back (for up to a second of real time), so that it takes the same game time on
+    // any machine and runs repeat.
     public static void Frame()
     {
+      var held = System.Diagnostics.Stopwatch.StartNew();
+      while( pendingIO > 0 && held.ElapsedMilliseconds < 1000 )
+      {
+        System.Threading.Thread.Sleep( 1 );
+      }
       Time.Advance( FrameTime );
       List<MonoBehaviour> behaviours = ActiveBehaviours();
       foreach( MonoBehaviour mb in behaviours )
@@ -545,24 +552,15 @@ namespace UnityEngine
           return true;
         }
         Frame();
-        if( PendingIO() )
-        {
-          System.Threading.Thread.Sleep( 1 );
-        }
       }
       return condition();
     }
 
-    // Frames; while a download runs, real time passes too, so that it can finish.
     public static void Frames( int count )
     {
       for( int i = 0; i < count; i++ )
       {
         Frame();
-        if( PendingIO() )
-        {
-          System.Threading.Thread.Sleep( 1 );
-        }
       }
     }
 
@@ -572,9 +570,7 @@ namespace UnityEngine
       Frames( Mathf.CeilToInt( seconds / FrameTime - 1e-3f ) );
     }
 
-    // Is a download still running (the host lets real time pass then).
+    // The downloads running now.
     internal static int pendingIO;
-
-    private static bool PendingIO() { return pendingIO > 0; }
   }
 }
