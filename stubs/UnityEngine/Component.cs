@@ -101,14 +101,11 @@ namespace UnityEngine
       {
         return;
       }
-      if( includeInactive || first || t.m_gameObject.m_activeSelf )
+      foreach( Component c in t.m_gameObject.m_components )
       {
-        foreach( Component c in t.m_gameObject.m_components )
+        if( c is T && !c.m_destroyed )
         {
-          if( c is T && !c.m_destroyed )
-          {
-            list.Add( (T)(object)c );
-          }
+          list.Add( (T)(object)c );
         }
       }
       foreach( Transform child in t.m_children.ToArray() )

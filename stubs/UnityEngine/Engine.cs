@@ -257,9 +257,7 @@ namespace UnityEngine
     // The object's active state in the hierarchy changed: wake and enable, or disable and stop coroutines.
     internal static void ActiveChanged( GameObject go , bool active )
     {
-      var behaviours = new List<MonoBehaviour>();
-      CollectActive( go.transform , behaviours , true );
-      foreach( MonoBehaviour mb in behaviours )
+      foreach( MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>() )
       {
         if( active )
         {
@@ -271,25 +269,6 @@ namespace UnityEngine
           Disable( mb );
           mb.StopAllCoroutines();
         }
-      }
-    }
-
-    private static void CollectActive( Transform t , List<MonoBehaviour> list , bool first )
-    {
-      if( !first && !t.m_gameObject.m_activeSelf )
-      {
-        return;
-      }
-      foreach( Component c in t.m_gameObject.m_components.ToArray() )
-      {
-        if( c is MonoBehaviour && !c.m_destroyed )
-        {
-          list.Add( (MonoBehaviour)c );
-        }
-      }
-      foreach( Transform child in t.m_children.ToArray() )
-      {
-        CollectActive( child , list , false );
       }
     }
 
@@ -427,22 +406,15 @@ namespace UnityEngine
 
     // ---------------------------------------------------------------- the frame
 
-    private static List<MonoBehaviour> ActiveBehaviours()
+    // Every behaviour of the active objects, enabled or not, depth first in sibling order.
+    private static List<MonoBehaviour> SceneBehaviours()
     {
       var list = new List<MonoBehaviour>();
-      foreach( GameObject go in AllSceneObjects() )
+      foreach( GameObject root in s_roots.ToArray() )
       {
-        if( !go.activeInHierarchy )
+        if( root.m_activeSelf )
         {
-          continue;
-        }
-        foreach( Component c in go.m_components )
-        {
-          var mb = c as MonoBehaviour;
-          if( mb != null && mb.enabled && !mb.m_destroyed )
-          {
-            list.Add( mb );
-          }
+          list.AddRange( root.GetComponentsInChildren<MonoBehaviour>() );
         }
       }
       return list;
@@ -464,7 +436,7 @@ namespace UnityEngine
         System.Threading.Thread.Sleep( 1 );
       }
       Time.Advance( FrameTime );
-      List<MonoBehaviour> behaviours = ActiveBehaviours();
+      List<MonoBehaviour> behaviours = SceneBehaviours().FindAll( mb => mb.enabled );
       foreach( MonoBehaviour mb in behaviours )
       {
         if( !mb.m_started && Live( mb ) )
@@ -480,7 +452,7 @@ namespace UnityEngine
           Call( mb , "Update" );
         }
       }
-      foreach( MonoBehaviour mb in AllBehaviours() )
+      foreach( MonoBehaviour mb in SceneBehaviours() )
       {
         RunInvokes( mb );
       }
@@ -509,25 +481,6 @@ namespace UnityEngine
       }
       s_pendingDestroy.Clear();
       Input.EndFrame();
-    }
-
-    private static List<MonoBehaviour> AllBehaviours()
-    {
-      var list = new List<MonoBehaviour>();
-      foreach( GameObject go in AllSceneObjects() )
-      {
-        if( go.activeInHierarchy )
-        {
-          foreach( Component c in go.m_components )
-          {
-            if( c is MonoBehaviour && ( (MonoBehaviour)c ).m_invokes.Count > 0 )
-            {
-              list.Add( (MonoBehaviour)c );
-            }
-          }
-        }
-      }
-      return list;
     }
 
     private static void RunInvokes( MonoBehaviour mb )
