@@ -37,7 +37,7 @@ public static class Dump
     var rt = t as RectTransform;
     if( rt != null )
     {
-      line.Append( " pos=" ).Append( rt.anchoredPosition ).Append( " size=" ).Append( rt.rect.size );
+      line.Append( " pos=" ).Append( rt.anchoredPosition ).Append( " size=" ).Append( rt.rect.size ).Append( " screen=" ).Append( (Vector2)rt.position );
     }
     else
     {

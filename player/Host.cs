@@ -37,7 +37,7 @@ public class Host
       case "axis": Input.HostAxis( a[1] , F( a[2] ) ); break;
       case "prefs": PlayerPrefs.SetString( a[1] , a.Length > 2 ? a[2] : string.Empty ); break;
       case "send": Send( a ); break;
-      case "dump": Dump.Print( a.Length > 1 ? a[1] : null ); break;
+      case "dump": Dump.Print( a.Length > 1 ? string.Join( " " , a , 1 , a.Length - 1 ) : null ); break;
       case "hall": LoadHall( a[1] , a.Length > 2 && a[2] == "change" ); break;
       case "case": LoadCase( a[1] , a.Length > 2 && a[2] == "only" ); break;
       case "spinner": FindUIObject.loadingWait.ShowLoadingPanel( a.Length < 2 || a[1] != "left" ); Engine.Frame(); break;

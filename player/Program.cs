@@ -42,6 +42,8 @@ public static class Program
     if( scene != null )
     {
       Scenes.Load( scene );
+      // the scene's first frame runs before the host takes any input, as in the engine
+      Engine.Frame();
     }
     TextReader input = commands != null ? new StreamReader( commands ) : Console.In;
     var host = new Host();

@@ -64,6 +64,12 @@ public class EditorTests
             (corners[0].x + corners[2].x) * 0.5f, (corners[0].y + corners[2].y) * 0.5f));
     }
 
+    // The screen position of a plan point (mm) in the 2D view.
+    private static Vector3 PlanPoint(float x, float y)
+    {
+        return FindUIObject.pointAreaRect.position + new Vector3(x, y) * PointLineManage.narrowConversion * FindUIObject.pointAreaRect.lossyScale.x;
+    }
+
     // E1: the panels found and initialised, the prefabs made under the canvas, the style table read.
     [Fact]
     public void EditorStartsWithItsPanels()
@@ -98,7 +104,10 @@ public class EditorTests
             Assert.True(Engine.RunUntil(() => !ProgressBack().activeSelf, 3000));
             Assert.Equal("Sample layout hall", Text(FindUIObject.topPanelManage.transform, "CaseName"));
             Assert.True(GrowHallManager.Instance.aniPlatform.activeSelf);
+            // the camera follows the virtual camera in from where the grow starts
+            Vector3 cameraStart = Camera.main.transform.position;
             Assert.True(Engine.RunUntil(Grown, 900));
+            Assert.True(Vector3.Distance(cameraStart, Camera.main.transform.position) > 5f);
 
             Load("hall 12 change");
             Assert.Null(GameObject.Find("DiyHotel"));
@@ -168,6 +177,19 @@ public class EditorTests
             Click(FindUIObject.topPanelManage.controllFuction.modle2DAnd3DNode.transform.Find("2DToggle"));
             Assert.False(FindUIObject.uI3DRootObj.activeSelf);
             Assert.True(FindUIObject.ui2DRootObj.activeSelf);
+            // the loaded plan is drawn, centred on the screen, and takes a roof line across its hall
+            Vector3 centre = Vector3.zero;
+            foreach (Transform point in FindUIObject.pointAreaRect)
+            {
+                centre += point.position / FindUIObject.pointAreaRect.childCount;
+            }
+            Assert.Equal(7, FindUIObject.pointAreaRect.childCount);
+            Assert.True(Vector3.Distance(new Vector3(Screen.width * 0.5f - 20, Screen.height * 0.5f - 20), centre) < 0.5f);
+            Click(FindUIObject.drawClassicManage.transform.Find("SkyDivide"));
+            Vector3 top = PlanPoint(10000, 12000), bottom = PlanPoint(10000, 0);
+            new Host().Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}", top.x, top.y));
+            new Host().Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}", bottom.x, bottom.y));
+            Assert.Equal(4, FenvoVan.CloseRegionManager.Instance.roofShape.regionList.Count);
             Click(FindUIObject.topPanelManage.controllFuction.modle2DAnd3DNode.transform.Find("3DToggle"));
             Assert.True(FindUIObject.uI3DRootObj.activeSelf);
 

@@ -34,7 +34,6 @@ public class TwoDTests
             Engine.Frames(2);
             LoadSamplePlan();
             FindUIObject.Show2DOr3DUIPlaneNode(false);
-            PointLineManage.ShowHousePlan();
             OperationControll.InitGridBack();
             OperationControll.Focus2DDrawCenter();
             Engine.Frame();

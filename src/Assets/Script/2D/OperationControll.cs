@@ -68,9 +68,10 @@ public class OperationControll : MonoBehaviour
 		SkyDivideControll.InitGridBack();
 	}
 
-	/// 画布以户型为中心
+	/// 画出户型，画布以户型为中心
 	public static void Focus2DDrawCenter()
 	{
+		PointLineManage.ShowHousePlan();
 		SkyDivideControll.Focus2DDrawCenter();
 	}
 }
