@@ -1,6 +1,6 @@
 // The start: the engine host's part. Sets the screen, the paths and the web API's address, builds the scene the
 // Unity scene held, then runs frames and reads host commands, one a line, from a file or stdin.
-//   mono Player.exe [--scene diy|editor] [--data DIR] [--port N | --api URL | --offline] [COMMANDS-FILE]
+//   mono Player.exe [--scene diy|editor] [--data DIR] [--port N | --api URL | --offline] [--app] [COMMANDS-FILE]
 // Unless --api or --offline, the web API stand-in (stubs/server) runs in the player on 127.0.0.1 with its sample
 // data. The same port and data folder let a later --offline run read what an online run cached.
 using System;
@@ -22,6 +22,8 @@ public static class Program
         case "--port": port = int.Parse( args[++i] ); break;
         case "--api": api = args[++i]; break;
         case "--offline": MySettings.IsOnlineMode = false; break;
+        // started by the host app: the viewer reads the app's prefs and asks for the case as shared to the app
+        case "--app": LoadDiyScene.IsLoadFromApp = true; break;
         default: commands = args[i]; break;
       }
     }
@@ -39,32 +41,45 @@ public static class Program
       Scenes.Load( name );
     };
     Engine.onHostMessage = message => Console.WriteLine( "SDK " + message );
+    TextReader input = commands != null ? new StreamReader( commands ) : Console.In;
+    var host = new Host();
+    string line = NextCommand( input );
+    // the prefs the host app sets before it starts the scene
+    while( line != null && line.StartsWith( "prefs " ) )
+    {
+      host.Run( line );
+      line = NextCommand( input );
+    }
     if( scene != null )
     {
       Scenes.Load( scene );
       // the scene's first frame runs before the host takes any input, as in the engine
       Engine.Frame();
     }
-    TextReader input = commands != null ? new StreamReader( commands ) : Console.In;
-    var host = new Host();
-    string line;
-    while( ( line = input.ReadLine() ) != null )
+    while( line != null && host.Run( line ) )
     {
-      line = line.Trim();
-      if( line.Length == 0 || line.StartsWith( "#" ) )
-      {
-        continue;
-      }
-      Console.WriteLine( "> " + line );
-      if( !host.Run( line ) )
-      {
-        break;
-      }
+      line = NextCommand( input );
     }
     if( server != null )
     {
       server.Dispose();
     }
     return Engine.errors.Count == 0 ? 0 : 1;
+  }
+
+  // The next command, echoed; null at the end.
+  private static string NextCommand( TextReader input )
+  {
+    string line;
+    while( ( line = input.ReadLine() ) != null )
+    {
+      line = line.Trim();
+      if( line.Length > 0 && !line.StartsWith( "#" ) )
+      {
+        Console.WriteLine( "> " + line );
+        return line;
+      }
+    }
+    return null;
   }
 }

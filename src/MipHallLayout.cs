@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The minimap of a layout hall (on ".../MipArea/MipRoot"): the 2D plan's floor, its regions split into
-/// rectangles, drawn as images fitted into the map's area; the large map adds the tables.
+/// rectangles, drawn as images fitted into the map's area; the large map adds the tables the hall has.
 /// </summary>
 public class MipHallLayout : MonoBehaviour
 {
@@ -51,8 +51,15 @@ public class MipHallLayout : MonoBehaviour
         }
         if (!small)
         {
-            List<CRThing> tables = plan.tableList.Count > 0 ? plan.tableList : plan.tableMaxList;
-            foreach (CRThing table in tables)
+            // the tables the hall has: as many as its table groups hold, from the list the loader placed them from
+            WeddingAreaCase wc = FindObjectOfType<WeddingAreaCase>();
+            int count = wc.GetTableGroup(true).ChildThings.Count + wc.GetTableGroup(false).ChildThings.Count;
+            List<CRThing> tables = plan.tableList;
+            if (tables.Count == 0 || (count > tables.Count && plan.tableMaxList.Count > tables.Count))
+            {
+                tables = plan.tableMaxList;
+            }
+            foreach (CRThing table in tables.GetRange(0, Mathf.Min(count, tables.Count)))
             {
                 Vector2 size = new Vector2(table.size, table.size);
                 AddImage("Table" + table.number, new Rect(table.position - size * 0.5f, size), center, scale, m_TableColor);

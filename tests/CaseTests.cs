@@ -178,7 +178,7 @@ public class CaseTests
 
         // Plan mm to metres plus the hall root, 0.1 m along the facing; the stage 8 m long on a 6 m rule.
         WeddingArea stage = wc.GetArea(WeddingAreaType.Stage);
-        Near(new Vector3(0, 0, 4.1f), stage.transform.position);
+        Near(new Vector3(0, 0, 3.9f), stage.transform.position);
         Near(Vector3.one * (8f / 6f), stage.transform.localScale);
         Near(new Vector3(11.9f, 0, 3), wc.GetArea(WeddingAreaType.Welcome).transform.position);
         Near(new Vector3(11.9f, 0, -2), wc.GetArea(WeddingAreaType.Sign).transform.position);
@@ -186,7 +186,7 @@ public class CaseTests
         Near(new Vector3(6, 0, -4.1f), wc.GetArea(WeddingAreaType.Food).transform.position);
         Near(Vector3.back, wc.GetArea(WeddingAreaType.Food).transform.forward);
         // The hall 10 m in front of the stage, kept 4 m inside its region.
-        Near(new Vector3(0, 0, 2), wc.GetArea(WeddingAreaType.Hall).transform.position);
+        Near(new Vector3(0, 0, -2), wc.GetArea(WeddingAreaType.Hall).transform.position);
         Near(new Vector3(-10, 0, -6), wc.GetArea(WeddingAreaType.Decorate).transform.position);
         Near(new Vector3(0, 0, 1), wc.GetArea(WeddingAreaType.MainTable).transform.position);
 

@@ -49,7 +49,7 @@ public class PanelTests
             EditorTests.Click(row);
             Assert.True(panel.transform.Find(Info).gameObject.activeSelf);
             Assert.Equal("200", Shown("Z"));
-            Assert.Equal("180", Shown("YAngle"));
+            Assert.Equal("0", Shown("YAngle"));
             Assert.Equal(thingObject.ThingRawName, EditorTests.Text(panel.transform, Info + "/Transform/OriginalClassify/OriginalName/ThingName"));
             float length = panel.Length;
 

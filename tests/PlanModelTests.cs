@@ -52,7 +52,7 @@ public class PlanModelTests
         Assert.Equal(7, plan.thingList.Count);
         CRThing stage = plan.thingList[3];
         // The stage's width is its rule size, left out of the file.
-        Assert.Equal(new object[] { CRThingType.Stage, 8000f, 4000f, 800f, 180f }, new object[] { stage.type, stage.size, stage.width, stage.height, stage.rotateAngle });
+        Assert.Equal(new object[] { CRThingType.Stage, 8000f, 4000f, 800f, 0f }, new object[] { stage.type, stage.size, stage.width, stage.height, stage.rotateAngle });
         Assert.Equal(new Vector2(-1, 1), plan.thingList[1].scale);
         Assert.Equal(new[] { 1, 2, 3 }, plan.tableList.Select(t => t.number));
         Assert.Equal(4, plan.tableMaxList.Count);

@@ -247,10 +247,6 @@ public class ViewerTests : IDisposable
     [Fact]
     public void V6_MusicOfTheCaseFromTheServerFollowsTheLights()
     {
-        // the case names its music at the player's own port
-        m_Server.Dispose();
-        m_Server = ApiServer.Start(8642, TestServer.DataDir);
-        WebApi.PointMyGlobalAt(m_Server.Root);
         Open("22");
         RunUntilLoaded();
         AudioSource on = Find("gameplay/LightOnMusic").GetComponent<AudioSource>();
