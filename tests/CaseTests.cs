@@ -116,7 +116,7 @@ public class CaseTests
         Near(new Vector3(-1, 0.5f, 1), lamp.transform.position);
         Near(Vector3.right, lamp.transform.forward);
         Near(new Vector3(1, 2, 1), lamp.transform.localScale);
-        Assert.Equal(Color.red, lamp.GetMaterial(0).material.GetColor("_Color"));
+        Assert.Equal(new Color(1, 0, 0, 1), lamp.GetMaterial(0).material.GetColor("_Color"));
         Assert.True(lamp.IsUseEmiss && lamp.DisableEmissLightOn);
 
         ThingObject spot = wc.GetArea(WeddingAreaType.Hall).ThingList[0];
@@ -146,7 +146,7 @@ public class CaseTests
         ThingObject spot = wc.GetArea(WeddingAreaType.Hall).ThingList[0];
         spot.thingLight.range = 20f;
         spot.transform.localPosition = new Vector3(1, 4, 2);
-        wc.GetArea(WeddingAreaType.MainTable).ThingList[0].SetMateiralProperty(0, "color", Color.green);
+        wc.GetArea(WeddingAreaType.MainTable).ThingList[0].SetMateiralProperty(0, "color", new Color(0, 1, 0, 1));
         XmlElement saved = wc.SaveToXml(new XmlDocument());
         Object.DestroyImmediate(wc.gameObject);
         ThingManager.UnloadAssetBundles();
@@ -157,7 +157,7 @@ public class CaseTests
         spot = again.GetArea(WeddingAreaType.Hall).ThingList[0];
         Assert.Equal(20f, spot.thingLight.range);
         Near(new Vector3(1, 4, 2), spot.transform.localPosition);
-        Assert.Equal(Color.green, again.GetArea(WeddingAreaType.MainTable).ThingList[0].GetMaterial(0).material.GetColor("_Color"));
+        Assert.Equal(new Color(0, 1, 0, 1), again.GetArea(WeddingAreaType.MainTable).ThingList[0].GetMaterial(0).material.GetColor("_Color"));
         Assert.Empty(Engine.errors);
     }
 
@@ -182,9 +182,9 @@ public class CaseTests
         Near(Vector3.one * (8f / 6f), stage.transform.localScale);
         Near(new Vector3(11.9f, 0, 3), wc.GetArea(WeddingAreaType.Welcome).transform.position);
         Near(new Vector3(11.9f, 0, -2), wc.GetArea(WeddingAreaType.Sign).transform.position);
-        Near(Vector3.left, wc.GetArea(WeddingAreaType.Sign).transform.forward);
+        Near(new Vector3(-1, 0, 0), wc.GetArea(WeddingAreaType.Sign).transform.forward);
         Near(new Vector3(6, 0, -4.1f), wc.GetArea(WeddingAreaType.Food).transform.position);
-        Near(Vector3.back, wc.GetArea(WeddingAreaType.Food).transform.forward);
+        Near(new Vector3(0, 0, -1), wc.GetArea(WeddingAreaType.Food).transform.forward);
         // The hall 10 m in front of the stage, kept 4 m inside its region.
         Near(new Vector3(0, 0, 2), wc.GetArea(WeddingAreaType.Hall).transform.position);
         Near(new Vector3(-10, 0, -6), wc.GetArea(WeddingAreaType.Decorate).transform.position);
@@ -215,7 +215,7 @@ public class CaseTests
         Near(Vector3.forward, hall.transform.forward);
         Near(new Vector3(1, 0, 2), wc.GetArea(WeddingAreaType.Decorate).transform.position);
         Near(new Vector3(0, 0, -8), wc.GetArea(WeddingAreaType.Stage).transform.position);
-        Near(Vector3.back, wc.GetArea(WeddingAreaType.MainTable).transform.forward);
+        Near(new Vector3(0, 0, -1), wc.GetArea(WeddingAreaType.MainTable).transform.forward);
         // Three guest tables; the tour's one is the middle table.
         WeddingAreaTableGroup guests = wc.GetTableGroup(false);
         Assert.Equal(3, guests.ChildThings.Count);
@@ -273,16 +273,16 @@ public class CaseTests
         vase.InitMaterialProperty();
 
         HaloMaterial halo = vase.GetMaterial(0);
-        halo.SetProperty("emissColor", Color.green);
+        halo.SetProperty("emissColor", new Color(0, 1, 0, 1));
         halo.SetProperty(HaloMaterial.Use_Emiss, 1);
         foreach (MeshRenderer renderer in renderers)
         {
             Material material = renderer.materials[0];
-            Assert.Equal(Color.green, material.GetColor("_EmissionColor"));
+            Assert.Equal(new Color(0, 1, 0, 1), material.GetColor("_EmissionColor"));
             Assert.True(material.IsKeywordEnabled("Use_Emiss"));
         }
         Assert.Equal(1, vase.materialCount);
-        Assert.Equal(Color.green, halo.GetPropertyItem("emissColor").Value);
+        Assert.Equal(new Color(0, 1, 0, 1), halo.GetPropertyItem("emissColor").Value);
     }
 
     [Fact]
@@ -301,7 +301,7 @@ public class CaseTests
         Assert.True(path.PlayMovePath(true));
         // In front of the stage (0, 0, -8), facing it.
         Near(new Vector3(0, 1.2f, 1.2f), player.transform.position);
-        Near(Vector3.back, player.transform.forward);
+        Near(new Vector3(0, 0, -1), player.transform.forward);
 
         // 40 s into the tour: circling the main table at (0, 0, -3), 2 m off.
         Engine.Frames(120);

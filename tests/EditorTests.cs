@@ -128,10 +128,10 @@ public class EditorTests
             new Host().Run("spinner left");
             Transform left = spinner.Find("Node/RotateImage_Left");
             float angle = left.localEulerAngles.z;
-            Engine.Wait(1f);
+            new Host().Run("wait 1");
             Assert.False(spinner.Find("RotateImage").gameObject.activeSelf);
             Assert.Equal(100f, (left.localEulerAngles.z - angle + 360f) % 360f, 0);
-            Engine.Wait(60f);
+            new Host().Run("wait 60");
             Assert.False(spinner.gameObject.activeSelf);
             Assert.Equal("请求超时，加载失败", Text(FindUIObject.messageTipShow.transform, "BackGround/Message"));
             Assert.True(Asked("POST /v1/exception/notice"));

@@ -179,14 +179,14 @@ public class HallTests
         Assert.Equal(3, built.Length);
         MultiDoorProperty[] dual = built.Where(d => Vector3.Distance(d.transform.position, new Vector3(20, 0, 6) + root) < 1e-3f).OrderBy(d => d.transform.forward.x).ToArray();
         Assert.Equal(2, dual.Length);
-        AssertNear(new[] { Vector3.left, Vector3.right }, dual.Select(d => d.transform.forward).ToArray());
+        AssertNear(new[] { new Vector3(-1, 0, 0), Vector3.right }, dual.Select(d => d.transform.forward).ToArray());
         Assert.All(dual, d => Assert.Equal(new object[] { MultiDoorProperty.DoorType.DualDoor, true, false, DoorProperty.OpenDoorType.Door_Minus90, DoorProperty.OpenDoorType.Door_Plus90 },
             new object[] { d.doorType, d.twoDoor.gameObject.activeSelf, d.singleDoor.gameObject.activeSelf, d.twoDoor.openDoorType, d.twoDoor.openDoorType_1 }));
         Assert.Equal(new[] { false, true }, dual.Select(d => d.twoDoor.openDoorObj.activeSelf && d.twoDoor.openDoorObj_1.activeSelf));
         MultiDoorProperty single = built.Single(d => Vector3.Distance(d.transform.position, new Vector3(24, 0, 3) + root) < 1e-3f);
         Assert.Equal(new object[] { MultiDoorProperty.DoorType.SingleDoor, true, false, DoorProperty.OpenDoorType.Close },
             new object[] { single.doorType, single.singleDoor.gameObject.activeSelf, single.twoDoor.gameObject.activeSelf, single.singleDoor.openDoorType });
-        AssertNear(new[] { Vector3.left }, new[] { single.transform.forward });
+        AssertNear(new[] { new Vector3(-1, 0, 0) }, new[] { single.transform.forward });
 
         // The pillar, of the plan's size, the hall's height.
         Transform pillar = hall.Find("pillar").GetChild(0);
@@ -495,7 +495,7 @@ public class HallTests
         Assert.True(arch.position.y < archAt.y);
 
         Assert.True(Engine.RunUntil(() => ends[0] > 0, 300));
-        Engine.Wait(5);
+        new Host().Run("wait 5");
         Assert.Equal(1, ends[0]);
         Assert.True(Near(archAt, arch.position) && Near(Vector3.one, prop.localScale));
         // The hall in place, every part shown, the stand-ins and the platform gone.
@@ -520,7 +520,7 @@ public class HallTests
         // The stage rises at once; what does not grow waits hidden; the hall stands, the camera stays with the player.
         Assert.True(arch.position.y < archAt.y && !lamp.activeInHierarchy);
         Assert.True(Engine.RunUntil(() => ends[0] > 0, 300));
-        Engine.Wait(3);
+        new Host().Run("wait 3");
         Assert.Equal(1, ends[0]);
         Assert.True(Near(archAt, arch.position) && lamp.activeInHierarchy);
         Assert.True(HallParts(hall3D).All(p => p.activeSelf) && GameObject.Find("AniRoot").transform.childCount == 0);
@@ -545,7 +545,7 @@ public class HallTests
         Assert.Empty(GrowHallManager.Instance.GetList());
 
         int[] ends = PlayGrow();
-        Engine.Wait(3);
+        new Host().Run("wait 3");
         Assert.Equal(1, ends[0]);
         Assert.Empty(Engine.errors);
     }
@@ -567,24 +567,24 @@ public class HallTests
         // Compose.xml: Curve (to 2.6 s, each light 0.2 s after the one before), Across twice (to 4.2 s),
         // DualLightAcross (to 6.2 s), FourLight (to 7.2 s); the first light at the end of each.
         manager.OnPlayClick();
-        Engine.Wait(2f);
+        new Host().Run("wait 2");
         AssertAngle(60, holder.localEulerAngles.y);
         AssertAngle(0, tube.localEulerAngles.x);
         Assert.Equal(new Color(1, 0.3f, 0.3f, 1), light.color);
         Assert.Equal(2f, light.intensity, 3);
-        Engine.Wait(2.2f);
+        new Host().Run("wait 2.2");
         AssertAngle(-45, holder.localEulerAngles.y);
         AssertAngle(45, lights[1].transform.Find("Holder").localEulerAngles.y);
         AssertAngle(-30, tube.localEulerAngles.x);
-        Engine.Wait(1f);
+        new Host().Run("wait 1");
         AssertAngle(30, holder.localEulerAngles.y);
         AssertAngle(-35, tube.localEulerAngles.x);
-        Engine.Wait(1.95f);
+        new Host().Run("wait 1.95");
         AssertAngle(40, holder.localEulerAngles.y);
         AssertAngle(-45, tube.localEulerAngles.x);
 
         manager.OnStopClick();
-        Engine.Wait(1.1f);
+        new Host().Run("wait 1.1");
         Assert.False(manager.OnIsPlaying());
         foreach (LightAnimation item in lights)
         {

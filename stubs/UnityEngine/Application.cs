@@ -22,13 +22,6 @@ namespace UnityEngine
       }
       set { m_persistentDataPath = value; }
     }
-
-    public static bool isPlaying { get { return true; } }
-
-    public static void Quit()
-    {
-      Debug.Log( "Application.Quit" );
-    }
   }
 
   // Unity's numbering, which the game compares with < and >.

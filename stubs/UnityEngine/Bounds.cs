@@ -35,12 +35,6 @@ namespace UnityEngine
       Encapsulate( bounds.max );
     }
 
-    public bool Contains( Vector3 point )
-    {
-      Vector3 a = min, b = max;
-      return point.x >= a.x && point.y >= a.y && point.z >= a.z && point.x <= b.x && point.y <= b.y && point.z <= b.z;
-    }
-
     public override string ToString()
     {
       return "Center: " + m_Center + ", Extents: " + m_Extents;

@@ -13,18 +13,7 @@ namespace UnityEngine
   {
     private static Dictionary<Type, List<FieldInfo>> s_fields = new Dictionary<Type, List<FieldInfo>>();
 
-    internal static Transform TransformOf( Object o )
-    {
-      var go = o as GameObject;
-      if( go != null )
-      {
-        return go.transform;
-      }
-      var c = o as Component;
-      return c != null ? c.transform : null;
-    }
-
-    internal static Object Instantiate( Object original , Transform parent , bool worldPositionStays )
+    internal static Object Instantiate( Object original , Transform parent )
     {
       if( original == null )
       {
@@ -72,11 +61,6 @@ namespace UnityEngine
         t.m_parent = parent;
         parent.m_children.Add( t );
         Engine.SetAsset( clone , wasAsset );
-        if( worldPositionStays )
-        {
-          t.position = source.transform.position;
-          t.rotation = source.transform.rotation;
-        }
       }
       Engine.Arrived( clone );
       return go != null ? (Object)clone : objects[comp];

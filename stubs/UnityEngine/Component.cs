@@ -52,18 +52,6 @@ namespace UnityEngine
       return null;
     }
 
-    public Component GetComponent( string type )
-    {
-      foreach( Component c in m_gameObject.m_components )
-      {
-        if( ( c.GetType().Name == type || c.GetType().FullName == type ) && !c.m_destroyed )
-        {
-          return c;
-        }
-      }
-      return null;
-    }
-
     public T[] GetComponents<T>()
     {
       var list = new List<T>();
@@ -126,9 +114,6 @@ namespace UnityEngine
       }
       return default( T );
     }
-
-    public void SendMessage( string methodName ) { m_gameObject.SendMessage( methodName ); }
-    public void SendMessage( string methodName , object value ) { m_gameObject.SendMessage( methodName , value ); }
   }
 
   public class Behaviour : Component
@@ -164,28 +149,11 @@ namespace UnityEngine
       return Engine.StartCoroutine( this , routine );
     }
 
-    public Coroutine StartCoroutine( string methodName )
-    {
-      var m = GetType().GetMethod( methodName , System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic );
-      return Engine.StartCoroutine( this , (IEnumerator)m.Invoke( this , null ) );
-    }
-
     public void StopCoroutine( Coroutine routine )
     {
       if( routine != null )
       {
         routine.Stop();
-      }
-    }
-
-    public void StopCoroutine( IEnumerator routine )
-    {
-      foreach( Coroutine c in m_coroutines.ToArray() )
-      {
-        if( c.m_root == routine )
-        {
-          c.Stop();
-        }
       }
     }
 
@@ -201,16 +169,6 @@ namespace UnityEngine
     public void Invoke( string methodName , float time )
     {
       m_invokes.Add( new KeyValuePair<string, float>( methodName , Time.time + time ) );
-    }
-
-    public void CancelInvoke()
-    {
-      m_invokes.Clear();
-    }
-
-    public void CancelInvoke( string methodName )
-    {
-      m_invokes.RemoveAll( i => i.Key == methodName );
     }
   }
 }

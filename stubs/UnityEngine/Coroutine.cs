@@ -21,10 +21,6 @@ namespace UnityEngine
     }
   }
 
-  public sealed class WaitForEndOfFrame : YieldInstruction
-  {
-  }
-
   public abstract class CustomYieldInstruction : IEnumerator
   {
     public abstract bool keepWaiting { get; }
@@ -38,30 +34,6 @@ namespace UnityEngine
     }
   }
 
-  public sealed class WaitUntil : CustomYieldInstruction
-  {
-    private Func<bool> m_Predicate;
-
-    public WaitUntil( Func<bool> predicate )
-    {
-      m_Predicate = predicate;
-    }
-
-    public override bool keepWaiting { get { return !m_Predicate(); } }
-  }
-
-  public sealed class WaitWhile : CustomYieldInstruction
-  {
-    private Func<bool> m_Predicate;
-
-    public WaitWhile( Func<bool> predicate )
-    {
-      m_Predicate = predicate;
-    }
-
-    public override bool keepWaiting { get { return m_Predicate(); } }
-  }
-
   public class AsyncOperation : YieldInstruction
   {
     public virtual bool isDone { get; internal set; }
@@ -72,7 +44,6 @@ namespace UnityEngine
   public sealed class Coroutine : YieldInstruction
   {
     internal MonoBehaviour m_owner;
-    internal IEnumerator m_root;
     private Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
     private int m_resumeFrame;
     private float m_resumeTime;
@@ -82,7 +53,6 @@ namespace UnityEngine
     internal Coroutine( MonoBehaviour owner , IEnumerator routine )
     {
       m_owner = owner;
-      m_root = routine;
       m_stack.Push( routine );
     }
 

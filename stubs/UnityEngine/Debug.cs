@@ -11,7 +11,5 @@ namespace UnityEngine
       Engine.errors.Add( "" + message );
       System.Console.Error.WriteLine( "Error: " + message );
     }
-
-    public static void LogException( System.Exception exception ) { Engine.LogException( exception ); }
   }
 }

@@ -163,11 +163,6 @@ namespace UnityEngine
       }
     }
 
-    internal static bool HasMessage( MonoBehaviour mb , string name )
-    {
-      return FindMethod( mb.GetType() , name , 0 ) != null;
-    }
-
     internal static void SendMessage( GameObject go , string methodName , object value , bool hasValue )
     {
       bool received = false;
@@ -515,12 +510,6 @@ namespace UnityEngine
       {
         Frame();
       }
-    }
-
-    // Frames for the given game time.
-    public static void Wait( float seconds )
-    {
-      Frames( Mathf.CeilToInt( seconds / FrameTime - 1e-3f ) );
     }
 
     // The downloads running now.

@@ -152,13 +152,11 @@ namespace UnityEngine
 
     public T GetComponent<T>() { return m_transform.GetComponent<T>(); }
     public Component GetComponent( Type type ) { return m_transform.GetComponent( type ); }
-    public Component GetComponent( string type ) { return m_transform.GetComponent( type ); }
     public T[] GetComponents<T>() { return m_transform.GetComponents<T>(); }
     public T GetComponentInChildren<T>() { return m_transform.GetComponentInChildren<T>(); }
     public T GetComponentInChildren<T>( bool includeInactive ) { return m_transform.GetComponentInChildren<T>( includeInactive ); }
     public T[] GetComponentsInChildren<T>() { return m_transform.GetComponentsInChildren<T>(); }
     public T[] GetComponentsInChildren<T>( bool includeInactive ) { return m_transform.GetComponentsInChildren<T>( includeInactive ); }
-    public T GetComponentInParent<T>() { return m_transform.GetComponentInParent<T>(); }
 
     public void SendMessage( string methodName ) { Engine.SendMessage( this , methodName , null , false ); }
     public void SendMessage( string methodName , object value ) { Engine.SendMessage( this , methodName , value , true ); }

@@ -50,39 +50,12 @@ namespace UnityEngine
 
     public static T Instantiate<T>( T original ) where T : Object
     {
-      return (T)Cloner.Instantiate( original , null , false );
+      return (T)Cloner.Instantiate( original , null );
     }
 
     public static T Instantiate<T>( T original , Transform parent ) where T : Object
     {
-      return (T)Cloner.Instantiate( original , parent , false );
-    }
-
-    public static T Instantiate<T>( T original , Transform parent , bool worldPositionStays ) where T : Object
-    {
-      return (T)Cloner.Instantiate( original , parent , worldPositionStays );
-    }
-
-    public static T Instantiate<T>( T original , Vector3 position , Quaternion rotation ) where T : Object
-    {
-      T clone = (T)Cloner.Instantiate( original , null , false );
-      Transform t = Cloner.TransformOf( clone );
-      if( t != null )
-      {
-        t.position = position;
-        t.rotation = rotation;
-      }
-      return clone;
-    }
-
-    public static Object Instantiate( Object original )
-    {
-      return Cloner.Instantiate( original , null , false );
-    }
-
-    public static Object Instantiate( Object original , Transform parent )
-    {
-      return Cloner.Instantiate( original , parent , false );
+      return (T)Cloner.Instantiate( original , parent );
     }
 
     public static void Destroy( Object obj )
@@ -90,17 +63,7 @@ namespace UnityEngine
       Engine.Destroy( obj , false );
     }
 
-    public static void Destroy( Object obj , float t )
-    {
-      Engine.Destroy( obj , false );
-    }
-
     public static void DestroyImmediate( Object obj )
-    {
-      Engine.Destroy( obj , true );
-    }
-
-    public static void DestroyImmediate( Object obj , bool allowDestroyingAssets )
     {
       Engine.Destroy( obj , true );
     }

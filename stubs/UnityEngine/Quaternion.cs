@@ -76,8 +76,6 @@ namespace UnityEngine
       return q;
     }
 
-    public static Quaternion LookRotation( Vector3 forward ) { return LookRotation( forward , Vector3.up ); }
-
     // Euler angles in degrees, each in [0, 360).
     public Vector3 eulerAngles
     {

@@ -27,8 +27,6 @@ namespace UnityEngine
     public Vector2 position { get { return new Vector2( x , y ); } }
     public Vector2 size { get { return new Vector2( width , height ); } }
     public Vector2 center { get { return new Vector2( x + width / 2f , y + height / 2f ); } }
-    public Vector2 min { get { return new Vector2( xMin , yMin ); } }
-    public Vector2 max { get { return new Vector2( xMax , yMax ); } }
 
     public bool Contains( Vector2 point )
     {

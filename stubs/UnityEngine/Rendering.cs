@@ -259,8 +259,6 @@ namespace UnityEngine
 
     public string text { get { return m_text; } }
 
-    public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes( m_text ); } }
-
     public override string ToString() { return m_text; }
   }
 
@@ -288,7 +286,6 @@ namespace UnityEngine
     public float spotAngle = 30f;
     public int cullingMask = -1;
     public LightRenderMode renderMode;
-    public Texture cookie;
   }
 
   public sealed class Camera : Behaviour
@@ -329,7 +326,6 @@ namespace UnityEngine
 
     public void Play() { m_playing = true; }
     public void Stop() { m_playing = false; }
-    public void Pause() { m_playing = false; }
   }
 
   public sealed class LODGroup : Component
@@ -351,10 +347,6 @@ namespace UnityEngine
   {
     public Vector3 center;
     public Vector3 size = Vector3.one;
-  }
-
-  public sealed class MeshCollider : Collider
-  {
   }
 
   public sealed class ParticleSystem : Component
@@ -408,6 +400,5 @@ namespace UnityEngine
     [SerializeField] private Color m_color = Color.white;
 
     public void SetColor( Color color ) { m_color = color; }
-    public Color GetColor() { return m_color; }
   }
 }

@@ -20,11 +20,6 @@ namespace UnityEngine
       return Load( path , typeof( T ) ) as T;
     }
 
-    public static Object Load( string path )
-    {
-      return Load( path , typeof( Object ) );
-    }
-
     public static Object Load( string path , Type type )
     {
       string key = path + "|" + type.Name;
@@ -162,21 +157,6 @@ namespace UnityEngine
       return list.ToArray();
     }
 
-    public string[] GetAllAssetNames()
-    {
-      var list = new List<string>();
-      foreach( string key in m_sections.Keys )
-      {
-        if( !key.StartsWith( "scene:" ) )
-        {
-          list.Add( key );
-        }
-      }
-      return list.ToArray();
-    }
-
-    public Object LoadAsset( string name ) { return LoadAsset( name , typeof( Object ) ); }
-
     public T LoadAsset<T>( string name ) where T : Object { return LoadAsset( name , typeof( T ) ) as T; }
 
     public Object LoadAsset( string name , Type type )
@@ -204,20 +184,6 @@ namespace UnityEngine
       asset.name = name;
       m_assets[key] = asset;
       return type.IsInstanceOfType( asset ) ? asset : null;
-    }
-
-    public T[] LoadAllAssets<T>() where T : Object
-    {
-      var list = new List<T>();
-      foreach( string key in GetAllAssetNames() )
-      {
-        T asset = LoadAsset<T>( key );
-        if( asset != null )
-        {
-          list.Add( asset );
-        }
-      }
-      return list.ToArray();
     }
 
     public void Unload( bool unloadAllLoadedObjects )
@@ -296,11 +262,6 @@ namespace UnityEngine.SceneManagement
         Object.DestroyImmediate( root );
       }
       return new AsyncOperation { isDone = true };
-    }
-
-    public static AsyncOperation LoadSceneAsync( string sceneName )
-    {
-      return LoadSceneAsync( sceneName , LoadSceneMode.Single );
     }
 
     public static AsyncOperation LoadSceneAsync( string sceneName , LoadSceneMode mode )

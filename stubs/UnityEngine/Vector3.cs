@@ -23,11 +23,8 @@ namespace UnityEngine
     public static Vector3 zero { get { return new Vector3( 0f , 0f , 0f ); } }
     public static Vector3 one { get { return new Vector3( 1f , 1f , 1f ); } }
     public static Vector3 up { get { return new Vector3( 0f , 1f , 0f ); } }
-    public static Vector3 down { get { return new Vector3( 0f , -1f , 0f ); } }
     public static Vector3 right { get { return new Vector3( 1f , 0f , 0f ); } }
-    public static Vector3 left { get { return new Vector3( -1f , 0f , 0f ); } }
     public static Vector3 forward { get { return new Vector3( 0f , 0f , 1f ); } }
-    public static Vector3 back { get { return new Vector3( 0f , 0f , -1f ); } }
 
     public float sqrMagnitude { get { return x * x + y * y + z * z; } }
     public float magnitude { get { return (float)Math.Sqrt( sqrMagnitude ); } }
@@ -38,17 +35,6 @@ namespace UnityEngine
       {
         float m = magnitude;
         return m > 1E-05f ? this / m : zero;
-      }
-    }
-
-    public float this[int index]
-    {
-      get { return index == 0 ? x : index == 1 ? y : z; }
-      set
-      {
-        if( index == 0 ) x = value;
-        else if( index == 1 ) y = value;
-        else z = value;
       }
     }
 
@@ -106,7 +92,6 @@ namespace UnityEngine
 
     public static Vector3 operator +( Vector3 a , Vector3 b ) { return new Vector3( a.x + b.x , a.y + b.y , a.z + b.z ); }
     public static Vector3 operator -( Vector3 a , Vector3 b ) { return new Vector3( a.x - b.x , a.y - b.y , a.z - b.z ); }
-    public static Vector3 operator -( Vector3 a ) { return new Vector3( -a.x , -a.y , -a.z ); }
     public static Vector3 operator *( Vector3 a , float d ) { return new Vector3( a.x * d , a.y * d , a.z * d ); }
     public static Vector3 operator *( float d , Vector3 a ) { return new Vector3( a.x * d , a.y * d , a.z * d ); }
     public static Vector3 operator /( Vector3 a , float d ) { return new Vector3( a.x / d , a.y / d , a.z / d ); }

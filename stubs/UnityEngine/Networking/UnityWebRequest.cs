@@ -192,13 +192,9 @@ namespace UnityEngine
 
     public string error { get { return m_request.isDone ? m_request.error : null; } }
 
-    public float progress { get { return m_request.downloadProgress; } }
-
     public byte[] bytes { get { return m_request.isDone ? m_request.downloadHandler.data : new byte[0]; } }
 
     public string text { get { return m_request.isDone ? m_request.downloadHandler.text : string.Empty; } }
-
-    public string url { get { return m_request.url; } }
 
     public AudioClip GetAudioClip()
     {

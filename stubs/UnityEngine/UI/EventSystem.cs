@@ -221,9 +221,6 @@ namespace UnityEngine.EventSystems
       get { return s_Systems.Count > 0 ? s_Systems[0] : null; }
     }
 
-    // How far, in pixels, the pointer must move with a button held before a drag begins.
-    public int pixelDragThreshold { get { return m_DragThreshold; } set { m_DragThreshold = value; } }
-
     protected override void OnEnable()
     {
       base.OnEnable();
@@ -286,16 +283,6 @@ namespace UnityEngine.EventSystems
       {
         Collect( child , rootCanvas , point , hits , ref order );
       }
-    }
-
-    // Is a raycast target under the mouse now.
-    public bool IsPointerOverGameObject()
-    {
-      var data = new PointerEventData( this );
-      data.position = Input.mousePosition;
-      var hits = new List<RaycastResult>();
-      RaycastAll( data , hits );
-      return hits.Count > 0;
     }
 
     // One frame of mouse input, as StandaloneInputModule.ProcessMouseEvent: the left button's press, hover and
@@ -395,8 +382,8 @@ namespace UnityEngine.EventSystems
       }
     }
 
-    // A drag begins once the pointer is pixelDragThreshold away from where it was pressed; a drag of another object
-    // than the pressed one takes the press away (up, and no click).
+    // A drag begins once the pointer is m_DragThreshold pixels away from where it was pressed; a drag of another
+    // object than the pressed one takes the press away (up, and no click).
     private void ProcessDrag( PointerEventData data )
     {
       if( !data.IsPointerMoving() || data.pointerDrag == null )

@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.RectOffset and UnityEngine.UI.LayoutGroup, GridLayoutGroup and ScrollRect (Unity is not
-// here). The grid lays out its active children each LateUpdate as Unity's default grid does (from the upper left,
-// row by row, as many columns as fit); the scroll view is not scrolled by the pointer.
+// Stand-in for UnityEngine.RectOffset and UnityEngine.UI.LayoutGroup and GridLayoutGroup (Unity is not here). The
+// grid lays out its active children each LateUpdate as Unity's default grid does (from the upper left, row by row,
+// as many columns as fit).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -18,14 +18,6 @@ namespace UnityEngine
 
     public RectOffset()
     {
-    }
-
-    public RectOffset( int left , int right , int top , int bottom )
-    {
-      m_Left = left;
-      m_Right = right;
-      m_Top = top;
-      m_Bottom = bottom;
     }
 
     // Not Unity API: "(left, right, top, bottom)" as the plain format writes it.
@@ -113,13 +105,5 @@ namespace UnityEngine.UI
         SetChildAlongAxis( children[i] , 1 , padding.top + ( m_CellSize.y + m_Spacing.y ) * ( i / columns ) , m_CellSize.y );
       }
     }
-  }
-
-  [RequireComponent( typeof( RectTransform ) )]
-  public class ScrollRect : UIBehaviour
-  {
-    [SerializeField] private RectTransform m_Content;
-
-    public RectTransform content { get { return m_Content; } set { m_Content = value; } }
   }
 }
