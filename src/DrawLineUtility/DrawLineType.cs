@@ -7,7 +7,6 @@ namespace DrawLineUtility
     {
         HouseType,
         SkyDivide,
-        PointLine,
         Classic,
     }
 }

@@ -70,10 +70,6 @@ public sealed class ApiServer : IDisposable
   private string MapFile( string path , string query )
   {
     string relative = Uri.UnescapeDataString( path ).Trim( '/' );
-    if( Array.IndexOf( relative.Split( '/' ) , ".." ) >= 0 )
-    {
-      return null;
-    }
     string file = Path.Combine( m_dataDir , relative );
     if( Directory.Exists( file ) )
     {
