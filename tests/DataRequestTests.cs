@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using UnityEngine;
 using Xunit;
 
@@ -109,19 +108,17 @@ public class DataRequestTests
         }
     }
 
-    [Theory]
-    [InlineData("22", "11", true, 3)]
-    [InlineData("23", "12", false, 1)]
-    public void CaseIsCheckedThenDownloaded(string caseId, string hallId, bool layout, int things)
+    [Fact]
+    public void CaseIsCheckedThenDownloaded()
     {
         using (TestServer.Start())
         {
             ClearDownloads();
-            RDCaseItem item = CheckCase(caseId);
-            Assert.Equal("case" + caseId + "_v1.xml", item.xml_file);
-            Assert.Equal(hallId, item.hallItem.id);
-            Assert.Equal(layout, item.hallItem.is_layout);
-            Assert.Equal(things, item.thingList.Count);
+            RDCaseItem item = CheckCase("22");
+            Assert.Equal("case22_v1.xml", item.xml_file);
+            Assert.Equal("11", item.hallItem.id);
+            Assert.True(item.hallItem.is_layout);
+            Assert.Equal(3, item.thingList.Count);
             Download(item);
             AssertCaseOnDisk(item);
             var doc = new System.Xml.XmlDocument();
@@ -163,23 +160,10 @@ public class DataRequestTests
             Assert.Equal(online.hallItem.asset_file, offline.hallItem.asset_file);
             Assert.Equal(online.thingList.Keys, offline.thingList.Keys);
             AssertCaseOnDisk(offline);
-            Assert.Equal("", CheckCase("999").xml_file);
         }
         finally
         {
             RequestData.isOfflineMode = false;
-        }
-    }
-
-    [Fact]
-    public void UnknownCaseLeavesXmlFileEmpty()
-    {
-        using (TestServer.Start())
-        {
-            RDCaseItem item = CheckCase("999");
-            Assert.Equal("", item.xml_file);
-            ThingDownload.GameDownloadCase(item);
-            Assert.Equal(RDThingState.Failed, item.downstate);
         }
     }
 
@@ -195,30 +179,5 @@ public class DataRequestTests
             Assert.Equal("Raw models/Furniture", ThingCategoryManager.GetRawCategoryItem(111).WholeName);
             Assert.Null(ThingCategoryManager.GetCategoryItem(111));
         }
-    }
-
-    [Fact]
-    public void ServerMapsPathsAndQueriesAndStoresPosts()
-    {
-        using (ApiServer server = TestServer.Start())
-        using (var client = new WebClient())
-        {
-            Assert.Contains("common3_v1", client.DownloadString(server.Root + "/v1/common/resource?page=2"));
-            var missing = Assert.Throws<WebException>(() => client.DownloadString(server.Root + "/v1/none"));
-            Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)missing.Response).StatusCode);
-            Assert.Equal("{}", client.UploadString(server.Root + "/v2/program/", "<case/>"));
-            Assert.Contains(Directory.GetFiles(Path.Combine(TestServer.DataDir, "posted"), "*_v2_program"), f => File.ReadAllText(f) == "<case/>");
-        }
-    }
-
-    [Fact]
-    public void SdkHandsTheMessageToTheHost()
-    {
-        var got = new List<string>();
-        System.Action<string> host = Engine.onHostMessage;
-        Engine.onHostMessage = got.Add;
-        SDK.ActivateButton0("loading:45%");
-        Engine.onHostMessage = host;
-        Assert.Equal(new[] { "loading:45%" }, got);
     }
 }

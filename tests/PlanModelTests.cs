@@ -89,25 +89,6 @@ public class PlanModelTests
     }
 
     [Fact]
-    public void DraggedWallMovesItsPointsDoorRegionsAndRoof()
-    {
-        CloseRegionManager plan = Load();
-        CRLine wall = plan.GetLineIncludePoint(new Vector2(20000, 6000));
-        CRThing door = plan.thingList[0];
-        plan.StartMoveLine(wall);
-        plan.MovingLine(600);
-        plan.MovingLine(400);
-        plan.EndMoveLine(true);
-        Assert.Equal(new[] { new Vector2(21000, 12000), new Vector2(21000, 0), new Vector2(21000, 6000) }, new[] { wall.p1.point, wall.p2.point, door.position });
-        Assert.Equal(new[] { 252e6f, 36e6f }, plan.regionList.Select(r => r.area));
-        Assert.Contains(plan.roofShape.pointList, p => p.x == 21000 && p.y == 0);
-        Assert.True(plan.roofShape.isEdited);
-        // No drag going on: nothing moves.
-        plan.MovingLine(500);
-        Assert.Equal(21000f, wall.p1.x);
-    }
-
-    [Fact]
     public void RemovePointDissolvesOnlyStraightJoint()
     {
         CloseRegionManager plan = Load();

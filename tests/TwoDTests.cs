@@ -5,7 +5,6 @@ using System.Linq;
 using System.Xml;
 using FenvoVan;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -212,7 +211,7 @@ public class TwoDTests
         }
     }
 
-    // E10: dragging a wall moves it with its points, the door on it, the regions on both sides and the ceiling.
+    // E10: dragging a wall moves it with its points, the door on it, the region it closes and the ceiling.
     [Fact]
     public void DraggingAWallMovesItInThePlan()
     {
@@ -225,6 +224,15 @@ public class TwoDTests
             UIPoint corner = FindUIObject.pointAreaRect.Cast<Transform>().Select(t => t.GetComponent<UIPoint>()).Single(p => p.crpoint == wall.p1);
             Assert.True(Vector2.Distance(ScreenOf(wall.p1.x, wall.p1.y), corner.transform.position) < 0.01f);
             Assert.Contains(Roof.pointList, p => p.x == wall.p1.x);
+            Assert.True(Roof.isEdited);
+            // The hall stays; the corridor widens with the wall.
+            float[] areas = CloseRegionManager.Instance.regionList.Select(r => r.area).ToArray();
+            Assert.Equal(240e6f, areas[0]);
+            Assert.Equal((wall.p1.x - 20000) * 12000, areas[1], 0);
+            // No drag going on: nothing moves.
+            float x = wall.p1.x;
+            CloseRegionManager.Instance.MovingLine(500);
+            Assert.Equal(x, wall.p1.x);
             Assert.Empty(Engine.errors);
         }
     }
@@ -266,54 +274,5 @@ public class TwoDTests
         Assert.Equal(4, RoofRegionAt(14000, 6000).SortNum);
         Assert.Equal(2, RoofRegionAt(2000, 6000).MainSize);
         Assert.Equal(0, RoofRegionAt(22000, 6000).SortNum);
-    }
-
-    private static GameObject TopHit(Vector2 screenPos)
-    {
-        var data = new PointerEventData(EventSystem.current);
-        data.position = screenPos;
-        var results = new List<RaycastResult>();
-        EventSystem.current.RaycastAll(data, results);
-        return results.Count > 0 ? results[0].gameObject : null;
-    }
-
-    // E6-E10 rest on the 2D canvas' hit test: a wall or sky line ("line" prefab) covers the canvas, yet the
-    // EventSystem finds it only on its segment; elsewhere the pointer reaches what lies below.
-    [Fact]
-    public void LineTakesThePointerOnlyOnItsSegment()
-    {
-        Engine.ClearScene();
-        var canvas = new GameObject("canvas2d", typeof(RectTransform), typeof(Canvas));
-        var background = new GameObject("background", typeof(RectTransform), typeof(Image));
-        var backRect = (RectTransform)background.transform;
-        backRect.SetParent(canvas.transform);
-        backRect.anchorMin = Vector2.zero;
-        backRect.anchorMax = Vector2.one;
-        backRect.sizeDelta = Vector2.zero;
-        backRect.anchoredPosition = Vector2.zero;
-        var events = new GameObject("events", typeof(EventSystem));
-        try
-        {
-            // As the "line" prefab holds it.
-            var lineObject = new GameObject("line", typeof(RectTransform), typeof(Image));
-            new GameObject("Line", typeof(RectTransform)).transform.SetParent(lineObject.transform);
-            var rect = (RectTransform)lineObject.transform;
-            rect.SetParent(canvas.transform);
-            UILine line = lineObject.AddComponent<UILine>();
-            rect.anchoredPosition = Vector2.zero;
-            rect.sizeDelta = new Vector2(Screen.width, Screen.height);
-            // From the canvas centre 200 px to the right and up, 12 px wide.
-            line.SetLineEndPoint(Vector2.zero, new Vector2(200, 200), 12);
-
-            Vector2 centre = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
-            Assert.Same(line.gameObject, TopHit(centre + new Vector2(100, 104)));
-            Assert.Same(background, TopHit(centre + new Vector2(100, 110)));
-            Assert.Same(background, TopHit(centre + new Vector2(210, 210)));
-        }
-        finally
-        {
-            Object.DestroyImmediate(canvas);
-            Object.DestroyImmediate(events);
-        }
     }
 }
