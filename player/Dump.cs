@@ -41,7 +41,7 @@ public static class Dump
     }
     else
     {
-      line.Append( " pos=" ).Append( t.position );
+      line.Append( " pos=" ).Append( t.position ).Append( " rot=" ).Append( t.localEulerAngles );
     }
     foreach( Component c in t.gameObject.GetComponents<Component>() )
     {
@@ -73,6 +73,12 @@ public static class Dump
       {
         line.Append( " " ).Append( name ).Append( "=" ).Append( Convert.ToString( p.GetValue( c , null ) , System.Globalization.CultureInfo.InvariantCulture ) );
       }
+    }
+    // a see-through graphic (a fade overlay)
+    var graphic = c as UnityEngine.UI.Graphic;
+    if( graphic != null && graphic.color.a < 1f )
+    {
+      line.Append( " alpha=" ).Append( graphic.color.a.ToString( "0.00" , System.Globalization.CultureInfo.InvariantCulture ) );
     }
     // what a listener would hear
     var audio = c as AudioSource;

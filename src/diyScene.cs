@@ -954,7 +954,6 @@ public class diyScene : MonoBehaviour
         }
         else
         {
-            m_isWaitCameraFade = true;
             FadeFinished();
         }
         m_isWaitCameraFade = true;

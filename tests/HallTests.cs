@@ -8,8 +8,8 @@ using FenvoVan;
 using UnityEngine;
 using Xunit;
 
-// V8, L2, L3, E13 and the hall part of V7, on the style table and prefabs under Resources: the hall built from its
-// plan, ceilings, the decoration stretch, the hall's grow animation, the stage light show.
+// V8, L2, L3 and the hall part of V7, on the style table and prefabs under Resources: the hall built from its
+// plan, ceilings, the decoration stretch, the hall's grow animation.
 public class HallTests
 {
     private class FloatNear : IEqualityComparer<float>
@@ -114,7 +114,7 @@ public class HallTests
         return Vector3.Distance(a, b) < 1e-3f;
     }
 
-    private static void AssertAngle(float expected, float angle)
+    internal static void AssertAngle(float expected, float angle)
     {
         Assert.True(Mathf.Abs(((angle - expected) % 360 + 540) % 360 - 180) < 0.5f, expected + " expected, " + angle + " found");
     }
@@ -547,52 +547,6 @@ public class HallTests
         int[] ends = PlayGrow();
         new Host().Run("wait 3");
         Assert.Equal(1, ends[0]);
-        Assert.Empty(Engine.errors);
-    }
-
-    [Fact]
-    public void LightShowPlaysEachTrailInTurnAndStopPutsTheLightsBack()
-    {
-        Engine.errors.Clear();
-        GameObject show = Object.Instantiate(Resources.Load<GameObject>("LightTween/LightShow"));
-        LightManger manager = show.GetComponent<LightManger>();
-        Engine.Frames(10);
-        LightAnimation[] lights = show.GetComponentsInChildren<LightAnimation>();
-        Transform holder = lights[0].transform.Find("Holder"), tube = lights[0].transform.Find("Holder/Tube");
-        Light light = lights[0].GetComponentInChildren<Light>();
-        // Built paused: nothing moves until played.
-        Assert.False(manager.OnIsPlaying());
-        AssertAngle(0, holder.localEulerAngles.y);
-
-        // Compose.xml: Curve (to 2.6 s, each light 0.2 s after the one before), Across twice (to 4.2 s),
-        // DualLightAcross (to 6.2 s), FourLight (to 7.2 s); the first light at the end of each.
-        manager.OnPlayClick();
-        new Host().Run("wait 2");
-        AssertAngle(60, holder.localEulerAngles.y);
-        AssertAngle(0, tube.localEulerAngles.x);
-        Assert.Equal(new Color(1, 0.3f, 0.3f, 1), light.color);
-        Assert.Equal(2f, light.intensity, 3);
-        new Host().Run("wait 2.2");
-        AssertAngle(-45, holder.localEulerAngles.y);
-        AssertAngle(45, lights[1].transform.Find("Holder").localEulerAngles.y);
-        AssertAngle(-30, tube.localEulerAngles.x);
-        new Host().Run("wait 1");
-        AssertAngle(30, holder.localEulerAngles.y);
-        AssertAngle(-35, tube.localEulerAngles.x);
-        new Host().Run("wait 1.95");
-        AssertAngle(40, holder.localEulerAngles.y);
-        AssertAngle(-45, tube.localEulerAngles.x);
-
-        manager.OnStopClick();
-        new Host().Run("wait 1.1");
-        Assert.False(manager.OnIsPlaying());
-        foreach (LightAnimation item in lights)
-        {
-            AssertAngle(0, item.transform.Find("Holder").localEulerAngles.y);
-            AssertAngle(0, item.transform.Find("Holder/Tube").localEulerAngles.x);
-            Assert.Equal(Color.white, item.GetComponentInChildren<Light>().color);
-            Assert.Equal(1f, item.GetComponentInChildren<Light>().intensity, 3);
-        }
         Assert.Empty(Engine.errors);
     }
 }

@@ -40,6 +40,7 @@ public class ViewerTests : IDisposable
         ThingObject.isLightOff = m_LightOff;
         LightProperty.enableLight = m_EnableLight;
         HtcInput.DisablePlayerMove = false;
+        LoadDiyScene.IsLoadFromApp = false;
         if (m_Server != null)
         {
             m_Server.Dispose();
@@ -221,6 +222,42 @@ public class ViewerTests : IDisposable
         Assert.Empty(Engine.errors);
     }
 
+    // V1 as the host app starts it: the case as shared to the app, the app's prefs for the tables, the loading view
+    // and the large map's texts.
+    [Fact]
+    public void V1_StartedFromTheAppReadsTheAppsPrefsAndTheSharedCase()
+    {
+        var asked = new List<string>();
+        m_Server.log = line => { lock (asked) { asked.Add(line); } };
+        LoadDiyScene.IsLoadFromApp = true;
+        PlayerPrefs.SetString("diytables", "2");
+        PlayerPrefs.SetString("diyShowLoading", "0");
+        PlayerPrefs.SetString("houseName", "Rose hall");
+        PlayerPrefs.SetString("houseArea", "240");
+        PlayerPrefs.SetString("houseHeight", "6");
+        PlayerPrefs.SetString("houseTables", "12");
+        PlayerPrefs.SetString("housePillars", "1");
+        LoadDiyScene loader = Open("22");
+        Engine.Frame();
+        Assert.False(loader.loadingGroup.activeSelf);
+        RunUntilLoaded();
+        lock (asked)
+        {
+            Assert.Contains(asked, l => l.StartsWith("GET /v1/program/22 "));
+            Assert.DoesNotContain(asked, l => l.StartsWith("GET /v2/program/"));
+        }
+
+        m_Host.Run("click 170 175");
+        Transform map = Find("gameplay/Canvas/Largemap").transform;
+        Assert.Equal(new[] { "Rose hall", "面积：240㎡", "桌数：12桌", "层高：6m", "立柱：1" },
+            new[] { "HallName", "HallInfo/InfoArea", "HallInfo/InfoTables", "HallInfo/InfoHeight", "HallInfo/InfoPillars" }.Select(p => map.Find(p).GetComponent<Text>().text));
+        // two tables: the main table and one guest table, in the hall and on the map
+        Assert.Single(Find("WaCase/guesttable").GetComponent<WeddingAreaTableGroup>().ChildThings);
+        Assert.NotNull(map.Find("MipArea/MipRoot/Table2"));
+        Assert.Null(map.Find("MipArea/MipRoot/Table3"));
+        Assert.Empty(Engine.errors);
+    }
+
     [Fact]
     public void V5_MinimapOfTheLayoutHallWithItsButtons()
     {
@@ -236,9 +273,17 @@ public class ViewerTests : IDisposable
         m_Host.Run("click 100 600");
         Assert.NotNull(Find("gameplay/Canvas/SmallMap"));
 
+        // the host's table count: the hall and the large map hold 4 tables
+        m_Sdk.Clear();
+        m_Host.Run("send LoadDiyScene GotoSwitch case=22|tables=4");
+        RunUntilLoaded();
+        m_Host.Run("click 170 175");
+        Assert.NotNull(Find("gameplay/Canvas/Largemap/MipArea/MipRoot/Table4"));
+        m_Host.Run("click 100 600");
+
         m_Host.Run("click 70 45");
         m_Host.Run("click 170 45");
-        Assert.Equal(new[] { "tableoption:now=3|max=4", "caseoption" }, m_Sdk.Skip(m_Sdk.IndexOf("loaded") + 1));
+        Assert.Equal(new[] { "tableoption:now=4|max=4", "caseoption" }, m_Sdk.Skip(m_Sdk.IndexOf("loaded") + 1));
         m_Host.Run("click 270 45");
         Assert.True(Find("gameplay/Player").GetComponent<MovePath>().IsPlaying);
         Assert.Empty(Engine.errors);
@@ -280,6 +325,56 @@ public class ViewerTests : IDisposable
         Assert.False(HtcInput.DisablePlayerMove);
         Assert.NotNull(Find("gameplay/Canvas/SmallMap"));
         Assert.True(Find("gameplay/Canvas/MobileSingleStickControl").GetComponent<Canvas>().enabled);
+        // the hall's own grow ends too, its platform hidden
+        Assert.True(Engine.RunUntil(() => !GrowHallManager.Instance.aniPlatform.activeSelf, 900));
+        Assert.Empty(Engine.errors);
+    }
+
+    // E13: the stage light show of hall 12 (its bundle scene), built when case 23's hall loads, played and stopped
+    // through its handlers.
+    [Fact]
+    public void E13_LightShowOfTheHallPlaysEachTrailInTurnAndStopPutsTheLightsBack()
+    {
+        Open("23");
+        RunUntilLoaded();
+        GameObject show = Find("hall12/LightShow");
+        LightManger manager = show.GetComponent<LightManger>();
+        LightAnimation[] lights = show.GetComponentsInChildren<LightAnimation>();
+        Transform holder = lights[0].transform.Find("Holder"), tube = lights[0].transform.Find("Holder/Tube");
+        Light light = lights[0].GetComponentInChildren<Light>();
+        // Built paused: nothing moves until played.
+        Assert.False(manager.OnIsPlaying());
+        HallTests.AssertAngle(0, holder.localEulerAngles.y);
+
+        // Compose.xml: Curve (to 2.6 s, each light 0.2 s after the one before), Across twice (to 4.2 s),
+        // DualLightAcross (to 6.2 s), FourLight (to 7.2 s); the first light at the end of each.
+        m_Host.Run("send hall12/LightShow OnPlayClick");
+        m_Host.Run("wait 2");
+        HallTests.AssertAngle(60, holder.localEulerAngles.y);
+        HallTests.AssertAngle(0, tube.localEulerAngles.x);
+        Assert.Equal(new Color(1, 0.3f, 0.3f, 1), light.color);
+        Assert.Equal(2f, light.intensity, 3);
+        m_Host.Run("wait 2.2");
+        HallTests.AssertAngle(-45, holder.localEulerAngles.y);
+        HallTests.AssertAngle(45, lights[1].transform.Find("Holder").localEulerAngles.y);
+        HallTests.AssertAngle(-30, tube.localEulerAngles.x);
+        m_Host.Run("wait 1");
+        HallTests.AssertAngle(30, holder.localEulerAngles.y);
+        HallTests.AssertAngle(-35, tube.localEulerAngles.x);
+        m_Host.Run("wait 1.95");
+        HallTests.AssertAngle(40, holder.localEulerAngles.y);
+        HallTests.AssertAngle(-45, tube.localEulerAngles.x);
+
+        m_Host.Run("send hall12/LightShow OnStopClick");
+        m_Host.Run("wait 1.1");
+        Assert.False(manager.OnIsPlaying());
+        foreach (LightAnimation item in lights)
+        {
+            HallTests.AssertAngle(0, item.transform.Find("Holder").localEulerAngles.y);
+            HallTests.AssertAngle(0, item.transform.Find("Holder/Tube").localEulerAngles.x);
+            Assert.Equal(Color.white, item.GetComponentInChildren<Light>().color);
+            Assert.Equal(1f, item.GetComponentInChildren<Light>().intensity, 3);
+        }
         Assert.Empty(Engine.errors);
     }
 }
