@@ -64,12 +64,6 @@ public class EditorTests
             (corners[0].x + corners[2].x) * 0.5f, (corners[0].y + corners[2].y) * 0.5f));
     }
 
-    // The screen position of a plan point (mm) in the 2D view.
-    private static Vector3 PlanPoint(float x, float y)
-    {
-        return FindUIObject.pointAreaRect.position + new Vector3(x, y) * PointLineManage.narrowConversion * FindUIObject.pointAreaRect.lossyScale.x;
-    }
-
     // E1: the panels found and initialised, the prefabs made under the canvas, the style table read.
     [Fact]
     public void EditorStartsWithItsPanels()
@@ -186,9 +180,8 @@ public class EditorTests
             Assert.Equal(7, FindUIObject.pointAreaRect.childCount);
             Assert.True(Vector3.Distance(new Vector3(Screen.width * 0.5f - 20, Screen.height * 0.5f - 20), centre) < 0.5f);
             Click(FindUIObject.drawClassicManage.transform.Find("SkyDivide"));
-            Vector3 top = PlanPoint(10000, 12000), bottom = PlanPoint(10000, 0);
-            new Host().Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}", top.x, top.y));
-            new Host().Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "click {0} {1}", bottom.x, bottom.y));
+            new Host().Run("click " + TwoDTests.At(10000, 12000));
+            new Host().Run("click " + TwoDTests.At(10000, 0));
             Assert.Equal(4, FenvoVan.CloseRegionManager.Instance.roofShape.regionList.Count);
             Click(FindUIObject.topPanelManage.controllFuction.modle2DAnd3DNode.transform.Find("3DToggle"));
             Assert.True(FindUIObject.uI3DRootObj.activeSelf);

@@ -72,7 +72,7 @@ public class TwoDTests
         return (Vector2)area.position + new Vector2(x, y) * PointLineManage.narrowConversion * area.lossyScale.x;
     }
 
-    private static string At(float x, float y)
+    internal static string At(float x, float y)
     {
         return XY(ScreenOf(x, y));
     }
