@@ -93,6 +93,27 @@ public class PlanGeometryTests
     }
 
     [Fact]
+    public void MaxBoxOfARoomAwayFromTheOrigin()
+    {
+        Rect box = Region(new CRPoint(1000, 2000), new CRPoint(1000, 5000), new CRPoint(4000, 5000), new CRPoint(4000, 2000)).GetMaxBox();
+        Assert.Equal(new[] { 1000f, 5000f, 3000f, 3000f }, new[] { box.x, box.y, box.width, box.height });
+    }
+
+    [Fact]
+    public void AddPointsWithLinePutsTheChainBetweenTheEdgesEnds()
+    {
+        CRRegion hall = Hall();
+        CRPoint a = hall.withPoints[0], b = hall.withPoints[1];
+        // Along the wall a-b: m1 joined to a, m2 to m1, m3 to b.
+        CRPoint m1 = new CRPoint(0, 2000, "m1"), m2 = new CRPoint(0, 4000, "m2"), m3 = new CRPoint(0, 6000, "m3");
+        new CRLine(a, m1);
+        new CRLine(m1, m2);
+        new CRLine(m3, b);
+        Assert.True(hall.AddPointsWithLine(a, b, new List<CRPoint> { m3, m2, m1 }));
+        Assert.Equal(new[] { "a", "m1", "m2", "m3", "b", "c", "d" }, hall.withPoints.Select(p => p.name).ToArray());
+    }
+
+    [Fact]
     public void InsertPointOnEdgeOnly()
     {
         CRRegion hall = Hall();
@@ -134,6 +155,14 @@ public class PlanGeometryTests
         Assert.Equal(0, CRUtility.LineIntersection(new Vector2(0, 0), new Vector2(10000, 0), new Vector2(0, 1000), new Vector2(10000, 2000)));
         Vector2 p;
         Assert.False(CRUtility.LineIntersection2(new Vector2(0, 0), new Vector2(10000, 0), new Vector2(0, 1000), new Vector2(10000, 1000), out p));
+    }
+
+    [Fact]
+    public void LineParallelComparesDirections()
+    {
+        // The same x extent, not the same way; parallel diagonals of different lengths.
+        Assert.False(CRUtility.LineParallel(new Vector2(0, 0), new Vector2(1000, 0), new Vector2(0, 0), new Vector2(1000, 1000)));
+        Assert.True(CRUtility.LineParallel(new Vector2(0, 0), new Vector2(1000, 1000), new Vector2(0, 500), new Vector2(2000, 2500)));
     }
 
     [Fact]

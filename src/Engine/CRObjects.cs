@@ -561,7 +561,7 @@ namespace FenvoVan
                     int n1 = HasPoint(p1);
                     if (n1 >= 0 && newList[i].GetLine(p1) != null)
                     {
-                        withPoints.Insert(n1, newList[i]);
+                        withPoints.Insert(n1 + 1, newList[i]);
                         p1 = newList[i];
                         added = true;
                     }
@@ -570,7 +570,7 @@ namespace FenvoVan
                         int n2 = HasPoint(p2);
                         if (n2 >= 0 && newList[i].GetLine(p2) != null)
                         {
-                            withPoints.Insert(n2 + 1, newList[i]);
+                            withPoints.Insert(n2, newList[i]);
                             p2 = newList[i];
                             added = true;
                         }
@@ -854,8 +854,8 @@ namespace FenvoVan
 
         public Rect GetMaxBox() 
         {
-            Vector2 b1 = Vector2.zero;
-            Vector2 b2 = Vector2.zero;
+            Vector2 b1 = withPoints.Count > 0 ? withPoints[0].point : Vector2.zero;
+            Vector2 b2 = b1;
             foreach (CRPoint p in withPoints)
             {
                 if (p.x < b1.x)

@@ -160,10 +160,9 @@ namespace FenvoVan
 
         public static bool LineParallel(Vector2 p1, Vector2 p2, Vector2 p3, Vector2 p4)
         {
-            Vector2 v1 = p2 - p1;
-            Vector2 v2 = p4 - p3;
-            if ((v1.x > v2.x - CRUtility.PointEPSINON && v1.x < v2.x + CRUtility.PointEPSINON)
-                || (v1.y > v2.y - CRUtility.PointEPSINON && v1.y < v2.y + CRUtility.PointEPSINON))   
+            Vector2 v1 = (p2 - p1).normalized;
+            Vector2 v2 = (p4 - p3).normalized;
+            if (Mathf.Abs(v1.x * v2.y - v1.y * v2.x) < CRUtility.EPSINON)
             {
                 return true;
             }

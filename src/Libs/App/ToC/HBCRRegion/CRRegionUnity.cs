@@ -1443,6 +1443,7 @@ public class CRRegionRoof
                     if (r < tempCAreaAdd[i])
                     {
                         addPos = i;
+                        break;
                     }
                 }
                 tempAdd.Insert(addPos, region);
