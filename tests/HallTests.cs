@@ -222,11 +222,11 @@ public class HallTests
         AssertNear(new[] { new Vector3(5, 3, 6), new Vector3(15, 3, 6), new Vector3(22, 2, 6) }, lights);
         Assert.True(lights.All(l => lights.All(m => m == l || Vector3.Distance(l, m) >= 5)));
 
-        // Centred: the hall's middle at the origin (within the unit box that Hall3D's bounds start from, at the plan's
-        // origin).
+        // Centred: the hall's middle at the origin, its bounds its own (the plan's origin is its corner).
         Bounds all = RendererBounds(hall);
         Assert.Equal(root, hall.localPosition);
-        Assert.True(Mathf.Abs(all.center.x) < 0.3f && Mathf.Abs(all.center.z) < 0.3f, all.center.ToString());
+        Assert.True(Mathf.Abs(all.center.x) < 1e-3f && Mathf.Abs(all.center.z) < 1e-3f, all.center.ToString());
+        Assert.Equal(all.size.x, Hall3D.bounds_3D.size.x, 3);
         Assert.Empty(Engine.errors);
     }
 
@@ -322,6 +322,143 @@ public class HallTests
         Transform[] fills = rows.GetComponentsInChildren<Transform>().Where(t => t.name == "Fill(Clone)").ToArray();
         Assert.NotEmpty(fills);
         Assert.All(fills, f => Assert.Equal(new Vector4(f.localScale.x, f.localScale.z, 0, 0), f.GetComponentInChildren<MeshRenderer>().materials[0].GetVector("_Tiling")));
+    }
+
+    [Fact]
+    public void SortFallbackFillsOnlyAroundTheCentredTile()
+    {
+        new GameObject("Root");
+        // Boards where a 2.4 m tile fits but not with its 0.2 m style strips (single layouts 2 and 3, blend layouts 3
+        // and 4): the tile in the middle, the fills on its four sides not over it.
+        foreach (var (sort, type, length, width) in new[] { (SortType.SORT_2, FillThingType.OnlyThing, 3f, 2.5f), (SortType.SORT_3, FillThingType.OnlyThing, 3f, 2.5f), (SortType.SORT_3, FillThingType.BlendThing, 3f, 2.5f), (SortType.SORT_4, FillThingType.BlendThing, 2.5f, 3f) })
+        {
+            MultiSkyProperty board = Style(HallElementType.SkyBoard, "Sky1").GetComponent<MultiSkyProperty>();
+            board.Length = length;
+            board.Width = width;
+            AlgorithmUtility.Instance.SortMethod(board, 0, 1, sort, type, true);
+            AssertNear(new[] { new Vector3(length / 2, 0, -width / 2) }, Centres(board, "Main(Clone)"));
+            Bounds tile = RendererBounds(board.transform.Find("Main(Clone)"));
+            foreach (string side in new[] { "Left(Clone)", "Right(Clone)", "Up(Clone)", "Down(Clone)" })
+            {
+                Bounds fill = RendererBounds(board.transform.Find(side));
+                Assert.False(fill.min.x < tile.max.x - 0.01f && fill.max.x > tile.min.x + 0.01f && fill.min.z < tile.max.z - 0.01f && fill.max.z > tile.min.z + 0.01f, sort + " " + type + " " + side + " " + fill);
+            }
+        }
+    }
+
+    [Fact]
+    public void BlendRowsTooNarrowForTheirStyledTilesAreFilled()
+    {
+        new GameObject("Root");
+        // Blend layouts 9 (rows) and 10 (columns), 1.4 m style strips, 2.5 m across the rows: neither tile fits with its
+        // strips, so the board is one fill.
+        foreach (var (sort, length, width) in new[] { (SortType.SORT_9, 10f, 2.5f), (SortType.SORT_10, 2.5f, 6f) })
+        {
+            MultiSkyProperty board = Style(HallElementType.SkyBoard, "Sky1").GetComponent<MultiSkyProperty>();
+            board.Length = length;
+            board.Width = width;
+            board.StyleFillWidth = 1.4f;
+            AlgorithmUtility.Instance.SortMethod(board, 0, 0, sort, FillThingType.BlendThing, true);
+            Assert.Empty(Centres(board, "Main(Clone)"));
+            Bounds filled = RendererBounds(board.transform.Find("Left(Clone)"));
+            Assert.True(Mathf.Abs(filled.size.x - length) < 0.01f && Mathf.Abs(filled.size.z - width) < 0.01f, filled.ToString());
+        }
+    }
+
+    // Where each piece of a board's layout lies, in the board's frame.
+    private static Vector3[] Laid(MultiSkyProperty board)
+    {
+        return board.GetComponentsInChildren<Renderer>().Select(r => board.transform.InverseTransformPoint(r.transform.position)).ToArray();
+    }
+
+    [Fact]
+    public void CreateSkyTemplateLaysOutAMovedOrTurnedBoardAlike()
+    {
+        foreach (MultiSkyProperty.CeilingSortTyle sort in new[] { MultiSkyProperty.CeilingSortTyle.SquareTiling, MultiSkyProperty.CeilingSortTyle.TwoTiling })
+        {
+            MultiSkyProperty board = Style(HallElementType.SkyBoard, "Sky1").GetComponent<MultiSkyProperty>();
+            board.SortTyle = sort;
+            board.Length = 10;
+            board.Width = 6;
+            board.CreateSkyTemplate(0.3f);
+            Vector3[] laid = Laid(board);
+            // Moved in its parent: tiles, strips and edges alike shifted by its local position.
+            board.transform.localPosition = new Vector3(2, 0, 0);
+            board.CreateSkyTemplate(0.3f);
+            AssertNear(laid.Select(p => p + new Vector3(2, 0, 0)).ToArray(), Laid(board));
+            // Turned: the same layout on the board.
+            board.transform.localPosition = Vector3.zero;
+            board.transform.localRotation = Quaternion.Euler(0, 90, 0);
+            board.CreateSkyTemplate(0.3f);
+            AssertNear(laid, Laid(board));
+        }
+    }
+
+    // A decoration of one run along the axis: a 2 m piece (scaled by its count) and a filler (scaled to its length).
+    private static MiddleProperty Run(MiddleProperty.DirectionType axis, MiddleProperty.LayoutType layout)
+    {
+        LayoutDecProperty deco = new GameObject("Deco").AddComponent<LayoutDecProperty>();
+        Transform middle = new GameObject("Middle").transform;
+        middle.SetParent(deco.transform);
+        MiddleProperty run = new GameObject("Run").AddComponent<MiddleProperty>();
+        run.transform.SetParent(middle);
+        run.direction = axis;
+        run.layoutType = layout;
+        run.layoutStruct.ChangeObj = new GameObject("Piece");
+        run.layoutStruct.ChangeObj.transform.SetParent(run.transform);
+        run.layoutStruct.fillObj = new GameObject("Fill");
+        run.layoutStruct.fillObj.transform.SetParent(run.transform);
+        run.layoutStruct.changSize = 2;
+        run.layoutStruct.changSpace = 0.5f;
+        return run;
+    }
+
+    [Fact]
+    public void ARunShorterThanAPieceShowsItsRest()
+    {
+        foreach (MiddleProperty.DirectionType axis in new[] { MiddleProperty.DirectionType.XAxis, MiddleProperty.DirectionType.YAxis })
+        {
+            Vector3 one = axis == MiddleProperty.DirectionType.XAxis ? Vector3.right : Vector3.up;
+            // Change layout, 1.5 m: no whole piece, the piece stretched to the rest shows.
+            MiddleProperty change = Run(axis, MiddleProperty.LayoutType.Change);
+            LayoutDecProperty deco = change.GetComponentInParent<LayoutDecProperty>();
+            deco.Height = 1.5f;
+            deco.ComputePut();
+            Transform rest = change.transform.Find("Piece(Clone)");
+            Assert.True(rest.gameObject.activeSelf && !change.layoutStruct.ChangeObj.activeSelf, axis.ToString());
+            AssertNear(new[] { Vector3.one - 0.25f * one }, new[] { rest.localScale });
+
+            // OnlyChange within 2-4 m, 1.5 m: under the least, the filler over the 1.5 m.
+            MiddleProperty only = Run(axis, MiddleProperty.LayoutType.OnlyChange);
+            only.layoutStruct.isLimiteMax = true;
+            only.layoutStruct.min = 2;
+            only.layoutStruct.max = 4;
+            deco = only.GetComponentInParent<LayoutDecProperty>();
+            deco.Height = 1.5f;
+            deco.ComputePut();
+            Assert.True(only.layoutStruct.fillObj.activeSelf && !only.layoutStruct.ChangeObj.activeSelf, axis.ToString());
+            AssertNear(new[] { Vector3.one + 0.5f * one }, new[] { only.layoutStruct.fillObj.transform.localScale });
+        }
+    }
+
+    [Fact]
+    public void EachDoorLayoutShowsItsDoorAfterAnother()
+    {
+        MultiDoorProperty door = Style(HallElementType.Door, "Door1").GetComponent<MultiDoorProperty>();
+        // A multi door of one leaf hides the two-leaf door; a dual door then shows it.
+        door.doorType = MultiDoorProperty.DoorType.MultiDoor;
+        door.doorNum = 1;
+        door.CreateMultiDoorData();
+        door.doorType = MultiDoorProperty.DoorType.DualDoor;
+        door.CreateMultiDoorData();
+        Assert.Equal(new[] { true, false }, new[] { door.twoDoor.gameObject.activeSelf, door.singleDoor.gameObject.activeSelf });
+        // Two leaves hide the single door; a single door then shows it.
+        door.doorType = MultiDoorProperty.DoorType.MultiDoor;
+        door.doorNum = 2;
+        door.CreateMultiDoorData();
+        door.doorType = MultiDoorProperty.DoorType.SingleDoor;
+        door.CreateMultiDoorData();
+        Assert.Equal(new[] { false, true }, new[] { door.twoDoor.gameObject.activeSelf, door.singleDoor.gameObject.activeSelf });
     }
 
     [Fact]

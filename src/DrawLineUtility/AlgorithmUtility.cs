@@ -520,8 +520,8 @@ namespace DrawLineUtility
             }
             else if (surLength > mainLength && surWidth > mainWidth)
             {
-                computX = surLength - mainLength;
-                computY = surWidth - mainWidth;
+                computX = (surLength - mainLength) * 0.5f;
+                computY = (surWidth - mainWidth) * 0.5f;
                 Vector3 mainPos = multiSky.transform.localPosition;
                 mainPos.z -= surWidth * 0.5f;
                 mainPos.x += surLength * 0.5f;
@@ -622,8 +622,8 @@ namespace DrawLineUtility
             }
             else if (surLength > mainLength && surWidth > mainWidth)
             {
-                computX = surLength - mainLength;
-                computY = surWidth - mainWidth;
+                computX = (surLength - mainLength) * 0.5f;
+                computY = (surWidth - mainWidth) * 0.5f;
                 Vector3 mainPos = multiSky.transform.localPosition;
                 mainPos.z -= surWidth * 0.5f;
                 mainPos.x += surLength * 0.5f;
@@ -1038,7 +1038,7 @@ namespace DrawLineUtility
             GameObject mainThing = null;
             GameObject ceilThing = null;
 
-            if (surWidth > mainWidth && surWidth > ceilWidth)
+            if (surWidth > mainWidth && surWidth > ceilWidth && (mYCnt > 0 || cYCnt > 0))
             {
                 if (isMainLess)
                 {
@@ -1189,7 +1189,7 @@ namespace DrawLineUtility
             GameObject mainThing = null;
             GameObject ceilThing = null;
 
-            if (surLength > mainLength && surLength > ceilLength)
+            if (surLength > mainLength && surLength > ceilLength && (mYCnt > 0 || cYCnt > 0))
             {
                 if (isMainLess)
                 {
@@ -1547,8 +1547,8 @@ namespace DrawLineUtility
             }
             else if (surLength > mainLength && surWidth > mainWidth)
             {
-                computX = surLength - mainLength;
-                computY = surWidth - mainWidth;
+                computX = (surLength - mainLength) * 0.5f;
+                computY = (surWidth - mainWidth) * 0.5f;
                 Vector3 mainPos = multiSky.transform.localPosition;
                 mainPos.z -= surWidth * 0.5f;
                 mainPos.x += surLength * 0.5f;
@@ -1621,8 +1621,8 @@ namespace DrawLineUtility
             }
             else if (surLength > mainLength && surWidth > mainWidth)
             {
-                computX = surLength - mainLength;
-                computY = surWidth - mainWidth;
+                computX = (surLength - mainLength) * 0.5f;
+                computY = (surWidth - mainWidth) * 0.5f;
                 Vector3 mainPos = multiSky.transform.localPosition;
                 mainPos.z -= surWidth * 0.5f;
                 mainPos.x += surLength * 0.5f;
@@ -2184,14 +2184,14 @@ namespace DrawLineUtility
                 leftFill.transform.SetParent(tmpObj.transform);
                 Vector2 ds_d = new Vector2(leftFill.transform.localScale.x, leftFill.transform.localScale.z);
                 leftFill.transform.localScale = new Vector3(tmpLength, 1.0f, fixSpace + space_off);
-                ChangeFillMaterialTexture(leftFill.transform, ds_d, new Vector3(tmpLength, 1.0f, fixSpace + space_off));
+                ChangeFillMaterialTexture(leftFill.transform, ds_d, new Vector2(tmpLength, fixSpace + space_off));
                 leftFill.transform.localPosition = new Vector3(-(tmpLength + fixSpace) * 0.5f, 0.0f, 0.0f);
 
                 GameObject rightFill = GameObject.Instantiate<GameObject>(fill);
                 rightFill.transform.SetParent(tmpObj.transform);
                 Vector2 ds_u = new Vector2(rightFill.transform.localScale.x, rightFill.transform.localScale.z);
                 rightFill.transform.localScale = new Vector3(tmpLength, 1.0f, fixSpace + space_off);
-                ChangeFillMaterialTexture(rightFill.transform, ds_u, new Vector3(tmpLength, 1.0f, fixSpace + space_off));
+                ChangeFillMaterialTexture(rightFill.transform, ds_u, new Vector2(tmpLength, fixSpace + space_off));
                 rightFill.transform.localPosition = new Vector3((tmpLength + fixSpace) * 0.5f, 0.0f, 0.0f);
 
                 return tmpObj.transform;
@@ -2278,7 +2278,7 @@ namespace DrawLineUtility
                     tmpPos.z -= totalWidth * 0.5f;
 
                     GameObject upFill = GameObject.Instantiate<GameObject>(fillObj, template.transform);
-                    Vector3 upFillOrgTexture = upFill.transform.localScale;
+                    Vector2 upFillOrgTexture = new Vector2(upFill.transform.localScale.x, upFill.transform.localScale.z);
                     ChangeFillMaterialTexture(upFill.transform, upFillOrgTexture, new Vector2(processCutX + space_off, totalWidth + space_off));
                     upFill.transform.localScale = new Vector3(processCutX + space_off, 1.0f, totalWidth + space_off);
                     upFill.transform.localPosition = new Vector3(processCutX * 0.5f, 0.0f, tmpPos.z);
@@ -2320,7 +2320,7 @@ namespace DrawLineUtility
                     }
 
                     GameObject downFill = GameObject.Instantiate<GameObject>(fillObj, template.transform);
-                    Vector3 downFillOrgTexture = downFill.transform.localScale;
+                    Vector2 downFillOrgTexture = new Vector2(downFill.transform.localScale.x, downFill.transform.localScale.z);
                     ChangeFillMaterialTexture(downFill.transform, downFillOrgTexture, new Vector2(processCutX + space_off, totalWidth + space_off));
                     downFill.transform.localScale = new Vector3(processCutX + space_off, 1.0f, totalWidth + space_off);
                     downFill.transform.localPosition = new Vector3(totalLength - processCutX * 0.5f, 0.0f, tmpPos.z);
@@ -2340,7 +2340,7 @@ namespace DrawLineUtility
                     tmpPos.z -= styleFillLength * 0.5f + processCutY;
 
                     GameObject upFill = GameObject.Instantiate<GameObject>(fillObj, template.transform);
-                    Vector3 upFillOrgTexture = upFill.transform.localScale;
+                    Vector2 upFillOrgTexture = new Vector2(upFill.transform.localScale.x, upFill.transform.localScale.z);
                     ChangeFillMaterialTexture(upFill.transform, upFillOrgTexture, new Vector2(totalLength + space_off, processCutY + space_off));
                     upFill.transform.localScale = new Vector3(totalLength + space_off, 1.0f, processCutY + space_off);
                     upFill.transform.localPosition = new Vector3(tmpPos.x, 0.0f, -processCutY * 0.5f);
@@ -2379,7 +2379,7 @@ namespace DrawLineUtility
                     }
 
                     GameObject downFill = GameObject.Instantiate<GameObject>(fillObj, template.transform);
-                    Vector3 downFillOrgTexture = downFill.transform.localScale;
+                    Vector2 downFillOrgTexture = new Vector2(downFill.transform.localScale.x, downFill.transform.localScale.z);
                     ChangeFillMaterialTexture(downFill.transform, downFillOrgTexture, new Vector2(totalLength + space_off, processCutY + space_off));
                     downFill.transform.localScale = new Vector3(totalLength + space_off, 1.0f, processCutY + space_off);
                     downFill.transform.localPosition = new Vector3(tmpPos.x, 0.0f, -(totalWidth - processCutY * 0.5f));
@@ -2390,7 +2390,7 @@ namespace DrawLineUtility
             else
             {
                 GameObject fill_up = GameObject.Instantiate<GameObject>(fillObj, template.transform);
-                Vector3 upFillOrgTexture = fill_up.transform.localScale;
+                Vector2 upFillOrgTexture = new Vector2(fill_up.transform.localScale.x, fill_up.transform.localScale.z);
                 ChangeFillMaterialTexture(fill_up.transform, upFillOrgTexture, new Vector2(totalLength + space_off, totalWidth + space_off));
                 fill_up.transform.localScale = new Vector3(totalLength + space_off, 1.0f, totalWidth + space_off);
                 fill_up.transform.localPosition = new Vector3(totalLength * 0.5f, 0.0f, -totalWidth * 0.5f);
@@ -2454,13 +2454,13 @@ namespace DrawLineUtility
                 if (off_x > 0)
                 {
                     GameObject upFillObj = Instantiate(fillObj, template.transform);
-                    Vector3 upFillObjOrgTexture = upFillObj.transform.localScale;
+                    Vector2 upFillObjOrgTexture = new Vector2(upFillObj.transform.localScale.x, upFillObj.transform.localScale.z);
                     upFillObj.transform.localScale = new Vector3(off_x, 1.0f, Width);
                     ChangeFillMaterialTexture(upFillObj.transform, upFillObjOrgTexture, new Vector2(off_x, Width));
                     upFillObj.transform.localPosition = new Vector3(off_x * 0.5f, 0.0f, -Width * 0.5f);
 
                     GameObject downFillObj = Instantiate(fillObj, template.transform);
-                    Vector3 downFillObjOrgTexture = downFillObj.transform.localScale;
+                    Vector2 downFillObjOrgTexture = new Vector2(downFillObj.transform.localScale.x, downFillObj.transform.localScale.z);
                     downFillObj.transform.localScale = new Vector3(off_x, 1.0f, Width);
                     ChangeFillMaterialTexture(downFillObj.transform, downFillObjOrgTexture, new Vector2(off_x, Width));
                     downFillObj.transform.localPosition = new Vector3(Length - off_x * 0.5f, 0.0f, -Width * 0.5f);
@@ -2468,13 +2468,13 @@ namespace DrawLineUtility
                 if (off_y > 0)
                 {
                     GameObject upFillObj = Instantiate(fillObj, template.transform);
-                    Vector3 upFillObjOrgTexture = upFillObj.transform.localScale;
+                    Vector2 upFillObjOrgTexture = new Vector2(upFillObj.transform.localScale.x, upFillObj.transform.localScale.z);
                     upFillObj.transform.localScale = new Vector3(Length - off_x * 2, 1.0f, off_y);
                     ChangeFillMaterialTexture(upFillObj.transform, upFillObjOrgTexture, new Vector2(Length - off_x * 2, off_y));
                     upFillObj.transform.localPosition = new Vector3(Length * 0.5f, 0.0f, -off_y * 0.5f);
 
                     GameObject downFillObj = Instantiate(fillObj, template.transform);
-                    Vector3 downFillObjOrgTexture = downFillObj.transform.localScale;
+                    Vector2 downFillObjOrgTexture = new Vector2(downFillObj.transform.localScale.x, downFillObj.transform.localScale.z);
                     downFillObj.transform.localScale = new Vector3(Length - off_x * 2, 1.0f, off_y);
                     ChangeFillMaterialTexture(downFillObj.transform, downFillObjOrgTexture, new Vector2(Length - off_x * 2, off_y));
                     downFillObj.transform.localPosition = new Vector3(Length * 0.5f, 0.0f, -(Width - off_y * 0.5f));
@@ -2483,7 +2483,7 @@ namespace DrawLineUtility
             else
             {
                 GameObject tmpObj = Instantiate(fillObj, template.transform);
-                Vector3 orgScale = tmpObj.transform.localScale;
+                Vector2 orgScale = new Vector2(tmpObj.transform.localScale.x, tmpObj.transform.localScale.z);
                 tmpObj.transform.localScale = new Vector3(Length, 1.0f, Width);
                 ChangeFillMaterialTexture(tmpObj.transform, orgScale, new Vector2(Length, Width));
                 tmpObj.transform.localPosition = new Vector3(Length * 0.5f, 0.0f, -Width * 0.5f);

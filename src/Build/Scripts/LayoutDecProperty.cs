@@ -225,6 +225,7 @@ public class LayoutDecProperty : MonoBehaviour
                                 if (changeNum_live > 0)
                                 {
                                     GameObject changeTemp = MonoBehaviour.Instantiate(layoutStruct.ChangeObj, property.transform);
+                                    changeTemp.SetActive(true);
                                     Vector3 orgScale = changeTemp.transform.localScale;
                                     changeTemp.transform.localScale = new Vector3(changeNum_live, 1, 1);
                                     //计算材质球上的贴图TSET调节
@@ -254,6 +255,7 @@ public class LayoutDecProperty : MonoBehaviour
                             if (changeNum_live > 0)
                             {
                                 GameObject changeTemp = MonoBehaviour.Instantiate(layoutStruct.ChangeObj, property.transform);
+                                changeTemp.SetActive(true);
                                 Vector3 orgScale = changeTemp.transform.localScale;
                                 changeTemp.transform.localScale = new Vector3(changeNum_live, 1, 1);
                                 //计算材质球上的贴图TSET调节
@@ -343,9 +345,9 @@ public class LayoutDecProperty : MonoBehaviour
                             if (changeNum > 0)
                             {
                                 Vector3 orgScale = layoutStruct.fillObj.transform.localScale;
-                                layoutStruct.fillObj.transform.localScale = new Vector3(changeNum, 1, 1);
+                                layoutStruct.fillObj.transform.localScale = new Vector3(remainHeight, 1, 1);
                                 //计算材质球上的贴图TSET调节
-                                SetMaterialTexture(layoutStruct.fillObj.transform, orgScale, new Vector3(changeNum, 1, 1), IsEditor);
+                                SetMaterialTexture(layoutStruct.fillObj.transform, orgScale, new Vector3(remainHeight, 1, 1), IsEditor);
                                 layoutStruct.fillObj.transform.localPosition = new Vector3(0, 0, 0);
                             }
                             else
@@ -942,6 +944,7 @@ public class LayoutDecProperty : MonoBehaviour
                                 if (changeNum_live > 0)
                                 {
                                     GameObject changeTemp = MonoBehaviour.Instantiate(layoutStruct.ChangeObj, property.transform);
+                                    changeTemp.SetActive(true);
                                     Vector3 orgScale = changeTemp.transform.localScale;
                                     changeTemp.transform.localScale = new Vector3(1, changeNum_live, 1);
                                     //计算材质球上的贴图TSET调节
@@ -971,6 +974,7 @@ public class LayoutDecProperty : MonoBehaviour
                             if (changeNum_live > 0)
                             {
                                 GameObject changeTemp = MonoBehaviour.Instantiate(layoutStruct.ChangeObj, property.transform);
+                                changeTemp.SetActive(true);
                                 Vector3 orgScale = changeTemp.transform.localScale;
                                 changeTemp.transform.localScale = new Vector3(1, changeNum_live, 1);
                                 //计算材质球上的贴图TSET调节
@@ -1060,9 +1064,9 @@ public class LayoutDecProperty : MonoBehaviour
                             if (changeNum > 0)
                             {
                                 Vector3 orgScale = layoutStruct.fillObj.transform.localScale;
-                                layoutStruct.fillObj.transform.localScale = new Vector3(1, changeNum, 1);
+                                layoutStruct.fillObj.transform.localScale = new Vector3(1, remainHeight, 1);
                                 //计算材质球上的贴图TSET调节
-                                SetMaterialTexture(layoutStruct.fillObj.transform, orgScale, new Vector3(1, changeNum, 1), IsEditor);
+                                SetMaterialTexture(layoutStruct.fillObj.transform, orgScale, new Vector3(1, remainHeight, 1), IsEditor);
                                 layoutStruct.fillObj.transform.localPosition = new Vector3(0, 0, 0);
                             }
                             else

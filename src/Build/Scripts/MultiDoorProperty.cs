@@ -42,10 +42,12 @@ public class MultiDoorProperty : MonoBehaviour
         {
             case DoorType.SingleDoor:
                 twoDoor.gameObject.SetActive(false);
+                singleDoor.gameObject.SetActive(true);
                 SetDoor(singleDoor, 0f, doorHeight);
                 break;
             case DoorType.DualDoor:
                 singleDoor.gameObject.SetActive(false);
+                twoDoor.gameObject.SetActive(true);
                 SetDoor(twoDoor, 0f, doorHeight_1);
                 break;
             case DoorType.MultiDoor:

@@ -103,9 +103,9 @@ public class Hall3D : MonoBehaviour
     {
         GrowHallManager.Instance.OnClear();
 
-        hall3DRoot.position = Vector3.zero;
         if (hall3DRoot != null)
         {
+            hall3DRoot.position = Vector3.zero;
             for (int i = 0; i < hall3DRoot.childCount; ++i)
             {
                 Destroy(hall3DRoot.GetChild(i).gameObject);
@@ -1050,7 +1050,7 @@ public class Hall3D : MonoBehaviour
         List<Rect> rectList = CloseRegionManager.Instance.SplitRegionToRectangles(r1);
         foreach (Rect item in rectList)
         {
-            if (!dicSaveRect[saveIndex].Contains(item))
+            if (!dicSaveRect.Values.Any(saved => saved.Contains(item)))
             {
                 Vector3 minValue = new Vector3(item.xMin, r1.hallHeight, item.yMin) * 0.001f + new Vector3(WallThickness, 0, WallThickness);//福角+（墙厚度）
                 Vector3 maxValue = new Vector3(item.xMax, r1.hallHeight, item.yMax) * 0.001f - new Vector3(WallThickness, 0, WallThickness);//为角-（墙厚度）
@@ -1341,8 +1341,9 @@ public class Hall3D : MonoBehaviour
         Bounds bd = new Bounds(Vector3.zero, Vector3.one);
 
         Renderer[] rds = go.transform.GetComponentsInChildren<Renderer>();
-        if (rds != null)
+        if (rds != null && rds.Length > 0)
         {
+            bd = rds[0].bounds;
             foreach (var item in rds)
             {
                 bd.Encapsulate(item.bounds);

@@ -163,7 +163,7 @@ public class MultiSkyProperty : MonoBehaviour
                                 pos.z -= mainWidth * 0.5f + mod_y;
                                 for (int i = 0; i < tileY; i++)
                                 {
-                                    pos.x = mainLength * 0.5f + mod_x;
+                                    pos.x = multiSky.transform.localPosition.x + mainLength * 0.5f + mod_x;
                                     for (int j = 0; j < tileX; j++)
                                     {
                                         GameObject objClone = GameObject.Instantiate(mainCeilObj);
@@ -175,7 +175,7 @@ public class MultiSkyProperty : MonoBehaviour
                                             Transform hor = SplicingStyleTemplate(multiSky.StyleFillObj, multiSky.StyleEndFillObj, multiSky.FillObj, mainLength, extraSpace);
                                             if (hor)
                                             {
-                                                hor.transform.SetParent(multiSky.transform);
+                                                hor.transform.SetParent(multiSky.transform, false);
                                                 hor.transform.localPosition = pos + new Vector3(0, 0, -(mainWidth + extraSpace) * 0.5f);
                                             }
                                             if (j < tileX - 1)
@@ -191,7 +191,7 @@ public class MultiSkyProperty : MonoBehaviour
                                             Transform vec = SplicingStyleTemplate(multiSky.StyleFillObj, multiSky.StyleEndFillObj, multiSky.FillObj, mainWidth, extraSpace);
                                             if (vec)
                                             {
-                                                vec.transform.SetParent(multiSky.transform);
+                                                vec.transform.SetParent(multiSky.transform, false);
                                                 vec.transform.localRotation = Quaternion.Euler(0, 90, 0);
                                                 vec.transform.localPosition = pos + new Vector3((mainLength + extraSpace) * 0.5f, 0, 0);
 
@@ -239,7 +239,7 @@ public class MultiSkyProperty : MonoBehaviour
                                 pos.z -= mainWidth * 0.5f + mod_y;
                                 for (int i = 0; i < tileY_s; i++)
                                 {
-                                    pos.x = mainLength * 0.5f + mod_x;
+                                    pos.x = multiSky.transform.localPosition.x + mainLength * 0.5f + mod_x;
                                     for (int j = 0; j < tileX_s; j++)
                                     {
                                         GameObject objClone = GameObject.Instantiate(mainCeilObj);
@@ -281,7 +281,7 @@ public class MultiSkyProperty : MonoBehaviour
                             if (y_valid)
                             {
                                 Vector3 pos = multiSky.transform.localPosition;
-                                pos.x = mainLength * 0.5f + mod_x;
+                                pos.x = multiSky.transform.localPosition.x + mainLength * 0.5f + mod_x;
                                 pos.z -= total_width_t * 0.5f;
                                 for (int i = 0; i < tileX_t; i++)
                                 {
@@ -293,7 +293,7 @@ public class MultiSkyProperty : MonoBehaviour
                                         Transform vec = SplicingStyleTemplate(multiSky.StyleFillObj, multiSky.StyleEndFillObj, multiSky.FillObj, mainWidth, extraSpace);
                                         if (vec)
                                         {
-                                            vec.transform.SetParent(multiSky.transform);
+                                            vec.transform.SetParent(multiSky.transform, false);
                                             vec.transform.localRotation = Quaternion.Euler(0, 90, 0);
                                             vec.transform.localPosition = pos + new Vector3((mainLength + extraSpace) * 0.5f, 0, 0);
                                         }
@@ -327,7 +327,7 @@ public class MultiSkyProperty : MonoBehaviour
                             if (y_valid)
                             {
                                 Vector3 pos = multiSky.transform.localPosition;
-                                pos.x = mainLength * 0.5f + mod_x;
+                                pos.x = multiSky.transform.localPosition.x + mainLength * 0.5f + mod_x;
                                 pos.z -= total_width_t * 0.5f;
                                 for (int i = 0; i < tileX_t; i++)
                                 {
@@ -456,7 +456,7 @@ public class MultiSkyProperty : MonoBehaviour
             Vector2 texScale;
             texScale = new Vector2(fillObj_0.transform.localScale.x, fillObj_0.transform.localScale.z);
             fillObj_0.transform.localScale = new Vector3(newLength, 1f, fixSpace + space_off);
-            ChangeFillMaterialTexture(fillObj_0.transform, texScale, new Vector3(newLength, 1f, fixSpace + space_off));   //纹理变化
+            ChangeFillMaterialTexture(fillObj_0.transform, texScale, new Vector2(newLength, fixSpace + space_off));   //纹理变化
             fillObj_0.transform.localPosition = new Vector3(-(newLength + fixSpace) * 0.5f, 0, 0);
 
             //右填充
@@ -465,7 +465,7 @@ public class MultiSkyProperty : MonoBehaviour
             Vector2 texScale1;
             texScale1 = new Vector2(fillObj_1.transform.localScale.x, fillObj_1.transform.localScale.z);
             fillObj_1.transform.localScale = new Vector3(newLength, 1f, fixSpace + space_off);
-            ChangeFillMaterialTexture(fillObj_1.transform, texScale1, new Vector3(newLength, 1f, fixSpace + space_off));   //纹理变化
+            ChangeFillMaterialTexture(fillObj_1.transform, texScale1, new Vector2(newLength, fixSpace + space_off));   //纹理变化
             fillObj_1.transform.localPosition = new Vector3((newLength + fixSpace) * 0.5f, 0, 0);
 
             return node.transform;
@@ -533,39 +533,39 @@ public class MultiSkyProperty : MonoBehaviour
         if (multiSky.Width - ySpace * 2 > 0.001f)
         {
             GameObject verCenter_left = CreateEdgeTemplate(xSpace, multiSky.Width - ySpace * 2, multiSky, 0, isStyle);
-            verCenter_left.transform.SetParent(multiSky.transform);
+            verCenter_left.transform.SetParent(multiSky.transform, false);
             verCenter_left.transform.localPosition = multiSky.transform.localPosition + new Vector3(0, 0, -ySpace);
         }
         //左上
         GameObject verUp_left = CreateEdgeTemplate(xSpace, ySpace, multiSky, 0, isStyle);
-        verUp_left.transform.SetParent(multiSky.transform);
+        verUp_left.transform.SetParent(multiSky.transform, false);
         verUp_left.transform.localPosition = multiSky.transform.localPosition;
         //左下
         GameObject verDown_left = CreateEdgeTemplate(xSpace, ySpace, multiSky, 0, isStyle);
-        verDown_left.transform.SetParent(multiSky.transform);
+        verDown_left.transform.SetParent(multiSky.transform, false);
         verDown_left.transform.localPosition = multiSky.transform.localPosition + new Vector3(0, 0, -(multiSky.Width - ySpace));
 
         //右中
         if (multiSky.Width - ySpace * 2 > 0.001f)
         {
             GameObject verCenter_right = CreateEdgeTemplate(xSpace, multiSky.Width - ySpace * 2, multiSky, 1, isStyle);
-            verCenter_right.transform.SetParent(multiSky.transform);
+            verCenter_right.transform.SetParent(multiSky.transform, false);
             verCenter_right.transform.localPosition = multiSky.transform.localPosition + new Vector3(multiSky.Length - xSpace, 0, -ySpace);
         }
         //右上
         GameObject verUp_right = CreateEdgeTemplate(xSpace, ySpace, multiSky, 1, isStyle);
-        verUp_right.transform.SetParent(multiSky.transform);
+        verUp_right.transform.SetParent(multiSky.transform, false);
         verUp_right.transform.localPosition = multiSky.transform.localPosition + new Vector3(multiSky.Length - xSpace, 0, 0);
         //右下
         GameObject verDown_right = CreateEdgeTemplate(xSpace, ySpace, multiSky, 1, isStyle);
-        verDown_right.transform.SetParent(multiSky.transform);
+        verDown_right.transform.SetParent(multiSky.transform, false);
         verDown_right.transform.localPosition = multiSky.transform.localPosition + new Vector3(multiSky.Length - xSpace, 0, -(multiSky.Width - ySpace));
 
         //中上
         if (multiSky.Length - xSpace * 2 > 0.001f)
         {
             GameObject horCetner_up = CreateEdgeTemplate(multiSky.Length - xSpace * 2, ySpace, multiSky, 2, isStyle);
-            horCetner_up.transform.SetParent(multiSky.transform);
+            horCetner_up.transform.SetParent(multiSky.transform, false);
             horCetner_up.transform.localPosition = multiSky.transform.localPosition + new Vector3(xSpace, 0, 0);
         }
 
@@ -573,7 +573,7 @@ public class MultiSkyProperty : MonoBehaviour
         if (multiSky.Length - xSpace * 2 > 0.001f)
         {
             GameObject horCetner_down = CreateEdgeTemplate(multiSky.Length - xSpace * 2, ySpace, multiSky, 3, isStyle);
-            horCetner_down.transform.SetParent(multiSky.transform);
+            horCetner_down.transform.SetParent(multiSky.transform, false);
             horCetner_down.transform.localPosition = multiSky.transform.localPosition + new Vector3(xSpace, 0, -(multiSky.Width - ySpace));
         }
 
