@@ -951,12 +951,13 @@ public class diyScene : MonoBehaviour
         if (m_CameraFade && !m_isWaitCameraFade)
         {
             m_CameraFade.FadeOut(1.0f);
+            m_isWaitCameraFade = true;
         }
         else
         {
+            m_isWaitCameraFade = true;
             FadeFinished();
         }
-        m_isWaitCameraFade = true;
     }
 
     private void FadeFinished()

@@ -286,6 +286,41 @@ public class CaseTests
     }
 
     [Fact]
+    public void CloneOfARawThingKeepsItsMaterialProperties()
+    {
+        Setup();
+        var go = new GameObject("chair");
+        var material = new Material(Shader.Find("Halo/Standard"));
+        material.SetColor("_Color", Color.white);
+        go.AddComponent<MeshRenderer>().sharedMaterials = new[] { material };
+        ThingObject chair = go.AddComponent<ThingObject>();
+        chair.InitThing("chair", "8", ThingObjectType.RawThing);
+        chair.InitMaterialProperty();
+        chair.SetMateiralProperty(0, "color", new Color(0, 1, 0, 1));
+        ThingObject copy = chair.Clone();
+        Assert.Equal(1, copy.materialCount);
+        Assert.Equal(new Color(0, 1, 0, 1), copy.GetMaterial(0).GetPropertyItem("color").Value);
+    }
+
+    [Fact]
+    public void TrussLightCloneKeepsItsFixedParticleSize()
+    {
+        Setup();
+        WeddingAreaTrussGroup truss = NewCase().GetTrussGroup();
+        var light = new GameObject("truss light");
+        ParticleSystem.MainModule main = light.AddComponent<ParticleSystem>().main;
+        main.startSize = new ParticleSystem.MinMaxCurve(2f);
+        truss.AddTrussLight(light);
+        truss.SetAreaAnchorFromPosition(Vector3.zero, 0, Vector3.one);
+        truss.Toggle(true);
+        // 0.9 of the anchor's y scale, still one fixed size
+        ParticleSystem.MinMaxCurve size = truss.transform.Find("CloneTruss").GetComponentInChildren<ParticleSystem>().main.startSize;
+        Assert.Equal(ParticleSystemCurveMode.Constant, size.mode);
+        Assert.Equal(1.8f, size.constant, 4);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
     public void TourFromTheAnchorsMovesItsObjectThroughThem()
     {
         Setup();

@@ -109,6 +109,22 @@ public class DataRequestTests
     }
 
     [Fact]
+    public void DownloadThatCannotBeWrittenCountsAsFailed()
+    {
+        using (TestServer.Start())
+        {
+            ClearDownloads();
+            Run(RequestData.RequestCommon(true));
+            // a folder where the file goes: writing it is denied
+            Directory.CreateDirectory(Utility.GetDLCPakPath() + "Common/Common_3_common3_v1.unity3d");
+            DownloadFileQueue queue = ThingDownload.DownloadCommon(RequestData.GetCommonList());
+            Assert.True(Engine.RunUntil(() => { queue.Update(); return queue.IsDone; }, 3000));
+            Assert.Equal(1, queue.failedCount);
+            ClearDownloads();
+        }
+    }
+
+    [Fact]
     public void CaseIsCheckedThenDownloaded()
     {
         using (TestServer.Start())

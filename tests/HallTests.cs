@@ -393,6 +393,22 @@ public class HallTests
         Assert.Empty(Engine.errors);
     }
 
+    [Fact]
+    public void CopiedAreasKeepTheirOwnPartLists()
+    {
+        Transform aniRoot = new GameObject("AniRoot").transform;
+        var areas = new[] { new HallAreaAni(), new HallAreaAni() };
+        foreach (HallAreaAni area in areas)
+        {
+            area.AddHallTempList(HallAreaType.Wall, aniRoot, Style(HallElementType.Wall, "Wall1"));
+        }
+        var all = new HallAreaAni();
+        all.CopyListData(areas[0]);
+        all.CopyListData(areas[1]);
+        Assert.Equal(2, all.GetHallTemplateList(HallAreaType.Wall).Count);
+        Assert.Equal(new[] { 1, 1 }, new[] { areas[0].GetHallTemplateList(HallAreaType.Wall).Count, areas[0].GetHallTemplateList(HallAreaType.Wall, false).Count });
+    }
+
     // The viewer's objects for the grow as its scene and LoadDiyScene hold them: the player, its camera with the brain
     // (off), the virtual camera following its target and aiming at its centre, and "GrowAnimate".
     private static Transform GrowObjects()

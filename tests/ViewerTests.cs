@@ -330,6 +330,20 @@ public class ViewerTests : IDisposable
         Assert.Empty(Engine.errors);
     }
 
+    [Fact]
+    public void V7_GrowWithoutACameraFadeStillReturnsControl()
+    {
+        Open("22", true);
+        Find("gameplay").GetComponent<diyScene>().m_CameraFade = null;
+        RunUntilLoaded();
+        Assert.False(PlayerControl().enabled);
+        Assert.True(Engine.RunUntil(() => PlayerControl().enabled, 1500));
+        Assert.False(HtcInput.DisablePlayerMove);
+        Assert.True(Find("gameplay/LightOnMusic").GetComponent<AudioSource>().isPlaying);
+        Assert.True(Engine.RunUntil(() => !GrowHallManager.Instance.aniPlatform.activeSelf, 900));
+        Assert.Empty(Engine.errors);
+    }
+
     // E13: the stage light show of hall 12 (its bundle scene), built when case 23's hall loads, played and stopped
     // through its handlers.
     [Fact]
@@ -375,6 +389,20 @@ public class ViewerTests : IDisposable
             Assert.Equal(Color.white, item.GetComponentInChildren<Light>().color);
             Assert.Equal(1f, item.GetComponentInChildren<Light>().intensity, 3);
         }
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void E13_ComposeFileWithCommentsBuildsItsShow()
+    {
+        Engine.ClearScene();
+        Engine.errors.Clear();
+        LightManger manager = new GameObject("LightShow").AddComponent<LightManger>();
+        manager.composeFileTxt = new TextAsset("<LightTween><!-- the trails --><TweenInfo><!-- one --><name>Across</name>" +
+            "<Trail>Across</Trail><LoopNum>1</LoopNum></TweenInfo></LightTween>");
+        Engine.Frame();
+        manager.OnPlayClick();
+        Assert.True(manager.OnIsPlaying());
         Assert.Empty(Engine.errors);
     }
 }

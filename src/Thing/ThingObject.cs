@@ -1108,7 +1108,7 @@ public class ThingObject : MonoBehaviour
     }
     private void RefactorFromThing(ThingObject cloneThing)
     {
-        if (ObjectType == ThingObjectType.Thing) {
+        if (ObjectType == ThingObjectType.Thing || ObjectType == ThingObjectType.RawThing) {
             InitMaterialBase();
             CloneMaterialFromThing(cloneThing);
         }

@@ -371,22 +371,36 @@ namespace UnityEngine
       }
     }
 
+    // As in Unity: a single constant is kept as constantMax (constantMin stays 0), in Constant mode.
     [Serializable]
     public struct MinMaxCurve
     {
+      public ParticleSystemCurveMode mode;
       public float constantMin;
       public float constantMax;
 
       public MinMaxCurve( float min , float max )
       {
+        mode = ParticleSystemCurveMode.TwoConstants;
         constantMin = min;
         constantMax = max;
       }
 
-      public MinMaxCurve( float constant ) : this( constant , constant )
+      public MinMaxCurve( float constant ) : this( 0f , constant )
       {
+        mode = ParticleSystemCurveMode.Constant;
       }
+
+      public float constant { get { return constantMax; } }
     }
+  }
+
+  public enum ParticleSystemCurveMode
+  {
+    Constant = 0,
+    Curve = 1,
+    TwoCurves = 2,
+    TwoConstants = 3,
   }
 
   [RequireComponent( typeof( RectTransform ) )]

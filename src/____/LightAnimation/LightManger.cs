@@ -88,12 +88,12 @@ public class LightManger : MonoBehaviour
         xmlDocument.XmlResolver = null;
         xmlDocument.LoadXml(composeFileTxt.text);
         XmlNode xmlNode = xmlDocument.SelectSingleNode("LightTween");
-        foreach (XmlElement subNode in xmlNode)
+        foreach (XmlNode subNode in xmlNode)
         {
             if (subNode.Name == "TweenInfo")
             {
                 LightTweenInfo tweenInfo = new LightTweenInfo();
-                foreach (XmlElement trailInfo in subNode)
+                foreach (XmlNode trailInfo in subNode)
                 {
                     if (trailInfo.Name == "name")
                     {

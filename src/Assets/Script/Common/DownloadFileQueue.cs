@@ -89,7 +89,7 @@ public class DownloadFileQueue
       File.WriteAllBytes( localFile , request.downloadHandler.data );
       HBLog.Debug( "downloaded " + localFile );
     }
-    catch( IOException e )
+    catch( System.Exception e ) when( e is IOException || e is System.UnauthorizedAccessException )
     {
       failedCount++;
       HBLog.Warning( "download not written: " + localFile + " | " + e.Message );
@@ -104,6 +104,7 @@ public class DownloadFileQueue
     foreach( UnityWebRequest request in m_Running.Keys )
     {
       request.Abort();
+      request.Dispose();
     }
     failedCount += m_Running.Count + m_Waiting.Count;
     m_Running.Clear();

@@ -66,7 +66,7 @@ namespace AnimatSpace
             }
             else
             {
-                halldivGroups.Add(typ, halldivs);
+                halldivGroups.Add(typ, new List<HallAniThing>(halldivs));
             }
             if (aniThingGroups.ContainsKey(typ))
             {
@@ -74,7 +74,7 @@ namespace AnimatSpace
             }
             else
             {
-                aniThingGroups.Add(typ, aniThings);
+                aniThingGroups.Add(typ, new List<HallAniThing>(aniThings));
             }
         }
         

@@ -107,7 +107,8 @@ public class WeddingAreaTrussGroup : WeddingArea
                         foreach (ParticleSystem pa in pas)
                         {
                             var main = pa.main;
-                            main.startSize = new ParticleSystem.MinMaxCurve(main.startSize.constantMin * scale_y, main.startSize.constantMax * scale_y);
+                            main.startSize = main.startSize.mode == ParticleSystemCurveMode.Constant ? new ParticleSystem.MinMaxCurve(main.startSize.constant * scale_y)
+                                : new ParticleSystem.MinMaxCurve(main.startSize.constantMin * scale_y, main.startSize.constantMax * scale_y);
                         }
 
                         clone.SetActive(true);
