@@ -196,19 +196,23 @@ public class LoadDiyScene : MonoBehaviour
     }
     private static IEnumerator www_copy(string srcfile, string dstfile)
     {
-        WWW www = new WWW(srcfile);
-        yield return www;
-        if (!string.IsNullOrEmpty(www.error))
+        using (WWW www = new WWW(srcfile))
         {
-            Debug.Log("error: " + www.error + " | " + srcfile);
-        }
-        else
-        {
-            FileStream fs = File.Create(dstfile);
-            fs.Write(www.bytes, 0, www.bytes.Length);
-            fs.Flush();
-            fs.Close();
-            HBLog.Debug("copy file >> " + File.Exists(dstfile));
+            yield return www;
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                Debug.Log("error: " + www.error + " | " + srcfile);
+            }
+            else
+            {
+                using (FileStream fs = File.Create(dstfile))
+                {
+                    fs.Write(www.bytes, 0, www.bytes.Length);
+                    fs.Flush();
+                    fs.Close();
+                }
+                HBLog.Debug("copy file >> " + File.Exists(dstfile));
+            }
         }
     }
 

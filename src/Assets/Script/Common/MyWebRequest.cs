@@ -49,12 +49,16 @@ public class MyWebRequest : CustomYieldInstruction
         {
           HBLog.Warning( "error: " + www.error );
           isSuccess = false;
+          www.Dispose();
+          www = null;
           return false;
         }
         else if( www.isDone )
         {
           isSuccess = true;
           textData = www.downloadHandler.text;
+          www.Dispose();
+          www = null;
           if( m_toCache )
           {
             CacheDataToLocal();

@@ -182,20 +182,21 @@ public class HallAniManageTime : ManageAnimate
                 {
                     if (aniThings[index1].objlist[index2])
                     {
+                        Ease itemEase = ease;
                         if (aniThings[index1].objlist[index2].name.StartsWith("Left") || aniThings[index1].objlist[index2].name.StartsWith("Right")
                             || aniThings[index1].objlist[index2].name.StartsWith("Up") || aniThings[index1].objlist[index2].name.StartsWith("Down")
                             || aniThings[index1].objlist[index2].name.EndsWith("_tiling(Clone)"))
                         {
-                            ease = Ease.InOutQuad;
+                            itemEase = Ease.InOutQuad;
                         }
 
                         if (aniThings[index1].objlist[index2].name.EndsWith("_tiling(Clone)"))
                         {
-                            SetAnimateByType(aniThings[index1], aniThings[index1].objlist[index2], duration * 0.15f, startTime, ease);
+                            SetAnimateByType(aniThings[index1], aniThings[index1].objlist[index2], duration * 0.15f, startTime, itemEase);
                         }
                         else
                         {
-                            SetAnimateByType(aniThings[index1], aniThings[index1].objlist[index2], duration, startTime, ease);
+                            SetAnimateByType(aniThings[index1], aniThings[index1].objlist[index2], duration, startTime, itemEase);
                         }
 
                         if (!isSameTime)

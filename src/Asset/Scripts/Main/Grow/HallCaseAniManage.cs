@@ -102,6 +102,7 @@ public class HallCaseAniManage
             else
             {
                 ShowAreaNodeOfNoAni();
+                OnGrowAnimateEnd();
             }
         }
     }

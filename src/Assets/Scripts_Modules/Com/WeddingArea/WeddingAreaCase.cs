@@ -775,7 +775,7 @@ public class WeddingAreaCase : WeddingArea
 		moveSrc *= 1000f;
 		moveNow *= 1000f;
 		//起点是当前坐标
-		FenvoVan.CRRegion region = FenvoVan.CloseRegionManager.Instance.GetRegionIncludePoint(moveSrc);
+		FenvoVan.CRRegion region = FenvoVan.CloseRegionManager.Instance.GetRegionIncludePoint(moveSrc - new Vector2(m_hallRootPosition.x, m_hallRootPosition.z) * 1e3f);
 		if(region != null){
 			Vector2 rootPos = new Vector2(m_hallRootPosition.x, m_hallRootPosition.z);
 			rootPos *= 1e3f;
