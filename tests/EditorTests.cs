@@ -117,6 +117,11 @@ public class EditorTests
             GameObject backdrop = list.Find("2001").GetComponent<ObjectListItem>().GetThingObject().gameObject;
             Assert.False(backdrop.activeSelf);
             Assert.True(Engine.RunUntil(() => backdrop.activeSelf && Grown(), 900));
+            // a new case started in the hall loaded now stays in that hall
+            WeddingManager.Instance.StartCoroutine(WeddingManager.Instance.NewCase());
+            Engine.Frames(2);
+            FindUIObject.topPanelManage.SetCaseOrThingName();
+            Assert.Equal("Sample layout hall", Text(FindUIObject.topPanelManage.transform, "CaseName"));
             Assert.Empty(Engine.errors);
         }
     }

@@ -151,6 +151,11 @@ public class TwoDTests
             OperationControll.InitGridBack();
             Assert.Equal(1f, FindUIObject.screenNodeParent.localScale.x);
             Assert.Equal("100%", FindUIObject.drawClassicManage.transform.Find("ScaleLable").GetComponent<Text>().text);
+            // the wheel goes on from the reset grid's 100 %
+            Run("scroll 1");
+            SkyDivideControll.InitGridBack();
+            Run("scroll 0.5");
+            Assert.Equal(1.5f, FindUIObject.screenNodeParent.localScale.x, 3);
             Assert.Empty(Engine.errors);
         }
     }
@@ -200,7 +205,10 @@ public class TwoDTests
 
             Run("click " + At(24000, 9000));
             GameObject.Find(Panel + "BackNode/LineNode/WallType/InputField").GetComponent<InputField>().text = "虚拟墙";
-            Assert.Equal(1, FindUIObject.lineAreaRect.Find("w7").GetComponent<UILine>().Crline.wallType);
+            UILine w7 = FindUIObject.lineAreaRect.Find("w7").GetComponent<UILine>();
+            Assert.Equal(1, w7.Crline.wallType);
+            // the wall's segment takes its colour, not the root that covers the canvas
+            Assert.Equal(w7.hideWallColor, w7.transform.Find("Line").GetComponent<Image>().color);
             Run("click " + At(5000, 3000));
             GameObject.Find(Panel + "BackNode/ElementNode/TableId/InputField").GetComponent<InputField>().text = "7";
             Assert.Equal(7, CloseRegionManager.Instance.tableList.Single(t => t.position == new Vector2(5000, 3000)).number);
@@ -232,6 +240,27 @@ public class TwoDTests
             float x = wall.p1.x;
             CloseRegionManager.Instance.MovingLine(500);
             Assert.Equal(x, wall.p1.x);
+            Assert.Empty(Engine.errors);
+        }
+    }
+
+    // An element in a small region inside a larger one stands in the small one: a pillar whose length is typed
+    // takes that region's height.
+    [Fact]
+    public void APillarInANestedRegionTakesThatRegionsHeight()
+    {
+        using (new Editor2D())
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<WeddingHall><point name='a' x='0' y='0'/><point name='b' x='0' y='12000'/><point name='c' x='20000' y='12000'/>"
+                + "<point name='d' x='20000' y='0'/><point name='e' x='4000' y='4000'/><point name='f' x='4000' y='8000'/><point name='g' x='8000' y='8000'/>"
+                + "<point name='h' x='8000' y='4000'/><region name='hall' withPoints='a b c d' hallHeight='6000'/>"
+                + "<region name='inner' withPoints='e f g h' hallHeight='4500'/><thing type='Pillar' position='6000,6000'/></WeddingHall>");
+            CloseRegionManager.Instance.LoadFromXml(doc.DocumentElement.ChildNodes, true);
+            OperationControll.Focus2DDrawCenter();
+            Run("click " + On(Canvas2D + "UIPlaneRoot/ShowUIThing/HouseType"), "click " + At(6000, 6000));
+            GameObject.Find(Panel + "BackNode/ElementNode/Length/InputField").GetComponent<InputField>().text = "20";
+            Assert.Equal("90", GameObject.Find(Panel + "BackNode/ElementNode/Height/InputField").GetComponent<InputField>().text);
             Assert.Empty(Engine.errors);
         }
     }

@@ -84,12 +84,14 @@ public class WeddingManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Drops the case and its things; the case edited now is a new one.
+    /// Drops the case and its things; the case edited now is a new one, in the hall loaded now.
     /// </summary>
     public IEnumerator NewCase()
     {
         yield return UnloadCase();
+        RDHallItem hallItem = m_CaseItem.hallItem;
         m_CaseItem = new RDCaseItem(true);
+        m_CaseItem.hallItem = hallItem;
     }
 
     /// <summary>
@@ -215,13 +217,15 @@ public class WeddingManager : MonoBehaviour
         form["case"] = m_CaseItem.id;
         form["hall"] = m_CaseItem.hallItem.id;
         form["message"] = MyGlobal.timeOutErrorLoading;
-        UnityWebRequest request = UnityWebRequest.Post(MyGlobal.API_SubmitDebugUrl, form);
-        request.SetRequestHeader("Halo-App", "client");
-        request.SetRequestHeader("Authorization", "Bearer " + MySettings.token);
-        yield return request.SendWebRequest();
-        if (!string.IsNullOrEmpty(request.error))
+        using (UnityWebRequest request = UnityWebRequest.Post(MyGlobal.API_SubmitDebugUrl, form))
         {
-            HBLog.Warning("submit exception: " + request.error);
+            request.SetRequestHeader("Halo-App", "client");
+            request.SetRequestHeader("Authorization", "Bearer " + MySettings.token);
+            yield return request.SendWebRequest();
+            if (!string.IsNullOrEmpty(request.error))
+            {
+                HBLog.Warning("submit exception: " + request.error);
+            }
         }
     }
 

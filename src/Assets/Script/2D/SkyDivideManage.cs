@@ -158,9 +158,9 @@ public class SkyDivideManage : MonoBehaviour
 		InitState();
 		if (regionRoof != null)
 		{
-			regionRoof.UnregisterLineEvent(LineEvent, "UI");
-			regionRoof.UnregisterPointEvent(PointEvent, "UI");
-			regionRoof.UnregisterRegionEvent(PlaneEvent, "UI");
+			regionRoof.UnregisterLineEvent(LineEvent, "SkyUI");
+			regionRoof.UnregisterPointEvent(PointEvent, "SkyUI");
+			regionRoof.UnregisterRegionEvent(PlaneEvent, "SkyUI");
 		}
 	}
 

@@ -46,7 +46,7 @@ public class UILine : MonoBehaviour, ICanvasRaycastFilter
 
     void Awake()
     {
-        m_Image = GetComponent<Image>();
+        m_Image = transform.Find("Line").GetComponent<Image>();
         m_LineRect = transform.Find("Line") as RectTransform;
     }
 

@@ -192,7 +192,7 @@ public class UIPoint : MonoBehaviour
         {
             showImage.color = heightColor;
         }
-        else if (lines.Count > 1)
+        else
         {
             showImage.color = normalColor;
         }

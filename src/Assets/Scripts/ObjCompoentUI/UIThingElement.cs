@@ -125,19 +125,20 @@ public class UIThingElement : MonoBehaviour, IPointerClickHandler
     }
 
     /// <summary>
-    /// 元素所在的户型区域
+    /// 元素所在的户型区域：包含它的最小区域
     /// </summary>
     public UIPlane GetInsidePlane()
     {
+        UIPlane inside = null;
         for (int i = 0; i < FindUIObject.planeAreaRect.childCount; i++)
         {
             UIPlane plane = FindUIObject.planeAreaRect.GetChild(i).GetComponent<UIPlane>();
-            if (plane && plane.IsRaycastLocationValid(transform.position, null))
+            if (plane && plane.IsRaycastLocationValid(transform.position, null) && (inside == null || inside.IsLessThenLayer(plane)))
             {
-                return plane;
+                inside = plane;
             }
         }
-        return null;
+        return inside;
     }
 
     /// <summary>

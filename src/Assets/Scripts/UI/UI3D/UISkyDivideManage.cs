@@ -339,7 +339,7 @@ public class UISkyDivideManage : MonoBehaviour {
     {
         if (isListen)
         {
-            if (curruIPlane != null)
+            if ((curruIPlane != null) && (curruIPlane.cregion != null))
             {
                 curruIPlane.cregion.IsStyle = styleFillTog.isOn ? 1 : 0;
             }
@@ -350,7 +350,7 @@ public class UISkyDivideManage : MonoBehaviour {
     {
         if (isListen)
         {
-            if (curruIPlane != null)
+            if ((curruIPlane != null) && (curruIPlane.cregion != null))
             {
                 curruIPlane.cregion.IsChangePos = modeChangeTog.isOn ? 1 : 0;
             }

@@ -121,6 +121,7 @@ public class SkyDivideControll : MonoBehaviour
 
         FindUIObject.uIMeasuring.SetLineWidth(1 / 1f);
         FindUIObject.drawClassicManage.SetShowLable("100");
+        scaleVaule = 1f;
     }
 
     /// <summary>

@@ -205,6 +205,7 @@ public class Show2DPropertyManage : MonoBehaviour
                         if (uiPlane)
                         {
                             Height = uiPlane.cregion.hallHeight * PointLineManage.narrowConversion;
+                            uiThing.Height = Height;
                         }
                     }
                     else if(uiThing.CrThing!=null)
@@ -558,6 +559,8 @@ public class Show2DPropertyManage : MonoBehaviour
                     uISelectType = UISelectType.UIElement;
                     UIThingElement uiThing = currentTrans.GetComponent<UIThingElement>();
                     showText.text = uiThing.Name;
+                    //属性行在面板激活后才初始化
+                    backNodeNode.gameObject.SetActive(true);
 
                     for (int i = 0; i < elementNode.childCount; i++)
                     {
