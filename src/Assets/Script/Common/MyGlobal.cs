@@ -1,4 +1,3 @@
-using MeldeLix;
 using UnityEngine;
 
 public partial class MyGlobal

@@ -1,4 +1,3 @@
-using MeldeLix;
 using IO = System.IO;
 using UnityEngine;
 using UnityEngine.Networking;
