@@ -263,9 +263,9 @@ public class CRRegionRoof
         List<Vector2> lisPos = new List<Vector2>();
         for(int i =0;i< cRRegion.withPoints.Count;i++)
         {
-            lisPos.Add(cRRegion.withPoints[i].point * 0.001f);
+            lisPos.Add(cRRegion.withPoints[i].point * CRUtility.MeterUnit);
         }
-        if (MathUtility.InPolygon(pos * 0.001f,lisPos))
+        if (MathUtility.InPolygon(pos * CRUtility.MeterUnit,lisPos))
         {      
             return true;
         }
