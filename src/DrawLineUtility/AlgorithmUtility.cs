@@ -2442,7 +2442,7 @@ namespace DrawLineUtility
                 tmpPos.x = ceilLength * 0.5f + off_x;
                 for (int j = 0; j < xCnt; j++)
                 {
-                    GameObject tmpObj = Instantiate(ceilObj, template.transform.transform);
+                    GameObject tmpObj = Instantiate(ceilObj, template.transform);
                     tmpObj.transform.localPosition = tmpPos;
                     tmpPos.x += ceilLength;
                 }
