@@ -1,5 +1,5 @@
 // The host commands: input between frames, frames, prefs, the host app's SendMessage, dump, and the editor's picks that
-// no first-commit code makes (a hall or case to load, the spinner, the anchor check, the save-hall prompt, a typed value).
+// no script here makes (a hall or case to load, the spinner, the anchor check, the save-hall prompt, a typed value).
 using System;
 using System.Collections;
 using System.Globalization;
@@ -96,7 +96,7 @@ public class Host
     Engine.Frame();
   }
 
-  // "hall ID [change]": the editor's banquet hall panel picks a hall (none of the first commit's code does): the
+  // "hall ID [change]": the editor's banquet hall panel picks a hall (its hall list is not here): the
   // hall asked for, then loaded for a new case, or with "change" under the case edited now, through the loading
   // progress panel, as the panel's button would.
   private static void LoadHall( string id , bool change )
