@@ -57,13 +57,12 @@ namespace UnityEngine
       }
       else
       {
-        bool wasAsset = parent.gameObject.m_isAsset;
         t.m_parent = parent;
         parent.m_children.Add( t );
-        Engine.SetAsset( clone , wasAsset );
+        Engine.SetAsset( clone , parent.gameObject.m_isAsset );
       }
       Engine.Arrived( clone );
-      return go != null ? (Object)clone : objects[comp];
+      return go != null ? clone : objects[comp];
     }
 
     private static GameObject CloneObjects( Transform source , Dictionary<Object, Object> objects )
