@@ -3,7 +3,7 @@ namespace UnityEngine
 {
   public static class Application
   {
-    private static string m_persistentDataPath;
+    private static string s_persistentDataPath;
 
     public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
 
@@ -13,14 +13,14 @@ namespace UnityEngine
     {
       get
       {
-        if( m_persistentDataPath == null )
+        if( s_persistentDataPath == null )
         {
-          m_persistentDataPath = System.IO.Path.Combine( System.IO.Path.GetTempPath() , "weddinghall-data" );
+          s_persistentDataPath = System.IO.Path.Combine( System.IO.Path.GetTempPath() , "weddinghall-data" );
         }
-        System.IO.Directory.CreateDirectory( m_persistentDataPath );
-        return m_persistentDataPath;
+        System.IO.Directory.CreateDirectory( s_persistentDataPath );
+        return s_persistentDataPath;
       }
-      set { m_persistentDataPath = value; }
+      set { s_persistentDataPath = value; }
     }
   }
 

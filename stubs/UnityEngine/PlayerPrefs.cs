@@ -7,18 +7,18 @@ namespace UnityEngine
 {
   public static class PlayerPrefs
   {
-    private static Dictionary<string, string> m_values;
-    private static string m_file;
+    private static Dictionary<string, string> s_values;
+    private static string s_file;
 
     private static Dictionary<string, string> Values
     {
       get
       {
         string file = Path.Combine( Application.persistentDataPath , "prefs.txt" );
-        if( m_values == null || m_file != file )
+        if( s_values == null || s_file != file )
         {
-          m_file = file;
-          m_values = new Dictionary<string, string>();
+          s_file = file;
+          s_values = new Dictionary<string, string>();
           if( File.Exists( file ) )
           {
             foreach( string line in File.ReadAllLines( file ) )
@@ -26,23 +26,23 @@ namespace UnityEngine
               int eq = line.IndexOf( '=' );
               if( eq > 0 )
               {
-                m_values[line.Substring( 0 , eq )] = line.Substring( eq + 1 );
+                s_values[line.Substring( 0 , eq )] = line.Substring( eq + 1 );
               }
             }
           }
         }
-        return m_values;
+        return s_values;
       }
     }
 
     private static void Save()
     {
       var lines = new List<string>();
-      foreach( var pair in m_values )
+      foreach( var pair in s_values )
       {
         lines.Add( pair.Key + "=" + pair.Value );
       }
-      File.WriteAllLines( m_file , lines.ToArray() );
+      File.WriteAllLines( s_file , lines.ToArray() );
     }
 
     public static string GetString( string key , string defaultValue = "" )
