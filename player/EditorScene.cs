@@ -1,7 +1,7 @@
 // The "editor" scene (the editor) as the Unity scene held it, with only what the code finds (Resources/Scenes/editor.txt):
 // the main camera, the grow animation's "VirtualCamera", "Environmental" with "SorptionNode", the EventSystem, and
 // the main canvas with FindUIObject, whose Awake finds the panels and starts the editor. The 3D properties panel is a
-// prefab of its own (UIPrefabs/BottomPanel) put in the canvas first. Scenes.Load: case "editor": EditorScene.Build(); break;
+// prefab of its own (UIPrefabs/BottomPanel) put in the canvas first.
 using UnityEngine;
 
 public static class EditorScene
