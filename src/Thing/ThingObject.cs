@@ -103,16 +103,16 @@ public class ThingObject : MonoBehaviour
     }
     public string GetCategoryName()
     {
-        ThingCategoryItem cateId = null;
+        ThingCategoryItem categoryItem = null;
         if (m_CategoryId > 0) {
             if (m_ObjectType == ThingObjectType.RawThing) {
-                cateId = ThingCategoryManager.GetRawCategoryItem(m_CategoryId);
+                categoryItem = ThingCategoryManager.GetRawCategoryItem(m_CategoryId);
             }
             else {
-                cateId = ThingCategoryManager.GetCategoryItem(m_CategoryId);
+                categoryItem = ThingCategoryManager.GetCategoryItem(m_CategoryId);
             }
         }
-        return cateId != null ? cateId.WholeName : string.Empty;
+        return categoryItem != null ? categoryItem.WholeName : string.Empty;
     }
     //game object
     public GameObject gameOjbect
