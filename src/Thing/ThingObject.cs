@@ -612,8 +612,7 @@ public class ThingObject : MonoBehaviour
         }
         foreach (Material material in material_array) {
             if (ShaderPropertyTable.BelongToHaloShader(material.shader.name)) {
-                Material material_org = material;
-                HaloMaterial halo_mat = new HaloMaterial(material_org);
+                HaloMaterial halo_mat = new HaloMaterial(material);
                 if(material_lod_list != null) {
                     foreach (Material material_lod in material_lod_list) {
                         string temp_name = material.name.Replace(" (Instance)", string.Empty);
