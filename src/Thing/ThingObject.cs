@@ -405,7 +405,7 @@ public class ThingObject : MonoBehaviour
     public void RestoreLayer(bool forCollider = false)
     {
         if (forCollider) {
-            gameObject.layer = 16;
+            gameObject.layer = MyGlobal.Layer_3DThing;
         }
         else {
             if (ObjectType == ThingObjectType.Thing || ObjectType == ThingObjectType.RawThing) {
