@@ -103,16 +103,16 @@ public class ThingObject : MonoBehaviour
     }
     public string GetCategoryName()
     {
-        ThingCategoryItem cateId = null;
+        ThingCategoryItem categoryItem = null;
         if (m_CategoryId > 0) {
             if (m_ObjectType == ThingObjectType.RawThing) {
-                cateId = ThingCategoryManager.GetRawCategoryItem(m_CategoryId);
+                categoryItem = ThingCategoryManager.GetRawCategoryItem(m_CategoryId);
             }
             else {
-                cateId = ThingCategoryManager.GetCategoryItem(m_CategoryId);
+                categoryItem = ThingCategoryManager.GetCategoryItem(m_CategoryId);
             }
         }
-        return cateId != null ? cateId.WholeName : string.Empty;
+        return categoryItem != null ? categoryItem.WholeName : string.Empty;
     }
     //game object
     public GameObject gameOjbect
@@ -405,7 +405,7 @@ public class ThingObject : MonoBehaviour
     public void RestoreLayer(bool forCollider = false)
     {
         if (forCollider) {
-            gameObject.layer = 16;
+            gameObject.layer = MyGlobal.Layer_3DThing;
         }
         else {
             if (ObjectType == ThingObjectType.Thing || ObjectType == ThingObjectType.RawThing) {
@@ -612,8 +612,7 @@ public class ThingObject : MonoBehaviour
         }
         foreach (Material material in material_array) {
             if (ShaderPropertyTable.BelongToHaloShader(material.shader.name)) {
-                Material material_org = material;
-                HaloMaterial halo_mat = new HaloMaterial(material_org);
+                HaloMaterial halo_mat = new HaloMaterial(material);
                 if(material_lod_list != null) {
                     foreach (Material material_lod in material_lod_list) {
                         string temp_name = material.name.Replace(" (Instance)", string.Empty);
