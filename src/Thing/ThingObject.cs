@@ -468,7 +468,7 @@ public class ThingObject : MonoBehaviour
                 else if(IsBeamLightGroup) {
                     var blm_list = gameObject.transform.GetComponentsInChildren<BeamLightManage>();
                     foreach (var blm in blm_list) {
-                        var motor_transform = blm.transform.transform.GetChild(0);
+                        var motor_transform = blm.transform.GetChild(0);
                         if (motor_transform.childCount > 0) {
                             var link_transform = motor_transform.GetChild(0);
                             if (link_transform.childCount > 0) {
