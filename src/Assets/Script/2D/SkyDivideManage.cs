@@ -88,7 +88,7 @@ public class SkyDivideManage : MonoBehaviour
 		planePrefab = Resources.Load<GameObject>(DrawClassifManage.prefabeDirectory2DPath + "Plane");
 
 		//比例显示画线
-		scaleLine = ((GameObject)GameObject.Instantiate(Resources.Load<GameObject>(DrawClassifManage.prefabeDirectory2DPath + "ScaleLine"))).GetComponent<ScaleLine>();
+		scaleLine = GameObject.Instantiate(Resources.Load<GameObject>(DrawClassifManage.prefabeDirectory2DPath + "ScaleLine")).GetComponent<ScaleLine>();
 		scaleLine.transform.SetParent(FindUIObject.screenNode);
 		scaleLine.InitData();
 
@@ -392,7 +392,7 @@ public class SkyDivideManage : MonoBehaviour
 			//比例折线
 			scaleLine.gameObject.SetActive(true);
 			//比例绘线宽度固定
-			scaleLine.ShowScaleLine(PointToScaleLine(vectors[0]), PointToScaleLine(vectors[1]), (float)PointWidth, true);
+			scaleLine.ShowScaleLine(PointToScaleLine(vectors[0]), PointToScaleLine(vectors[1]), PointWidth, true);
 		}
 	}
 
@@ -1006,8 +1006,7 @@ public class SkyDivideManage : MonoBehaviour
 							List<RectTransform> list = new List<RectTransform>();
 							for (int i = 0; i < uILine.DoorList.Count; i++)
 							{
-								RectTransform tmp = uILine.DoorList[i].transform as RectTransform;
-								list.Add(tmp);
+								list.Add(uILine.DoorList[i]);
 							}
 							for (int i = 0; i < list.Count; i++)
 							{
@@ -1042,7 +1041,7 @@ public class SkyDivideManage : MonoBehaviour
 		rect.anchoredPosition = Vector2.zero;
 		Vector2 vec1 = NarrowUnitConvsion(start);
 		Vector2 vec2 = NarrowUnitConvsion(end);
-		uIline.SetLineEndPoint(vec1, vec2, (float)PointWidth);
+		uIline.SetLineEndPoint(vec1, vec2, PointWidth);
 		rect.sizeDelta = new Vector2(FindUIObject.screenNode.rect.width, FindUIObject.screenNode.rect.height);
 		return uIline;
 	}

@@ -812,7 +812,7 @@ public class InputSliderManage : MonoBehaviour
 		}
 		float subActiveNodeHeight = 0f;
 		for (int i = 0; i < transInfoRect.childCount; i++) {
-			RectTransform currinfRect = (RectTransform)transInfoRect.GetChild (i).GetComponent<RectTransform> ();
+			RectTransform currinfRect = transInfoRect.GetChild (i).GetComponent<RectTransform> ();
 			if (currinfRect.gameObject.activeSelf) {
 				currinfRect.anchoredPosition = new Vector2 (0, -subActiveNodeHeight);
 				subActiveNodeHeight = subActiveNodeHeight + currinfRect.rect.height + spaceHeight;
