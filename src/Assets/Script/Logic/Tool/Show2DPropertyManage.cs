@@ -523,7 +523,7 @@ public class Show2DPropertyManage : MonoBehaviour
             if (currentTrans != null)
             {
                 UIPlane uiPlane = currentTrans.GetComponent<UIPlane>();
-                if (uiPlane && uiPlane.cregion.hallClass == 1)
+                if (uiPlane && uiPlane.cregion.hallClass == (int)FenvoVan.HouseAreaClass.HALL)
                 {
                     //保存桌子数据
                     OperationControll.SaveTableData(FindUIObject.isBestTable, !FindUIObject.isBestTable);
@@ -544,7 +544,7 @@ public class Show2DPropertyManage : MonoBehaviour
                     uISelectType = UISelectType.UIArea;
                     showText.text = "区域";
                     UIPlane uIPlane = currentTrans.GetComponent<UIPlane>();
-                    if (uIPlane.cregion.hallClass == 1)
+                    if (uIPlane.cregion.hallClass == (int)FenvoVan.HouseAreaClass.HALL)
                     {
                         areaHallNode.gameObject.SetActive(true);
                         tableGenerate.ShowHallTableManage(uIPlane);

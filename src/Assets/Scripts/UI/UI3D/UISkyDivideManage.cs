@@ -119,7 +119,7 @@ public class UISkyDivideManage : MonoBehaviour {
             {
                 if ((curruIPlane != null) && (curruIPlane.cregion != null))
                 {
-                    curruIPlane.cregion.BlendNum = 0;
+                    curruIPlane.cregion.BlendNum = (int)DrawLineUtility.FillThingType.OnlyThing;
                 }
             }
             HideBlendSort(false);
@@ -139,7 +139,7 @@ public class UISkyDivideManage : MonoBehaviour {
             {
                 if ((curruIPlane != null) && (curruIPlane.cregion != null))
                 {
-                    curruIPlane.cregion.BlendNum = 1;
+                    curruIPlane.cregion.BlendNum = (int)DrawLineUtility.FillThingType.BlendThing;
                 }
             }
 
@@ -223,7 +223,7 @@ public class UISkyDivideManage : MonoBehaviour {
         curruIPlane = uIPlane;
         if ((curruIPlane != null) && (curruIPlane.cregion != null))
         {
-            if (curruIPlane.cregion.BlendNum == 0)
+            if (curruIPlane.cregion.BlendNum == (int)DrawLineUtility.FillThingType.OnlyThing)
             {
                 siggleToggle.isOn = true;
             }
