@@ -611,15 +611,13 @@ public class SkyDivideManage : MonoBehaviour
 	/// 逻辑到物理比例尺转换
     static Vector2 EnlargeUnitConvsion(Vector2 vect)
     {
-		Vector2 vector2 = new Vector2(vect.x * SkyDivideManage.enlargeConversion, vect.y * SkyDivideManage.enlargeConversion);
-		return vector2;
+		return new Vector2(vect.x * SkyDivideManage.enlargeConversion, vect.y * SkyDivideManage.enlargeConversion);
     }
 
 	/// 物理到逻辑比例尺转换
 	static Vector2 NarrowUnitConvsion(Vector2 vect)
 	{
-		Vector2 vector2 = new Vector2(vect.x * SkyDivideManage.narrowConversion, vect.y * SkyDivideManage.narrowConversion);
-		return vector2;
+		return new Vector2(vect.x * SkyDivideManage.narrowConversion, vect.y * SkyDivideManage.narrowConversion);
 	}
 
 	/// 是否存在CRPoint
