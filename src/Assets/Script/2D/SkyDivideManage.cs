@@ -88,7 +88,7 @@ public class SkyDivideManage : MonoBehaviour
 		planePrefab = Resources.Load<GameObject>(DrawClassifManage.prefabeDirectory2DPath + "Plane");
 
 		//比例显示画线
-		scaleLine = ((GameObject)GameObject.Instantiate(Resources.Load<GameObject>(DrawClassifManage.prefabeDirectory2DPath + "ScaleLine"))).GetComponent<ScaleLine>();
+		scaleLine = GameObject.Instantiate(Resources.Load<GameObject>(DrawClassifManage.prefabeDirectory2DPath + "ScaleLine")).GetComponent<ScaleLine>();
 		scaleLine.transform.SetParent(FindUIObject.screenNode);
 		scaleLine.InitData();
 
@@ -392,7 +392,7 @@ public class SkyDivideManage : MonoBehaviour
 			//比例折线
 			scaleLine.gameObject.SetActive(true);
 			//比例绘线宽度固定
-			scaleLine.ShowScaleLine(PointToScaleLine(vectors[0]), PointToScaleLine(vectors[1]), (float)PointWidth, true);
+			scaleLine.ShowScaleLine(PointToScaleLine(vectors[0]), PointToScaleLine(vectors[1]), PointWidth, true);
 		}
 	}
 
@@ -611,15 +611,13 @@ public class SkyDivideManage : MonoBehaviour
 	/// 逻辑到物理比例尺转换
     static Vector2 EnlargeUnitConvsion(Vector2 vect)
     {
-		Vector2 vector2 = new Vector2(vect.x * SkyDivideManage.enlargeConversion, vect.y * SkyDivideManage.enlargeConversion);
-		return vector2;
+		return new Vector2(vect.x * SkyDivideManage.enlargeConversion, vect.y * SkyDivideManage.enlargeConversion);
     }
 
 	/// 物理到逻辑比例尺转换
 	static Vector2 NarrowUnitConvsion(Vector2 vect)
 	{
-		Vector2 vector2 = new Vector2(vect.x * SkyDivideManage.narrowConversion, vect.y * SkyDivideManage.narrowConversion);
-		return vector2;
+		return new Vector2(vect.x * SkyDivideManage.narrowConversion, vect.y * SkyDivideManage.narrowConversion);
 	}
 
 	/// 是否存在CRPoint
@@ -1006,8 +1004,7 @@ public class SkyDivideManage : MonoBehaviour
 							List<RectTransform> list = new List<RectTransform>();
 							for (int i = 0; i < uILine.DoorList.Count; i++)
 							{
-								RectTransform tmp = uILine.DoorList[i].transform as RectTransform;
-								list.Add(tmp);
+								list.Add(uILine.DoorList[i]);
 							}
 							for (int i = 0; i < list.Count; i++)
 							{
@@ -1042,7 +1039,7 @@ public class SkyDivideManage : MonoBehaviour
 		rect.anchoredPosition = Vector2.zero;
 		Vector2 vec1 = NarrowUnitConvsion(start);
 		Vector2 vec2 = NarrowUnitConvsion(end);
-		uIline.SetLineEndPoint(vec1, vec2, (float)PointWidth);
+		uIline.SetLineEndPoint(vec1, vec2, PointWidth);
 		rect.sizeDelta = new Vector2(FindUIObject.screenNode.rect.width, FindUIObject.screenNode.rect.height);
 		return uIline;
 	}
