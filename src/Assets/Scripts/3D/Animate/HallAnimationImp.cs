@@ -127,15 +127,15 @@ namespace AnimatSpace
             switch (type)
             {
                 case HallAreaType.Wall:
-                    LayoutDecProperty isWallProperty = obj.GetComponent<LayoutDecProperty>();
-                    if (isWallProperty)
+                    LayoutDecProperty wallProperty = obj.GetComponent<LayoutDecProperty>();
+                    if (wallProperty)
                     {
                         HallAniThing hallAniData = new HallAniThing();
-                        Vector3 tempScale = isWallProperty.transform.localScale;
+                        Vector3 tempScale = wallProperty.transform.localScale;
                         bool xCenter = Mathf.Abs(tempScale.x - 1) < 0.01f;
-                        hallAniData.width = xCenter ? isWallProperty.Width : tempScale.x;
-                        hallAniData.height = isWallProperty.Height;
-                        hallAniData.pos = isWallProperty.transform.localPosition;
+                        hallAniData.width = xCenter ? wallProperty.Width : tempScale.x;
+                        hallAniData.height = wallProperty.Height;
+                        hallAniData.pos = wallProperty.transform.localPosition;
                         hallAniData.baseObj = obj;
                         hallAniData.areaType = type;
                         halldivGroups[type].Add(hallAniData);
@@ -146,7 +146,7 @@ namespace AnimatSpace
                         aniThing.width = hallAniData.width;
                         aniThing.height = hallAniData.height;
                         item.transform.localScale = new Vector3(aniThing.width, aniThing.height, item.transform.localScale.z);
-                        item.transform.localRotation = isWallProperty.transform.localRotation;
+                        item.transform.localRotation = wallProperty.transform.localRotation;
                         item.transform.localPosition = hallAniData.pos;
                         aniThing.pos = item.transform.localPosition;
                         aniThing.baseObj = item;
@@ -157,13 +157,13 @@ namespace AnimatSpace
                     break;
                 case HallAreaType.WallPillar:
                 case HallAreaType.Pillar:
-                    LayoutDecProperty isSideWallProperty = obj.GetComponent<LayoutDecProperty>();
-                    if (isSideWallProperty)
+                    LayoutDecProperty pillarProperty = obj.GetComponent<LayoutDecProperty>();
+                    if (pillarProperty)
                     {
                         HallAniThing hallAniData1 = new HallAniThing();
-                        hallAniData1.width = isSideWallProperty.transform.localScale.x;
-                        hallAniData1.height = isSideWallProperty.Height;
-                        hallAniData1.pos = isSideWallProperty.transform.localPosition;
+                        hallAniData1.width = pillarProperty.transform.localScale.x;
+                        hallAniData1.height = pillarProperty.Height;
+                        hallAniData1.pos = pillarProperty.transform.localPosition;
                         hallAniData1.baseObj = obj;
                         hallAniData1.areaType = type;
                         halldivGroups[type].Add(hallAniData1);
@@ -176,7 +176,7 @@ namespace AnimatSpace
                             aniThing.width = hallAniData1.width;
                             aniThing.height = hallAniData1.height;
                             item.transform.localScale = new Vector3(aniThing.width, aniThing.height, item.transform.localScale.z);
-                            item.transform.localRotation = isSideWallProperty.transform.localRotation;
+                            item.transform.localRotation = pillarProperty.transform.localRotation;
                             item.transform.localPosition = hallAniData1.pos;
                             aniThing.pos = item.transform.localPosition;
                             aniThing.baseObj = item;
@@ -192,7 +192,7 @@ namespace AnimatSpace
                             aniThing.width = hallAniData1.width;
                             aniThing.height = hallAniData1.height;
                             item.transform.localScale = new Vector3(aniThing.width, aniThing.height, hallAniData1.width);
-                            item.transform.localRotation = isSideWallProperty.transform.localRotation;
+                            item.transform.localRotation = pillarProperty.transform.localRotation;
                             item.transform.localPosition = hallAniData1.pos;
                             aniThing.pos = item.transform.localPosition;
                             aniThing.baseObj = item;
@@ -204,13 +204,13 @@ namespace AnimatSpace
                     }
                     break;
                 case HallAreaType.WallFill:
-                    LayoutDecProperty isWallFillProperty = obj.GetComponent<LayoutDecProperty>();
-                    if (isWallFillProperty)
+                    LayoutDecProperty wallFillProperty = obj.GetComponent<LayoutDecProperty>();
+                    if (wallFillProperty)
                     {
                         HallAniThing hallAniData3 = new HallAniThing();
-                        hallAniData3.width = isWallFillProperty.transform.localScale.x;
-                        hallAniData3.height = isWallFillProperty.Height;
-                        hallAniData3.pos = isWallFillProperty.transform.localPosition;
+                        hallAniData3.width = wallFillProperty.transform.localScale.x;
+                        hallAniData3.height = wallFillProperty.Height;
+                        hallAniData3.pos = wallFillProperty.transform.localPosition;
                         hallAniData3.baseObj = obj;
                         hallAniData3.areaType = type;
                         halldivGroups[type].Add(hallAniData3);
@@ -222,7 +222,7 @@ namespace AnimatSpace
                         aniThing1.width = hallAniData3.width;
                         aniThing1.height = hallAniData3.height;
                         item.transform.localScale = new Vector3(aniThing1.width, aniThing1.height, item.transform.localScale.z);
-                        item.transform.localRotation = isWallFillProperty.transform.localRotation;
+                        item.transform.localRotation = wallFillProperty.transform.localRotation;
                         item.transform.localPosition = hallAniData3.pos;
                         aniThing1.pos = item.transform.localPosition;
                         aniThing1.baseObj = item;
@@ -232,24 +232,24 @@ namespace AnimatSpace
                     }
                     break;
                 case HallAreaType.Door:
-                    MultiDoorProperty isDtypeProperty = obj.GetComponent<MultiDoorProperty>();
-                    if (isDtypeProperty)
+                    MultiDoorProperty doorProperty = obj.GetComponent<MultiDoorProperty>();
+                    if (doorProperty)
                     {
                         HallAniThing hallAniData4 = new HallAniThing();
                         hallAniData4.baseObj = obj;
-                        hallAniData4.height = isDtypeProperty.Height;
-                        hallAniData4.pos = isDtypeProperty.transform.localPosition;
+                        hallAniData4.height = doorProperty.Height;
+                        hallAniData4.pos = doorProperty.transform.localPosition;
                         hallAniData4.areaType = type;
-                        switch (isDtypeProperty.doorType)
+                        switch (doorProperty.doorType)
                         {
                             case MultiDoorProperty.DoorType.SingleDoor:
-                                hallAniData4.width = isDtypeProperty.singleWidth;
+                                hallAniData4.width = doorProperty.singleWidth;
                                 break;
                             case MultiDoorProperty.DoorType.DualDoor:
-                                hallAniData4.width = isDtypeProperty.twoDoorWidth;
+                                hallAniData4.width = doorProperty.twoDoorWidth;
                                 break;
                             case MultiDoorProperty.DoorType.MultiDoor:
-                                hallAniData4.width = isDtypeProperty.singleWidth * isDtypeProperty.doorNum;
+                                hallAniData4.width = doorProperty.singleWidth * doorProperty.doorNum;
                                 break;
                             default:
                                 break;
@@ -258,14 +258,14 @@ namespace AnimatSpace
                     }
                     break;
                 case HallAreaType.SkyBoard:
-                    MultiSkyProperty isSkyProperty = obj.GetComponent<MultiSkyProperty>();
-                    if (isSkyProperty)
+                    MultiSkyProperty skyProperty = obj.GetComponent<MultiSkyProperty>();
+                    if (skyProperty)
                     {
                         HallAniThing hallAniData6 = new HallAniThing();
                         hallAniData6.baseObj = obj;
-                        hallAniData6.width = isSkyProperty.Length + 0.3f;
-                        hallAniData6.height = isSkyProperty.Width + 0.3f;
-                        hallAniData6.pos = isSkyProperty.transform.localPosition;
+                        hallAniData6.width = skyProperty.Length + 0.3f;
+                        hallAniData6.height = skyProperty.Width + 0.3f;
+                        hallAniData6.pos = skyProperty.transform.localPosition;
                         hallAniData6.areaType = type;
                         for (int j = 0; j < obj.transform.childCount; j++)
                         {//创建天花灯管
