@@ -23,10 +23,10 @@ public class FadeHallThingAnimate : BaseAnimate
         {
             case AnimatExcuteType.Fade:
 
-                GameObject badGo = gameObject;
-                var badTween = transform.DOMove(transform.position, excuteType.Duration).SetEase(excuteType.Ease)
-                    .OnComplete(() => { Hide(badGo, (bool)excuteType.paramType); });
-                m_animatList.Add(excuteType, badTween);
+                GameObject fadeObject = gameObject;
+                var fadeTween = transform.DOMove(transform.position, excuteType.Duration).SetEase(excuteType.Ease)
+                    .OnComplete(() => { Hide(fadeObject, (bool)excuteType.paramType); });
+                m_animatList.Add(excuteType, fadeTween);
                 break;
         }
     }
