@@ -48,8 +48,8 @@ public class GrowThingManager
         return m_AreaList.FindAll(area => area.AreaType == areaType && area.GetGrowThingCount() > 0);
     }
 
-    //hides the things of the areas that do not grow (all of them with IsAllMale; lights only with IsShowLightFunc), until ShowAllArea
-    public void HideAllArea(bool IsAllMale, bool IsShowLightFunc)
+    //hides the things of the areas that do not grow (all of them with IsAllThings; lights only with IsShowLightFunc), until ShowAllArea
+    public void HideAllArea(bool IsAllThings, bool IsShowLightFunc)
     {
         foreach (GrowThingArea area in m_AreaList)
         {
@@ -60,7 +60,7 @@ public class GrowThingManager
             foreach (Transform node in area.AreaObject.transform)
             {
                 bool isLight = node.GetComponentInChildren<Light>(true) != null;
-                if (node.gameObject.activeSelf && (IsAllMale || !area.IsGrowObject(node)) && (IsShowLightFunc || !isLight))
+                if (node.gameObject.activeSelf && (IsAllThings || !area.IsGrowObject(node)) && (IsShowLightFunc || !isLight))
                 {
                     node.gameObject.SetActive(false);
                     m_HiddenNodes.Add(node.gameObject);
@@ -70,7 +70,7 @@ public class GrowThingManager
     }
 
     //shows again what HideAllArea hid (the lights only with IsShowLightFunc)
-    public void ShowAllArea(bool IsAllMale, bool IsShowLightFunc)
+    public void ShowAllArea(bool IsAllThings, bool IsShowLightFunc)
     {
         foreach (GameObject node in m_HiddenNodes.ToArray())
         {

@@ -141,11 +141,11 @@ public class HallCaseAniManage
 
     private void ShowAreaNodeOfNoAni()
     {
-        GrowThingManager.Instance.ShowAllArea(IsAllMale: false, IsShowLightFunc: true);
+        GrowThingManager.Instance.ShowAllArea(IsAllThings: false, IsShowLightFunc: true);
     }
 
     public void HideAreaNodeOfNoAni()
     {
-        GrowThingManager.Instance.HideAllArea(IsAllMale: false, IsShowLightFunc: true);
+        GrowThingManager.Instance.HideAllArea(IsAllThings: false, IsShowLightFunc: true);
     }
 }
