@@ -72,9 +72,9 @@ public class CameraMoveAni : MonoBehaviour
     public static void GetHallSize(Bounds bound)
     {//计算相机位置
         m_bounds = bound;
-        float matX = bound.extents.magnitude;
+        float halfDiagonal = bound.extents.magnitude;
         Camera cameraA = cinemachineBrain.GetComponent<Camera>();
-        minDistan = matX / (2 * Mathf.Tan(0.5f * cameraA.fieldOfView * Mathf.Deg2Rad));
+        minDistan = halfDiagonal / (2 * Mathf.Tan(0.5f * cameraA.fieldOfView * Mathf.Deg2Rad));
 
     }
     private static void AddLookAt()
