@@ -55,7 +55,7 @@ public class LoadDiyScene : MonoBehaviour
         
         if (playerController)
         {
-            Behaviour behaviour = (Behaviour)playerController.GetComponent<FirstPersonController>();
+            Behaviour behaviour = playerController.GetComponent<FirstPersonController>();
             behaviour.enabled = false;
 			camerarotate ca = playerController.GetComponent<camerarotate>();
 			if (ca)
@@ -370,7 +370,7 @@ public class LoadDiyScene : MonoBehaviour
 
             if (playerController)
             {
-                Behaviour behaviour = (Behaviour)playerController.GetComponent<FirstPersonController>();
+                Behaviour behaviour = playerController.GetComponent<FirstPersonController>();
 			behaviour.enabled = true;
 			camerarotate ca = playerController.GetComponent<camerarotate>();
 			   if (ca)
@@ -696,7 +696,7 @@ public class LoadDiyScene : MonoBehaviour
 
             if (playerController)
             {
-                Behaviour behaviour = (Behaviour)playerController.GetComponent<FirstPersonController>();
+                Behaviour behaviour = playerController.GetComponent<FirstPersonController>();
                 behaviour.enabled = true;
 				camerarotate ca = playerController.GetComponent<camerarotate>();
 				if (ca)
