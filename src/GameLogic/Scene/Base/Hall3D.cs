@@ -385,7 +385,7 @@ public class Hall3D : MonoBehaviour
                     {
                         //遍历立柱
                         CRRegion otherRegion = CloseRegionManager.Instance.GetRegionIncludePoint(currthing.position);
-                        if ((object)otherRegion == (object)region)
+                        if (otherRegion == region)
                             CreatePillarByTemplate(pillar3DRoot, currthing, height, preIsHall, currthing.decoStyle);
                     }
                 }
@@ -931,7 +931,7 @@ public class Hall3D : MonoBehaviour
         {
             Vector2 center = (rRegion.boxMax + rRegion.boxMin) * 0.5f;
             CRRegion includeRegion = CloseRegionManager.Instance.GetRegionIncludePoint(center);
-            if ((object)includeRegion == (object)region)
+            if (includeRegion == region)
             {
                 bool isContain = true;
                 for (int i = 0; i < rRegion.withPoints.Count; i++)
