@@ -147,7 +147,7 @@ public class Hall3D : MonoBehaviour
             GameObject skyLineTemp = LoadNewPrefab(temp.multiStyles[0].template1Path);
             if (skyLineTemp)
             {
-                GameObject obj = GameObject.Instantiate(skyLineTemp) as GameObject;
+                GameObject obj = GameObject.Instantiate(skyLineTemp);
                 obj.transform.position = new Vector3(0, -0.1f, 0);
                 obj.transform.SetParent(outViewRoot);
             }
@@ -569,7 +569,7 @@ public class Hall3D : MonoBehaviour
     {
 
 
-        GameObject newPrefab = GameObject.Instantiate(go, parent) as GameObject;
+        GameObject newPrefab = GameObject.Instantiate(go, parent);
         LayoutDecProperty ledp = newPrefab.GetComponent<LayoutDecProperty>();
         ledp.Height = height;
         ledp.transform.localPosition = Vector3.zero;
@@ -849,7 +849,7 @@ public class Hall3D : MonoBehaviour
         {
             Vector3 pos = new Vector3(rThing.position.x, 0, rThing.position.y) * 0.001f;
             Vector3 sacle = new Vector3(rThing.size * 0.001f, 1, rThing.size * 0.001f);
-            GameObject newPrefab = GameObject.Instantiate(temp, parent) as GameObject;
+            GameObject newPrefab = GameObject.Instantiate(temp, parent);
             LayoutDecProperty ledp_1 = newPrefab.GetComponent<LayoutDecProperty>();
             ledp_1.Height = height;
             ledp_1.transform.localPosition = Vector3.zero;
@@ -1060,7 +1060,7 @@ public class Hall3D : MonoBehaviour
 
                 if (skyLineTemp)
                 {
-                    GameObject newPrefab = GameObject.Instantiate(skyLineTemp, parent) as GameObject;
+                    GameObject newPrefab = GameObject.Instantiate(skyLineTemp, parent);
                     MultiSkyProperty lndp = newPrefab.GetComponent<MultiSkyProperty>();
 
                     switch (skyLineSort)
@@ -1137,7 +1137,7 @@ public class Hall3D : MonoBehaviour
                             perFloorPos.x = perOrgPos.x + floorSize.x * j;
                             if (j < floorNumX && k < floorNumZ)
                             {
-                                GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform) as GameObject;
+                                GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform);
                                 if (isHall)
                                 {
                                     SetAllChildrenLayout(go.transform, 8, true);
@@ -1153,7 +1153,7 @@ public class Hall3D : MonoBehaviour
                             if (j == floorNumX && k < floorNumZ)
                             {
                                 //缩放Xfloor在最后1列增加一个
-                                GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform) as GameObject;
+                                GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform);
                                 if (isHall)
                                 {
                                     SetAllChildrenLayout(go.transform, 8, true);
@@ -1169,7 +1169,7 @@ public class Hall3D : MonoBehaviour
                             if (k == floorNumZ)
                             {
                                 //缩放Zfloor在最后1行增加一个和缩放的点
-                                GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform) as GameObject;
+                                GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform);
                                 if (isHall)
                                 {
                                     SetAllChildrenLayout(go.transform, 8, true);
@@ -1428,7 +1428,7 @@ public class Hall3D : MonoBehaviour
 
 
             Vector3 pos = new Vector3(crThing.position.x, 0, crThing.position.y) * 0.001f;
-            GameObject newPrefab = GameObject.Instantiate(temp, parent) as GameObject;
+            GameObject newPrefab = GameObject.Instantiate(temp, parent);
             if (isHall)
             {
                 SetAllChildrenLayout(newPrefab.transform, 8);
@@ -1784,7 +1784,7 @@ public class Hall3D : MonoBehaviour
                         {
                             if (isAddConern)
                             {
-                                GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
+                                GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent);
                                 float vendayTempX1 = visableConnObj1.transform.localScale.x;
                                 visableConnObj1.transform.localScale = new Vector3(0.2f, visableConnObj1.transform.localScale.y, visableConnObj1.transform.localScale.z);
                                 ChangeFillMaterialTexture(visableConnObj1.transform, vendayTempX1, 0.2f);
@@ -1855,7 +1855,7 @@ public class Hall3D : MonoBehaviour
                     {
                         //添加角上模型
                         //创建墙体修补角填充砖
-                        GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj2, parent) as GameObject;
+                        GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj2, parent);
                         float vendayTempX1 = visableConnObj1.transform.localScale.x;
                         visableConnObj1.transform.localScale = new Vector3(0.2f, visableConnObj1.transform.localScale.y, visableConnObj1.transform.localScale.z);
                         ChangeFillMaterialTexture(visableConnObj1.transform, vendayTempX1, 0.2f);
@@ -1920,7 +1920,7 @@ public class Hall3D : MonoBehaviour
                             {
                                 if (isAddConern)
                                 {
-                                    GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
+                                    GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent);
                                     float vendayTempX1 = visableConnObj1.transform.localScale.x;
                                     visableConnObj1.transform.localScale = new Vector3(0.2f, visableConnObj1.transform.localScale.y, visableConnObj1.transform.localScale.z);
                                     ChangeFillMaterialTexture(visableConnObj1.transform, vendayTempX1, 0.2f);
@@ -1960,7 +1960,7 @@ public class Hall3D : MonoBehaviour
                                     {
                                         if (j > 1)
                                         {
-                                            GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent) as GameObject;
+                                            GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent);
 
                                             newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue - w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
                                             AddHallTempList(HallAreaType.WallPillar, newPillarPrefab);
@@ -1977,7 +1977,7 @@ public class Hall3D : MonoBehaviour
                                     }
                                     if (newPillarPrefab_1 != null)
                                     {
-                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent) as GameObject;
+                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent);
 
                                         newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue + w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
                                         AddHallTempList(HallAreaType.WallPillar, newPillarPrefab);
@@ -1990,7 +1990,7 @@ public class Hall3D : MonoBehaviour
                                     {
                                         if (j > 1)
                                         {
-                                            GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent) as GameObject;
+                                            GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent);
 
                                             newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue - w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
                                             AddHallTempList(HallAreaType.WallPillar, newPillarPrefab);
@@ -2006,7 +2006,7 @@ public class Hall3D : MonoBehaviour
                                     }
                                     if (newPillarPrefab_1 != null)
                                     {
-                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent) as GameObject;
+                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent);
 
                                         newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue + w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
                                         AddHallTempList(HallAreaType.WallPillar, newPillarPrefab);
@@ -2028,7 +2028,7 @@ public class Hall3D : MonoBehaviour
 
                             if (newPillarPrefab_1 != null)
                             {
-                                GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent) as GameObject;
+                                GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent);
 
                                 newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * currValue + newPillarPrefab.transform.forward * 0.2f;
 
@@ -2046,7 +2046,7 @@ public class Hall3D : MonoBehaviour
                             {
                                 if (count > 0)
                                 {
-                                    GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent) as GameObject;
+                                    GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent);
                                     newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * currValue + newPillarPrefab.transform.forward * 0.2f;
                                     AddHallTempList(HallAreaType.WallPillar, newPillarPrefab);
                                 }
@@ -2058,7 +2058,7 @@ public class Hall3D : MonoBehaviour
                             }
                             if (newPillarPrefab_1 != null)
                             {
-                                GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent) as GameObject;
+                                GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent);
 
                                 newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue + w2) + newPillarPrefab.transform.forward * 0.2f;
 
@@ -2072,7 +2072,7 @@ public class Hall3D : MonoBehaviour
                             AddHallTempList(HallAreaType.Wall, newPrefab_5.gameObject);
                             currValue += w;
                         }
-                        GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
+                        GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent);
                         visableConnObj2.transform.localPosition = startPos - visableConnObj2.transform.right * currValue - newPrefab_2.transform.right * wallSubValue * 0.5f;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj2);
@@ -2112,7 +2112,7 @@ public class Hall3D : MonoBehaviour
                             {
                                 if (isAddConern)
                                 {
-                                    GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
+                                    GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent);
                                     float vendayTempX1 = visableConnObj1.transform.localScale.x;
                                     visableConnObj1.transform.localScale = new Vector3(0.2f, visableConnObj1.transform.localScale.y, visableConnObj1.transform.localScale.z);
                                     ChangeFillMaterialTexture(visableConnObj1.transform, vendayTempX1, 0.2f);
@@ -2148,14 +2148,14 @@ public class Hall3D : MonoBehaviour
                                 {
                                     if (newPillarPrefab_2 != null)
                                     {
-                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent) as GameObject;
+                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent);
 
                                         newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue - w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
                                         AddHallTempList(HallAreaType.WallPillar, newPillarPrefab);
                                     }
                                     if (newPillarPrefab_1 != null)
                                     {
-                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent) as GameObject;
+                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent);
 
                                         newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue + w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
 
@@ -2169,7 +2169,7 @@ public class Hall3D : MonoBehaviour
                                     {
                                         if (i > 1)
                                         {
-                                            GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent) as GameObject;
+                                            GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent);
 
                                             newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue + -w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
                                             AddHallTempList(HallAreaType.WallPillar, newPillarPrefab);
@@ -2184,7 +2184,7 @@ public class Hall3D : MonoBehaviour
                                     }
                                     if (newPillarPrefab_1 != null)
                                     {
-                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent) as GameObject;
+                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent);
 
                                         newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue + w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
 
@@ -2202,7 +2202,7 @@ public class Hall3D : MonoBehaviour
                         {
                             if (newPillarPrefab_1 != null)
                             {
-                                GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent) as GameObject;
+                                GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent);
 
                                 newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * currValue + newPillarPrefab.transform.forward * 0.2f;
 
@@ -2216,7 +2216,7 @@ public class Hall3D : MonoBehaviour
 
 
                         }
-                        GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
+                        GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent);
                         visableConnObj2.transform.localPosition = startPos - visableConnObj2.transform.right * currValue - newPrefab_1.transform.right * wallSubValue * 0.5f;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj2);
@@ -2241,13 +2241,13 @@ public class Hall3D : MonoBehaviour
                         AddHallTempList(HallAreaType.Wall, newPrefab_1);
                         currValue += w1 * 0.5f;
 
-                        GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
+                        GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent);
                         visableConnObj1.transform.localPosition = startPos - visableConnObj1.transform.right * currValue - newPrefab_1.transform.right * wallSubValue * 0.5f;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj1);
                         if (isAddConern)
                         {
-                            GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
+                            GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent);
                             visableConnObj2.transform.localScale = new Vector3(0.2f, visableConnObj2.transform.localScale.y, visableConnObj2.transform.localScale.z);
                             visableConnObj2.transform.localPosition = startPos;
                             AddHallTempList(HallAreaType.WallFill, visableConnObj2);
@@ -2270,14 +2270,14 @@ public class Hall3D : MonoBehaviour
                         AddHallTempList(HallAreaType.Wall, newPrefab_2);
                         currValue += w2 * 0.5f;
 
-                        GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
+                        GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent);
                         visableConnObj1.transform.localPosition = startPos - visableConnObj1.transform.right * currValue - newPrefab_2.transform.right * wallSubValue * 0.5f;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj1);
 
                         if (isAddConern)
                         {
-                            GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
+                            GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent);
                             float vendayTempX2 = visableConnObj2.transform.localScale.x;
                             visableConnObj2.transform.localScale = new Vector3(0.2f, visableConnObj2.transform.localScale.y, visableConnObj2.transform.localScale.z);
                             ChangeFillMaterialTexture(visableConnObj2.transform, vendayTempX2, 0.2f);
@@ -2298,7 +2298,7 @@ public class Hall3D : MonoBehaviour
                         AddHallTempList(HallAreaType.Wall, visableConnObj2);
                         if (isAddConern)
                         {
-                            GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj2, parent) as GameObject;
+                            GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj2, parent);
                             float vendayTempX1 = visableConnObj1.transform.localScale.x;
                             visableConnObj1.transform.localScale = new Vector3(0.2f, visableConnObj1.transform.localScale.y, visableConnObj1.transform.localScale.z);
                             ChangeFillMaterialTexture(visableConnObj1.transform, vendayTempX1, 0.2f);
