@@ -578,11 +578,11 @@ public class Hall3D : MonoBehaviour
 
         if (isHall)
         {
-            SetAllChildrenLayout(newPrefab.transform, 8);
+            SetAllChildrenLayer(newPrefab.transform, 8);
         }
         else
         {
-            SetAllChildrenLayout(newPrefab.transform, 9);
+            SetAllChildrenLayer(newPrefab.transform, 9);
         }
         return newPrefab;
     }
@@ -791,11 +791,11 @@ public class Hall3D : MonoBehaviour
     /// <summary>
     /// 设置所有子节点的层
     /// </summary>
-    private void SetAllChildrenLayout(Transform node, int layout, bool isSetTag = false)
+    private void SetAllChildrenLayer(Transform node, int layer, bool isSetTag = false)
     {
         foreach (Transform child in node.GetComponentsInChildren<Transform>())
         {
-            child.gameObject.layer = layout;
+            child.gameObject.layer = layer;
             if (isSetTag)
             {
                 child.gameObject.tag = "hallroof";
@@ -862,11 +862,11 @@ public class Hall3D : MonoBehaviour
             ChangePillarMaterialTexture(ledp_1.transform, orgScale, new Vector2(sacle.x, sacle.z));
             if (isHall)
             {
-                SetAllChildrenLayout(ledp_1.transform, 8);
+                SetAllChildrenLayer(ledp_1.transform, 8);
             }
             else
             {
-                SetAllChildrenLayout(ledp_1.transform, 9);
+                SetAllChildrenLayer(ledp_1.transform, 9);
             }
             //加入动画list
             AddHallTempList(HallAreaType.Pillar, ledp_1.gameObject);
@@ -1100,11 +1100,11 @@ public class Hall3D : MonoBehaviour
                     }
                     if (isHall)
                     {
-                        SetAllChildrenLayout(lndp.transform, 8, true);
+                        SetAllChildrenLayer(lndp.transform, 8, true);
                     }
                     else
                     {
-                        SetAllChildrenLayout(lndp.transform, 9, true);
+                        SetAllChildrenLayer(lndp.transform, 9, true);
                     }
                     //添加动画list
                     AddHallTempList(HallAreaType.SkyBoard, lndp.gameObject);
@@ -1140,11 +1140,11 @@ public class Hall3D : MonoBehaviour
                                 GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform);
                                 if (isHall)
                                 {
-                                    SetAllChildrenLayout(go.transform, 8, true);
+                                    SetAllChildrenLayer(go.transform, 8, true);
                                 }
                                 else
                                 {
-                                    SetAllChildrenLayout(go.transform, 9, true);
+                                    SetAllChildrenLayer(go.transform, 9, true);
                                 }
                                 go.transform.localPosition = perFloorPos;
                             }
@@ -1156,11 +1156,11 @@ public class Hall3D : MonoBehaviour
                                 GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform);
                                 if (isHall)
                                 {
-                                    SetAllChildrenLayout(go.transform, 8, true);
+                                    SetAllChildrenLayer(go.transform, 8, true);
                                 }
                                 else
                                 {
-                                    SetAllChildrenLayout(go.transform, 9, true);
+                                    SetAllChildrenLayer(go.transform, 9, true);
                                 }
                                 Vector3 orgscal = go.transform.localScale;
                                 go.transform.localScale = new Vector3(xpercet, orgscal.y, orgscal.z);
@@ -1172,11 +1172,11 @@ public class Hall3D : MonoBehaviour
                                 GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform);
                                 if (isHall)
                                 {
-                                    SetAllChildrenLayout(go.transform, 8, true);
+                                    SetAllChildrenLayer(go.transform, 8, true);
                                 }
                                 else
                                 {
-                                    SetAllChildrenLayout(go.transform, 9, true);
+                                    SetAllChildrenLayer(go.transform, 9, true);
                                 }
                                 Vector3 orgscal = go.transform.localScale;
                                 if (j == floorNumX)
@@ -1431,11 +1431,11 @@ public class Hall3D : MonoBehaviour
             GameObject newPrefab = GameObject.Instantiate(temp, parent);
             if (isHall)
             {
-                SetAllChildrenLayout(newPrefab.transform, 8);
+                SetAllChildrenLayer(newPrefab.transform, 8);
             }
             else
             {
-                SetAllChildrenLayout(newPrefab.transform, 9);
+                SetAllChildrenLayer(newPrefab.transform, 9);
             }
             MultiDoorProperty mdp = newPrefab.GetComponent<MultiDoorProperty>();
             mdp.transform.localPosition = Vector3.zero;
