@@ -578,11 +578,11 @@ public class Hall3D : MonoBehaviour
 
         if (isHall)
         {
-            SetAllChildrenLayer(newPrefab.transform, 8);
+            SetAllChildrenLayer(newPrefab.transform, MyGlobal.Layer_Hall);
         }
         else
         {
-            SetAllChildrenLayer(newPrefab.transform, 9);
+            SetAllChildrenLayer(newPrefab.transform, MyGlobal.Layer_Corrider);
         }
         return newPrefab;
     }
@@ -862,11 +862,11 @@ public class Hall3D : MonoBehaviour
             ChangePillarMaterialTexture(ledp_1.transform, orgScale, new Vector2(sacle.x, sacle.z));
             if (isHall)
             {
-                SetAllChildrenLayer(ledp_1.transform, 8);
+                SetAllChildrenLayer(ledp_1.transform, MyGlobal.Layer_Hall);
             }
             else
             {
-                SetAllChildrenLayer(ledp_1.transform, 9);
+                SetAllChildrenLayer(ledp_1.transform, MyGlobal.Layer_Corrider);
             }
             //加入动画list
             AddHallTempList(HallAreaType.Pillar, ledp_1.gameObject);
@@ -1100,11 +1100,11 @@ public class Hall3D : MonoBehaviour
                     }
                     if (isHall)
                     {
-                        SetAllChildrenLayer(lndp.transform, 8, true);
+                        SetAllChildrenLayer(lndp.transform, MyGlobal.Layer_Hall, true);
                     }
                     else
                     {
-                        SetAllChildrenLayer(lndp.transform, 9, true);
+                        SetAllChildrenLayer(lndp.transform, MyGlobal.Layer_Corrider, true);
                     }
                     //添加动画list
                     AddHallTempList(HallAreaType.SkyBoard, lndp.gameObject);
@@ -1140,11 +1140,11 @@ public class Hall3D : MonoBehaviour
                                 GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform);
                                 if (isHall)
                                 {
-                                    SetAllChildrenLayer(go.transform, 8, true);
+                                    SetAllChildrenLayer(go.transform, MyGlobal.Layer_Hall, true);
                                 }
                                 else
                                 {
-                                    SetAllChildrenLayer(go.transform, 9, true);
+                                    SetAllChildrenLayer(go.transform, MyGlobal.Layer_Corrider, true);
                                 }
                                 go.transform.localPosition = perFloorPos;
                             }
@@ -1156,11 +1156,11 @@ public class Hall3D : MonoBehaviour
                                 GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform);
                                 if (isHall)
                                 {
-                                    SetAllChildrenLayer(go.transform, 8, true);
+                                    SetAllChildrenLayer(go.transform, MyGlobal.Layer_Hall, true);
                                 }
                                 else
                                 {
-                                    SetAllChildrenLayer(go.transform, 9, true);
+                                    SetAllChildrenLayer(go.transform, MyGlobal.Layer_Corrider, true);
                                 }
                                 Vector3 orgscal = go.transform.localScale;
                                 go.transform.localScale = new Vector3(xpercet, orgscal.y, orgscal.z);
@@ -1172,11 +1172,11 @@ public class Hall3D : MonoBehaviour
                                 GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform);
                                 if (isHall)
                                 {
-                                    SetAllChildrenLayer(go.transform, 8, true);
+                                    SetAllChildrenLayer(go.transform, MyGlobal.Layer_Hall, true);
                                 }
                                 else
                                 {
-                                    SetAllChildrenLayer(go.transform, 9, true);
+                                    SetAllChildrenLayer(go.transform, MyGlobal.Layer_Corrider, true);
                                 }
                                 Vector3 orgscal = go.transform.localScale;
                                 if (j == floorNumX)
@@ -1431,11 +1431,11 @@ public class Hall3D : MonoBehaviour
             GameObject newPrefab = GameObject.Instantiate(temp, parent);
             if (isHall)
             {
-                SetAllChildrenLayer(newPrefab.transform, 8);
+                SetAllChildrenLayer(newPrefab.transform, MyGlobal.Layer_Hall);
             }
             else
             {
-                SetAllChildrenLayer(newPrefab.transform, 9);
+                SetAllChildrenLayer(newPrefab.transform, MyGlobal.Layer_Corrider);
             }
             MultiDoorProperty mdp = newPrefab.GetComponent<MultiDoorProperty>();
             mdp.transform.localPosition = Vector3.zero;
