@@ -448,9 +448,9 @@ public class Hall3D : MonoBehaviour
         if (visableConnTemp != null)
         {
             GameObject visableConnObj = ComputeLayoutProperty(visableConnTemp, parent, rot, height, isHall);
-            float vendayTempX = visableConnObj.transform.localScale.x;
+            float orgScaleX = visableConnObj.transform.localScale.x;
             visableConnObj.transform.localScale = new Vector3(0.2f, visableConnObj.transform.localScale.y, visableConnObj.transform.localScale.z);
-            ChangeFillMaterialTexture(visableConnObj.transform, vendayTempX, 0.2f);
+            ChangeFillMaterialTexture(visableConnObj.transform, orgScaleX, 0.2f);
             if (isAfterInVisabl)
             {
                 visableConnObj.transform.localPosition = startPos + new Vector3(0.2f, 0, 0);
@@ -1763,9 +1763,9 @@ public class Hall3D : MonoBehaviour
                 {
                     GameObject newPrefab = ComputeLayoutProperty(Tpl1, parent, rot, height, isHall);
                     GameObject visableConnObj = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                    float vendayTempX = visableConnObj.transform.localScale.x;
+                    float orgScaleX = visableConnObj.transform.localScale.x;
                     visableConnObj.transform.localScale = new Vector3(subValue * 0.5f, visableConnObj.transform.localScale.y, visableConnObj.transform.localScale.z);
-                    ChangeFillMaterialTexture(visableConnObj.transform, vendayTempX, subValue * 0.5f);
+                    ChangeFillMaterialTexture(visableConnObj.transform, orgScaleX, subValue * 0.5f);
                     visableConnObj.transform.localPosition = startPos - visableConnObj.transform.right * subValue * 0.5f;
 
                     AddHallTempList(HallAreaType.Wall, visableConnObj);
@@ -1785,9 +1785,9 @@ public class Hall3D : MonoBehaviour
                             if (isAddConern)
                             {
                                 GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent);
-                                float vendayTempX1 = visableConnObj1.transform.localScale.x;
+                                float orgScaleX1 = visableConnObj1.transform.localScale.x;
                                 visableConnObj1.transform.localScale = new Vector3(0.2f, visableConnObj1.transform.localScale.y, visableConnObj1.transform.localScale.z);
-                                ChangeFillMaterialTexture(visableConnObj1.transform, vendayTempX1, 0.2f);
+                                ChangeFillMaterialTexture(visableConnObj1.transform, orgScaleX1, 0.2f);
                                 visableConnObj1.transform.localPosition = startPos;
 
                                 AddHallTempList(HallAreaType.WallFill, visableConnObj1);
@@ -1836,9 +1836,9 @@ public class Hall3D : MonoBehaviour
                         currValue -= w1 * 0.5f;
                     }
                     GameObject visableConnObj2 = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                    float vendayTempX2 = visableConnObj2.transform.localScale.x;
+                    float orgScaleX2 = visableConnObj2.transform.localScale.x;
                     visableConnObj2.transform.localScale = new Vector3(subValue * 0.5f, visableConnObj2.transform.localScale.y, visableConnObj2.transform.localScale.z);
-                    ChangeFillMaterialTexture(visableConnObj2.transform, vendayTempX2, subValue * 0.5f);
+                    ChangeFillMaterialTexture(visableConnObj2.transform, orgScaleX2, subValue * 0.5f);
                     visableConnObj2.transform.localPosition = startPos - visableConnObj2.transform.right * currValue - newPrefab.transform.right * subValue * 0.5f;
 
                     AddHallTempList(HallAreaType.Wall, visableConnObj2);
@@ -1846,9 +1846,9 @@ public class Hall3D : MonoBehaviour
                 else
                 {
                     GameObject visableConnObj2 = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                    float vendayTempX2 = visableConnObj2.transform.localScale.x;
+                    float orgScaleX2 = visableConnObj2.transform.localScale.x;
                     visableConnObj2.transform.localScale = new Vector3(length, visableConnObj2.transform.localScale.y, visableConnObj2.transform.localScale.z);
-                    ChangeFillMaterialTexture(visableConnObj2.transform, vendayTempX2, length);
+                    ChangeFillMaterialTexture(visableConnObj2.transform, orgScaleX2, length);
                     visableConnObj2.transform.localPosition = startPos - visableConnObj2.transform.right * length;
                     AddHallTempList(HallAreaType.Wall, visableConnObj2);
                     if (isAddConern)
@@ -1856,9 +1856,9 @@ public class Hall3D : MonoBehaviour
                         //添加角上模型
                         //创建墙体修补角填充砖
                         GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj2, parent);
-                        float vendayTempX1 = visableConnObj1.transform.localScale.x;
+                        float orgScaleX1 = visableConnObj1.transform.localScale.x;
                         visableConnObj1.transform.localScale = new Vector3(0.2f, visableConnObj1.transform.localScale.y, visableConnObj1.transform.localScale.z);
-                        ChangeFillMaterialTexture(visableConnObj1.transform, vendayTempX1, 0.2f);
+                        ChangeFillMaterialTexture(visableConnObj1.transform, orgScaleX1, 0.2f);
                         visableConnObj1.transform.localPosition = startPos;
                         AddHallTempList(HallAreaType.WallFill, visableConnObj1);
                     }
@@ -1899,9 +1899,9 @@ public class Hall3D : MonoBehaviour
                         GameObject newPrefab_1 = ComputeLayoutProperty(Tpl1, parent, rot, height, isHall);
                         GameObject newPrefab_2 = ComputeLayoutProperty(Tpl2, parent, rot, height, isHall);
                         GameObject visableConnObj = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                        float vendayTempX = visableConnObj.transform.localScale.x;
+                        float orgScaleX = visableConnObj.transform.localScale.x;
                         visableConnObj.transform.localScale = new Vector3(wallSubValue * 0.5f, visableConnObj.transform.localScale.y, visableConnObj.transform.localScale.z);
-                        ChangeFillMaterialTexture(visableConnObj.transform, vendayTempX, wallSubValue * 0.5f);
+                        ChangeFillMaterialTexture(visableConnObj.transform, orgScaleX, wallSubValue * 0.5f);
                         visableConnObj.transform.localPosition = startPos - visableConnObj.transform.right * wallSubValue * 0.5f;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj);
@@ -1921,9 +1921,9 @@ public class Hall3D : MonoBehaviour
                                 if (isAddConern)
                                 {
                                     GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent);
-                                    float vendayTempX1 = visableConnObj1.transform.localScale.x;
+                                    float orgScaleX1 = visableConnObj1.transform.localScale.x;
                                     visableConnObj1.transform.localScale = new Vector3(0.2f, visableConnObj1.transform.localScale.y, visableConnObj1.transform.localScale.z);
-                                    ChangeFillMaterialTexture(visableConnObj1.transform, vendayTempX1, 0.2f);
+                                    ChangeFillMaterialTexture(visableConnObj1.transform, orgScaleX1, 0.2f);
                                     visableConnObj1.transform.localPosition = startPos;
                                     AddHallTempList(HallAreaType.WallFill, visableConnObj1);
                                 }
@@ -2098,9 +2098,9 @@ public class Hall3D : MonoBehaviour
 
 
                         GameObject visableConnObj = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                        float vendayTempX = visableConnObj.transform.localScale.x;
+                        float orgScaleX = visableConnObj.transform.localScale.x;
                         visableConnObj.transform.localScale = new Vector3(wallSubValue * 0.5f, visableConnObj.transform.localScale.y, visableConnObj.transform.localScale.z);
-                        ChangeFillMaterialTexture(visableConnObj.transform, vendayTempX, wallSubValue * 0.5f);
+                        ChangeFillMaterialTexture(visableConnObj.transform, orgScaleX, wallSubValue * 0.5f);
 
                         visableConnObj.transform.localPosition = startPos - visableConnObj.transform.right * wallSubValue * 0.5f;
                         AddHallTempList(HallAreaType.Wall, visableConnObj);
@@ -2113,9 +2113,9 @@ public class Hall3D : MonoBehaviour
                                 if (isAddConern)
                                 {
                                     GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent);
-                                    float vendayTempX1 = visableConnObj1.transform.localScale.x;
+                                    float orgScaleX1 = visableConnObj1.transform.localScale.x;
                                     visableConnObj1.transform.localScale = new Vector3(0.2f, visableConnObj1.transform.localScale.y, visableConnObj1.transform.localScale.z);
-                                    ChangeFillMaterialTexture(visableConnObj1.transform, vendayTempX1, 0.2f);
+                                    ChangeFillMaterialTexture(visableConnObj1.transform, orgScaleX1, 0.2f);
                                     visableConnObj1.transform.localPosition = startPos;
                                     AddHallTempList(HallAreaType.WallFill, visableConnObj1);
                                 }
@@ -2229,9 +2229,9 @@ public class Hall3D : MonoBehaviour
                         float wallSubValue = length - w1;
                         GameObject newPrefab_1 = ComputeLayoutProperty(Tpl1, parent, rot, height, isHall);
                         GameObject visableConnObj = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                        float vendayTempX = visableConnObj.transform.localScale.x;
+                        float orgScaleX = visableConnObj.transform.localScale.x;
                         visableConnObj.transform.localScale = new Vector3(wallSubValue * 0.5f, visableConnObj.transform.localScale.y, visableConnObj.transform.localScale.z);
-                        ChangeFillMaterialTexture(visableConnObj.transform, vendayTempX, wallSubValue * 0.5f);
+                        ChangeFillMaterialTexture(visableConnObj.transform, orgScaleX, wallSubValue * 0.5f);
                         visableConnObj.transform.localPosition = startPos - visableConnObj.transform.right * wallSubValue * 0.5f;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj);
@@ -2258,9 +2258,9 @@ public class Hall3D : MonoBehaviour
                         float wallSubValue = length - w2;
                         GameObject newPrefab_2 = ComputeLayoutProperty(Tpl2, parent, rot, height, isHall);
                         GameObject visableConnObj = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                        float vendayTempX = visableConnObj.transform.localScale.x;
+                        float orgScaleX = visableConnObj.transform.localScale.x;
                         visableConnObj.transform.localScale = new Vector3(wallSubValue * 0.5f, visableConnObj.transform.localScale.y, visableConnObj.transform.localScale.z);
-                        ChangeFillMaterialTexture(visableConnObj.transform, vendayTempX, wallSubValue * 0.5f);
+                        ChangeFillMaterialTexture(visableConnObj.transform, orgScaleX, wallSubValue * 0.5f);
                         visableConnObj.transform.localPosition = startPos - visableConnObj.transform.right * wallSubValue * 0.5f;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj);
@@ -2278,9 +2278,9 @@ public class Hall3D : MonoBehaviour
                         if (isAddConern)
                         {
                             GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent);
-                            float vendayTempX2 = visableConnObj2.transform.localScale.x;
+                            float orgScaleX2 = visableConnObj2.transform.localScale.x;
                             visableConnObj2.transform.localScale = new Vector3(0.2f, visableConnObj2.transform.localScale.y, visableConnObj2.transform.localScale.z);
-                            ChangeFillMaterialTexture(visableConnObj2.transform, vendayTempX2, 0.2f);
+                            ChangeFillMaterialTexture(visableConnObj2.transform, orgScaleX2, 0.2f);
                             visableConnObj2.transform.localPosition = startPos;
                             AddHallTempList(HallAreaType.WallFill, visableConnObj2);
                         }
@@ -2290,18 +2290,18 @@ public class Hall3D : MonoBehaviour
                     else
                     {
                         GameObject visableConnObj2 = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                        float vendayTempX2 = visableConnObj2.transform.localScale.x;
+                        float orgScaleX2 = visableConnObj2.transform.localScale.x;
                         visableConnObj2.transform.localScale = new Vector3(length, visableConnObj2.transform.localScale.y, visableConnObj2.transform.localScale.z);
-                        ChangeFillMaterialTexture(visableConnObj2.transform, vendayTempX2, length);
+                        ChangeFillMaterialTexture(visableConnObj2.transform, orgScaleX2, length);
                         visableConnObj2.transform.localPosition = startPos - visableConnObj2.transform.right * length;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj2);
                         if (isAddConern)
                         {
                             GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj2, parent);
-                            float vendayTempX1 = visableConnObj1.transform.localScale.x;
+                            float orgScaleX1 = visableConnObj1.transform.localScale.x;
                             visableConnObj1.transform.localScale = new Vector3(0.2f, visableConnObj1.transform.localScale.y, visableConnObj1.transform.localScale.z);
-                            ChangeFillMaterialTexture(visableConnObj1.transform, vendayTempX1, 0.2f);
+                            ChangeFillMaterialTexture(visableConnObj1.transform, orgScaleX1, 0.2f);
                             visableConnObj1.transform.localPosition = startPos;
                             AddHallTempList(HallAreaType.WallFill, visableConnObj1);
                         }
