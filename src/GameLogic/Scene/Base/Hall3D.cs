@@ -1246,7 +1246,7 @@ public class Hall3D : MonoBehaviour
                         }
                     }
 
-                    List<GameObject> gdles = new List<GameObject>();
+                    List<GameObject> nearLights = new List<GameObject>();
 
                     for (int i = 0; i < lightRoot.childCount; i++)
                     {
@@ -1257,9 +1257,9 @@ public class Hall3D : MonoBehaviour
                             float pos = Vector3.Distance(lightTrans1.position, lightTrans2.position);
                             if (pos < halfRage)
                             {
-                                if (!gdles.Contains(lightTrans2.gameObject))
+                                if (!nearLights.Contains(lightTrans2.gameObject))
                                 {
-                                    gdles.Add(lightTrans2.gameObject);
+                                    nearLights.Add(lightTrans2.gameObject);
                                 }
                             }
                         }
@@ -1267,12 +1267,12 @@ public class Hall3D : MonoBehaviour
                     for (int i = lightRoot.childCount - 1; i >= 0; i--)
                     {
                         Transform lightTrans1 = lightRoot.GetChild(i);
-                        if (gdles.Contains(lightTrans1.gameObject))
+                        if (nearLights.Contains(lightTrans1.gameObject))
                         {
                             Destroy(lightTrans1.gameObject);
                         }
                     }
-                    gdles.Clear();
+                    nearLights.Clear();
                 }
             }
             dicSaveRect[saveIndex].Add(item);
