@@ -332,12 +332,12 @@ public class Hall3D : MonoBehaviour
                         {
                             if (vals[k] > vals[k + 1])
                             {
-                                float tabel = vals[k + 1];
+                                float tempDist = vals[k + 1];
                                 vals[k + 1] = vals[k];
-                                vals[k] = tabel;
-                                int table = indexs[k + 1];
+                                vals[k] = tempDist;
+                                int tempIndex = indexs[k + 1];
                                 indexs[k + 1] = indexs[k];
-                                indexs[k] = table;
+                                indexs[k] = tempIndex;
                             }
                         }
                     }
@@ -888,9 +888,9 @@ public class Hall3D : MonoBehaviour
             {
                 if (regions[j].area > regions[j - 1].area)
                 {
-                    CRRegion table = regions[j];
+                    CRRegion tempRegion = regions[j];
                     regions[j] = regions[j - 1];
-                    regions[j - 1] = table;
+                    regions[j - 1] = tempRegion;
                 }
             }
         }
