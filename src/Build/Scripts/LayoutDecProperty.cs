@@ -203,8 +203,8 @@ public class LayoutDecProperty : MonoBehaviour
                         }
                         else
                         {
-                            GameObject Fix = MonoBehaviour.Instantiate(layoutStruct.ChangeObj, property.transform);
-                            Fix.transform.localPosition = new Vector3(containHeight, 0, 0);
+                            GameObject Change = MonoBehaviour.Instantiate(layoutStruct.ChangeObj, property.transform);
+                            Change.transform.localPosition = new Vector3(containHeight, 0, 0);
                             containHeight += changeSize + changeSpace;
                         }
                     }
@@ -544,10 +544,10 @@ public class LayoutDecProperty : MonoBehaviour
                             }
                             else
                             {
-                                GameObject Fix = MonoBehaviour.Instantiate(layoutStruct.ChangeObj, property.transform);
-                                GameObject Change = MonoBehaviour.Instantiate(layoutStruct.FixedObj, property.transform);
-                                Fix.transform.localPosition = new Vector3(containHeight, 0, 0);
-                                Change.transform.localPosition = new Vector3(containHeight + layoutStruct.changSize, 0, 0);
+                                GameObject Change = MonoBehaviour.Instantiate(layoutStruct.ChangeObj, property.transform);
+                                GameObject Fix = MonoBehaviour.Instantiate(layoutStruct.FixedObj, property.transform);
+                                Change.transform.localPosition = new Vector3(containHeight, 0, 0);
+                                Fix.transform.localPosition = new Vector3(containHeight + layoutStruct.changSize, 0, 0);
                                 containHeight += fixSize + changeSize + changeSpace;
                             }
                         }
@@ -922,8 +922,8 @@ public class LayoutDecProperty : MonoBehaviour
                         }
                         else
                         {
-                            GameObject Fix = MonoBehaviour.Instantiate(layoutStruct.ChangeObj, property.transform);
-                            Fix.transform.localPosition = new Vector3(0, containHeight, 0);
+                            GameObject Change = MonoBehaviour.Instantiate(layoutStruct.ChangeObj, property.transform);
+                            Change.transform.localPosition = new Vector3(0, containHeight, 0);
                             containHeight += changeSize + changeSpace;
                         }
                     }
@@ -1263,10 +1263,10 @@ public class LayoutDecProperty : MonoBehaviour
                             }
                             else
                             {
-                                GameObject Fix = MonoBehaviour.Instantiate(layoutStruct.ChangeObj, property.transform);
-                                GameObject Change = MonoBehaviour.Instantiate(layoutStruct.FixedObj, property.transform);
-                                Fix.transform.localPosition = new Vector3(0, containHeight, 0);
-                                Change.transform.localPosition = new Vector3(0, containHeight + layoutStruct.changSize, 0);
+                                GameObject Change = MonoBehaviour.Instantiate(layoutStruct.ChangeObj, property.transform);
+                                GameObject Fix = MonoBehaviour.Instantiate(layoutStruct.FixedObj, property.transform);
+                                Change.transform.localPosition = new Vector3(0, containHeight, 0);
+                                Fix.transform.localPosition = new Vector3(0, containHeight + layoutStruct.changSize, 0);
                                 containHeight += fixSize + changeSize + changeSpace;
                             }
                         }
