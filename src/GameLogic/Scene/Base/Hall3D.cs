@@ -180,7 +180,7 @@ public class Hall3D : MonoBehaviour
         foreach (CRRegion region in regions)
         {
             //遍历每一个区域
-            int styleWallPrefab2PreDir = -1;
+            int preWallDir = -1;
             bool preIsSkyLineWall = false;
             bool preIsHall = false;
             if (region.hallClass == (int)HouseAreaClass.HALL)
@@ -229,9 +229,9 @@ public class Hall3D : MonoBehaviour
                     }
                 }
                 bool isAddConern = false;
-                if (styleWallPrefab2PreDir != -1)
+                if (preWallDir != -1)
                 {
-                    if (styleWallPrefab2PreDir == 1)
+                    if (preWallDir == 1)
                     {
                         //这堵墙的前一堵为Right
                         if (currDir == 3)
@@ -239,7 +239,7 @@ public class Hall3D : MonoBehaviour
                             isAddConern = true;
                         }
                     }
-                    else if (styleWallPrefab2PreDir == 0)
+                    else if (preWallDir == 0)
                     {
                         //这堵墙的前一堵为Left
                         if (currDir == 2)
@@ -247,7 +247,7 @@ public class Hall3D : MonoBehaviour
                             isAddConern = true;
                         }
                     }
-                    else if (styleWallPrefab2PreDir == 2)
+                    else if (preWallDir == 2)
                     {
                         //这堵墙的前一堵为Up
                         if (currDir == 1)
@@ -255,7 +255,7 @@ public class Hall3D : MonoBehaviour
                             isAddConern = true;
                         }
                     }
-                    else if (styleWallPrefab2PreDir == 3)
+                    else if (preWallDir == 3)
                     {
                         //这堵墙的前一堵为Down
                         if (currDir == 0)
@@ -281,9 +281,9 @@ public class Hall3D : MonoBehaviour
                     }//线墙生产碰撞盒子
                     if (!preIsSkyLineWall)
                     {
-                        if (styleWallPrefab2PreDir != currDir && styleWallPrefab2PreDir != -1)
+                        if (preWallDir != currDir && preWallDir != -1)
                         {
-                            FillVisableAndInVisableCorner(strStyle, parent, startPos, height, styleWallPrefab2PreDir, preIsHall, true);
+                            FillVisableAndInVisableCorner(strStyle, parent, startPos, height, preWallDir, preIsHall, true);
                         }
                     }
                     preIsSkyLineWall = true;
@@ -293,14 +293,14 @@ public class Hall3D : MonoBehaviour
                 {
                     if (preIsSkyLineWall)
                     {
-                        if (styleWallPrefab2PreDir != currDir && styleWallPrefab2PreDir != -1)
+                        if (preWallDir != currDir && preWallDir != -1)
                         {
                             preIsSkyLineWall = false;
                             FillVisableAndInVisableCorner(strStyle, parent, startPos, height, currDir, preIsHall, false);
                         }
                     }
                 }
-                styleWallPrefab2PreDir = currDir;
+                preWallDir = currDir;
                 List<CRThing> regionDoors = new List<CRThing>();
                 //遍历所有门(过门，门)找到在墙线上的门
                 for (int j = 0; j < things.Count; j++)
