@@ -137,10 +137,10 @@ public class Hall3D : MonoBehaviour
         CloseRegionManager.Instance.PrepareFor3DHall();
         CreateHotalWall(wall3DRoot);
         CreateHotalSkyAndFloor(skyFloor3DRoot, floor3DRoot);
-        Bounds hallPosition = GetMeshBounds(hall3DRoot.gameObject);
-        rootPosition = new Vector3(-hallPosition.center.x, 0, -hallPosition.center.z);
+        Bounds hallBounds = GetMeshBounds(hall3DRoot.gameObject);
+        rootPosition = new Vector3(-hallBounds.center.x, 0, -hallBounds.center.z);
         hall3DRoot.localPosition = rootPosition;
-        bounds_3D = hallPosition;
+        bounds_3D = hallBounds;
         StyleHallTyple temp = UtilityStruct.Instance.GetHallTyple(HallElementType.Outside);
         if (temp.multiStyles.Count > 0)
         {
