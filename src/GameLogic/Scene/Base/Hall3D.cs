@@ -137,17 +137,17 @@ public class Hall3D : MonoBehaviour
         CloseRegionManager.Instance.PrepareFor3DHall();
         CreateHotalWall(wall3DRoot);
         CreateHotalSkyAndFloor(skyFloor3DRoot, floor3DRoot);
-        Bounds hallPosition = GetMeshBounds(hall3DRoot.gameObject);
-        rootPosition = new Vector3(-hallPosition.center.x, 0, -hallPosition.center.z);
+        Bounds hallBounds = GetMeshBounds(hall3DRoot.gameObject);
+        rootPosition = new Vector3(-hallBounds.center.x, 0, -hallBounds.center.z);
         hall3DRoot.localPosition = rootPosition;
-        bounds_3D = hallPosition;
+        bounds_3D = hallBounds;
         StyleHallTyple temp = UtilityStruct.Instance.GetHallTyple(HallElementType.Outside);
         if (temp.multiStyles.Count > 0)
         {
             GameObject skyLineTemp = LoadNewPrefab(temp.multiStyles[0].template1Path);
             if (skyLineTemp)
             {
-                GameObject obj = GameObject.Instantiate(skyLineTemp) as GameObject;
+                GameObject obj = GameObject.Instantiate(skyLineTemp);
                 obj.transform.position = new Vector3(0, -0.1f, 0);
                 obj.transform.SetParent(outViewRoot);
             }
@@ -180,7 +180,7 @@ public class Hall3D : MonoBehaviour
         foreach (CRRegion region in regions)
         {
             //遍历每一个区域
-            int styleWallPrefab2PreDir = -1;
+            int preWallDir = -1;
             bool preIsSkyLineWall = false;
             bool preIsHall = false;
             if (region.hallClass == (int)HouseAreaClass.HALL)
@@ -229,9 +229,9 @@ public class Hall3D : MonoBehaviour
                     }
                 }
                 bool isAddConern = false;
-                if (styleWallPrefab2PreDir != -1)
+                if (preWallDir != -1)
                 {
-                    if (styleWallPrefab2PreDir == 1)
+                    if (preWallDir == 1)
                     {
                         //这堵墙的前一堵为Right
                         if (currDir == 3)
@@ -239,7 +239,7 @@ public class Hall3D : MonoBehaviour
                             isAddConern = true;
                         }
                     }
-                    else if (styleWallPrefab2PreDir == 0)
+                    else if (preWallDir == 0)
                     {
                         //这堵墙的前一堵为Left
                         if (currDir == 2)
@@ -247,7 +247,7 @@ public class Hall3D : MonoBehaviour
                             isAddConern = true;
                         }
                     }
-                    else if (styleWallPrefab2PreDir == 2)
+                    else if (preWallDir == 2)
                     {
                         //这堵墙的前一堵为Up
                         if (currDir == 1)
@@ -255,7 +255,7 @@ public class Hall3D : MonoBehaviour
                             isAddConern = true;
                         }
                     }
-                    else if (styleWallPrefab2PreDir == 3)
+                    else if (preWallDir == 3)
                     {
                         //这堵墙的前一堵为Down
                         if (currDir == 0)
@@ -281,9 +281,9 @@ public class Hall3D : MonoBehaviour
                     }//线墙生产碰撞盒子
                     if (!preIsSkyLineWall)
                     {
-                        if (styleWallPrefab2PreDir != currDir && styleWallPrefab2PreDir != -1)
+                        if (preWallDir != currDir && preWallDir != -1)
                         {
-                            FillVisableAndInVisableCorner(strStyle, parent, startPos, height, styleWallPrefab2PreDir, preIsHall, true);
+                            FillVisableAndInVisableCorner(strStyle, parent, startPos, height, preWallDir, preIsHall, true);
                         }
                     }
                     preIsSkyLineWall = true;
@@ -293,14 +293,14 @@ public class Hall3D : MonoBehaviour
                 {
                     if (preIsSkyLineWall)
                     {
-                        if (styleWallPrefab2PreDir != currDir && styleWallPrefab2PreDir != -1)
+                        if (preWallDir != currDir && preWallDir != -1)
                         {
                             preIsSkyLineWall = false;
                             FillVisableAndInVisableCorner(strStyle, parent, startPos, height, currDir, preIsHall, false);
                         }
                     }
                 }
-                styleWallPrefab2PreDir = currDir;
+                preWallDir = currDir;
                 List<CRThing> regionDoors = new List<CRThing>();
                 //遍历所有门(过门，门)找到在墙线上的门
                 for (int j = 0; j < things.Count; j++)
@@ -332,12 +332,12 @@ public class Hall3D : MonoBehaviour
                         {
                             if (vals[k] > vals[k + 1])
                             {
-                                float tabel = vals[k + 1];
+                                float tempDist = vals[k + 1];
                                 vals[k + 1] = vals[k];
-                                vals[k] = tabel;
-                                int table = indexs[k + 1];
+                                vals[k] = tempDist;
+                                int tempIndex = indexs[k + 1];
                                 indexs[k + 1] = indexs[k];
-                                indexs[k] = table;
+                                indexs[k] = tempIndex;
                             }
                         }
                     }
@@ -385,7 +385,7 @@ public class Hall3D : MonoBehaviour
                     {
                         //遍历立柱
                         CRRegion otherRegion = CloseRegionManager.Instance.GetRegionIncludePoint(currthing.position);
-                        if ((object)otherRegion == (object)region)
+                        if (otherRegion == region)
                             CreatePillarByTemplate(pillar3DRoot, currthing, height, preIsHall, currthing.decoStyle);
                     }
                 }
@@ -448,9 +448,9 @@ public class Hall3D : MonoBehaviour
         if (visableConnTemp != null)
         {
             GameObject visableConnObj = ComputeLayoutProperty(visableConnTemp, parent, rot, height, isHall);
-            float vendayTempX = visableConnObj.transform.localScale.x;
+            float orgScaleX = visableConnObj.transform.localScale.x;
             visableConnObj.transform.localScale = new Vector3(0.2f, visableConnObj.transform.localScale.y, visableConnObj.transform.localScale.z);
-            ChangeFillMaterialTexture(visableConnObj.transform, vendayTempX, 0.2f);
+            ChangeFillMaterialTexture(visableConnObj.transform, orgScaleX, 0.2f);
             if (isAfterInVisabl)
             {
                 visableConnObj.transform.localPosition = startPos + new Vector3(0.2f, 0, 0);
@@ -569,7 +569,7 @@ public class Hall3D : MonoBehaviour
     {
 
 
-        GameObject newPrefab = GameObject.Instantiate(go, parent) as GameObject;
+        GameObject newPrefab = GameObject.Instantiate(go, parent);
         LayoutDecProperty ledp = newPrefab.GetComponent<LayoutDecProperty>();
         ledp.Height = height;
         ledp.transform.localPosition = Vector3.zero;
@@ -578,11 +578,11 @@ public class Hall3D : MonoBehaviour
 
         if (isHall)
         {
-            SetAllChildrenLayout(newPrefab.transform, 8);
+            SetAllChildrenLayer(newPrefab.transform, MyGlobal.Layer_Hall);
         }
         else
         {
-            SetAllChildrenLayout(newPrefab.transform, 9);
+            SetAllChildrenLayer(newPrefab.transform, MyGlobal.Layer_Corrider);
         }
         return newPrefab;
     }
@@ -791,11 +791,11 @@ public class Hall3D : MonoBehaviour
     /// <summary>
     /// 设置所有子节点的层
     /// </summary>
-    private void SetAllChildrenLayout(Transform node, int layout, bool isSetTag = false)
+    private void SetAllChildrenLayer(Transform node, int layer, bool isSetTag = false)
     {
         foreach (Transform child in node.GetComponentsInChildren<Transform>())
         {
-            child.gameObject.layer = layout;
+            child.gameObject.layer = layer;
             if (isSetTag)
             {
                 child.gameObject.tag = "hallroof";
@@ -849,7 +849,7 @@ public class Hall3D : MonoBehaviour
         {
             Vector3 pos = new Vector3(rThing.position.x, 0, rThing.position.y) * 0.001f;
             Vector3 sacle = new Vector3(rThing.size * 0.001f, 1, rThing.size * 0.001f);
-            GameObject newPrefab = GameObject.Instantiate(temp, parent) as GameObject;
+            GameObject newPrefab = GameObject.Instantiate(temp, parent);
             LayoutDecProperty ledp_1 = newPrefab.GetComponent<LayoutDecProperty>();
             ledp_1.Height = height;
             ledp_1.transform.localPosition = Vector3.zero;
@@ -862,11 +862,11 @@ public class Hall3D : MonoBehaviour
             ChangePillarMaterialTexture(ledp_1.transform, orgScale, new Vector2(sacle.x, sacle.z));
             if (isHall)
             {
-                SetAllChildrenLayout(ledp_1.transform, 8);
+                SetAllChildrenLayer(ledp_1.transform, MyGlobal.Layer_Hall);
             }
             else
             {
-                SetAllChildrenLayout(ledp_1.transform, 9);
+                SetAllChildrenLayer(ledp_1.transform, MyGlobal.Layer_Corrider);
             }
             //加入动画list
             AddHallTempList(HallAreaType.Pillar, ledp_1.gameObject);
@@ -888,9 +888,9 @@ public class Hall3D : MonoBehaviour
             {
                 if (regions[j].area > regions[j - 1].area)
                 {
-                    CRRegion table = regions[j];
+                    CRRegion tempRegion = regions[j];
                     regions[j] = regions[j - 1];
-                    regions[j - 1] = table;
+                    regions[j - 1] = tempRegion;
                 }
             }
         }
@@ -931,7 +931,7 @@ public class Hall3D : MonoBehaviour
         {
             Vector2 center = (rRegion.boxMax + rRegion.boxMin) * 0.5f;
             CRRegion includeRegion = CloseRegionManager.Instance.GetRegionIncludePoint(center);
-            if ((object)includeRegion == (object)region)
+            if (includeRegion == region)
             {
                 bool isContain = true;
                 for (int i = 0; i < rRegion.withPoints.Count; i++)
@@ -1060,7 +1060,7 @@ public class Hall3D : MonoBehaviour
 
                 if (skyLineTemp)
                 {
-                    GameObject newPrefab = GameObject.Instantiate(skyLineTemp, parent) as GameObject;
+                    GameObject newPrefab = GameObject.Instantiate(skyLineTemp, parent);
                     MultiSkyProperty lndp = newPrefab.GetComponent<MultiSkyProperty>();
 
                     switch (skyLineSort)
@@ -1100,11 +1100,11 @@ public class Hall3D : MonoBehaviour
                     }
                     if (isHall)
                     {
-                        SetAllChildrenLayout(lndp.transform, 8, true);
+                        SetAllChildrenLayer(lndp.transform, MyGlobal.Layer_Hall, true);
                     }
                     else
                     {
-                        SetAllChildrenLayout(lndp.transform, 9, true);
+                        SetAllChildrenLayer(lndp.transform, MyGlobal.Layer_Corrider, true);
                     }
                     //添加动画list
                     AddHallTempList(HallAreaType.SkyBoard, lndp.gameObject);
@@ -1137,14 +1137,14 @@ public class Hall3D : MonoBehaviour
                             perFloorPos.x = perOrgPos.x + floorSize.x * j;
                             if (j < floorNumX && k < floorNumZ)
                             {
-                                GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform) as GameObject;
+                                GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform);
                                 if (isHall)
                                 {
-                                    SetAllChildrenLayout(go.transform, 8, true);
+                                    SetAllChildrenLayer(go.transform, MyGlobal.Layer_Hall, true);
                                 }
                                 else
                                 {
-                                    SetAllChildrenLayout(go.transform, 9, true);
+                                    SetAllChildrenLayer(go.transform, MyGlobal.Layer_Corrider, true);
                                 }
                                 go.transform.localPosition = perFloorPos;
                             }
@@ -1153,14 +1153,14 @@ public class Hall3D : MonoBehaviour
                             if (j == floorNumX && k < floorNumZ)
                             {
                                 //缩放Xfloor在最后1列增加一个
-                                GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform) as GameObject;
+                                GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform);
                                 if (isHall)
                                 {
-                                    SetAllChildrenLayout(go.transform, 8, true);
+                                    SetAllChildrenLayer(go.transform, MyGlobal.Layer_Hall, true);
                                 }
                                 else
                                 {
-                                    SetAllChildrenLayout(go.transform, 9, true);
+                                    SetAllChildrenLayer(go.transform, MyGlobal.Layer_Corrider, true);
                                 }
                                 Vector3 orgscal = go.transform.localScale;
                                 go.transform.localScale = new Vector3(xpercet, orgscal.y, orgscal.z);
@@ -1169,14 +1169,14 @@ public class Hall3D : MonoBehaviour
                             if (k == floorNumZ)
                             {
                                 //缩放Zfloor在最后1行增加一个和缩放的点
-                                GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform) as GameObject;
+                                GameObject go = GameObject.Instantiate(floorTemp, floorNode.transform);
                                 if (isHall)
                                 {
-                                    SetAllChildrenLayout(go.transform, 8, true);
+                                    SetAllChildrenLayer(go.transform, MyGlobal.Layer_Hall, true);
                                 }
                                 else
                                 {
-                                    SetAllChildrenLayout(go.transform, 9, true);
+                                    SetAllChildrenLayer(go.transform, MyGlobal.Layer_Corrider, true);
                                 }
                                 Vector3 orgscal = go.transform.localScale;
                                 if (j == floorNumX)
@@ -1246,7 +1246,7 @@ public class Hall3D : MonoBehaviour
                         }
                     }
 
-                    List<GameObject> gdles = new List<GameObject>();
+                    List<GameObject> nearLights = new List<GameObject>();
 
                     for (int i = 0; i < lightRoot.childCount; i++)
                     {
@@ -1257,9 +1257,9 @@ public class Hall3D : MonoBehaviour
                             float pos = Vector3.Distance(lightTrans1.position, lightTrans2.position);
                             if (pos < halfRage)
                             {
-                                if (!gdles.Contains(lightTrans2.gameObject))
+                                if (!nearLights.Contains(lightTrans2.gameObject))
                                 {
-                                    gdles.Add(lightTrans2.gameObject);
+                                    nearLights.Add(lightTrans2.gameObject);
                                 }
                             }
                         }
@@ -1267,12 +1267,12 @@ public class Hall3D : MonoBehaviour
                     for (int i = lightRoot.childCount - 1; i >= 0; i--)
                     {
                         Transform lightTrans1 = lightRoot.GetChild(i);
-                        if (gdles.Contains(lightTrans1.gameObject))
+                        if (nearLights.Contains(lightTrans1.gameObject))
                         {
                             Destroy(lightTrans1.gameObject);
                         }
                     }
-                    gdles.Clear();
+                    nearLights.Clear();
                 }
             }
             dicSaveRect[saveIndex].Add(item);
@@ -1428,14 +1428,14 @@ public class Hall3D : MonoBehaviour
 
 
             Vector3 pos = new Vector3(crThing.position.x, 0, crThing.position.y) * 0.001f;
-            GameObject newPrefab = GameObject.Instantiate(temp, parent) as GameObject;
+            GameObject newPrefab = GameObject.Instantiate(temp, parent);
             if (isHall)
             {
-                SetAllChildrenLayout(newPrefab.transform, 8);
+                SetAllChildrenLayer(newPrefab.transform, MyGlobal.Layer_Hall);
             }
             else
             {
-                SetAllChildrenLayout(newPrefab.transform, 9);
+                SetAllChildrenLayer(newPrefab.transform, MyGlobal.Layer_Corrider);
             }
             MultiDoorProperty mdp = newPrefab.GetComponent<MultiDoorProperty>();
             mdp.transform.localPosition = Vector3.zero;
@@ -1763,9 +1763,9 @@ public class Hall3D : MonoBehaviour
                 {
                     GameObject newPrefab = ComputeLayoutProperty(Tpl1, parent, rot, height, isHall);
                     GameObject visableConnObj = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                    float vendayTempX = visableConnObj.transform.localScale.x;
+                    float orgScaleX = visableConnObj.transform.localScale.x;
                     visableConnObj.transform.localScale = new Vector3(subValue * 0.5f, visableConnObj.transform.localScale.y, visableConnObj.transform.localScale.z);
-                    ChangeFillMaterialTexture(visableConnObj.transform, vendayTempX, subValue * 0.5f);
+                    ChangeFillMaterialTexture(visableConnObj.transform, orgScaleX, subValue * 0.5f);
                     visableConnObj.transform.localPosition = startPos - visableConnObj.transform.right * subValue * 0.5f;
 
                     AddHallTempList(HallAreaType.Wall, visableConnObj);
@@ -1784,10 +1784,10 @@ public class Hall3D : MonoBehaviour
                         {
                             if (isAddConern)
                             {
-                                GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
-                                float vendayTempX1 = visableConnObj1.transform.localScale.x;
+                                GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent);
+                                float orgScaleX1 = visableConnObj1.transform.localScale.x;
                                 visableConnObj1.transform.localScale = new Vector3(0.2f, visableConnObj1.transform.localScale.y, visableConnObj1.transform.localScale.z);
-                                ChangeFillMaterialTexture(visableConnObj1.transform, vendayTempX1, 0.2f);
+                                ChangeFillMaterialTexture(visableConnObj1.transform, orgScaleX1, 0.2f);
                                 visableConnObj1.transform.localPosition = startPos;
 
                                 AddHallTempList(HallAreaType.WallFill, visableConnObj1);
@@ -1836,9 +1836,9 @@ public class Hall3D : MonoBehaviour
                         currValue -= w1 * 0.5f;
                     }
                     GameObject visableConnObj2 = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                    float vendayTempX2 = visableConnObj2.transform.localScale.x;
+                    float orgScaleX2 = visableConnObj2.transform.localScale.x;
                     visableConnObj2.transform.localScale = new Vector3(subValue * 0.5f, visableConnObj2.transform.localScale.y, visableConnObj2.transform.localScale.z);
-                    ChangeFillMaterialTexture(visableConnObj2.transform, vendayTempX2, subValue * 0.5f);
+                    ChangeFillMaterialTexture(visableConnObj2.transform, orgScaleX2, subValue * 0.5f);
                     visableConnObj2.transform.localPosition = startPos - visableConnObj2.transform.right * currValue - newPrefab.transform.right * subValue * 0.5f;
 
                     AddHallTempList(HallAreaType.Wall, visableConnObj2);
@@ -1846,19 +1846,19 @@ public class Hall3D : MonoBehaviour
                 else
                 {
                     GameObject visableConnObj2 = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                    float vendayTempX2 = visableConnObj2.transform.localScale.x;
+                    float orgScaleX2 = visableConnObj2.transform.localScale.x;
                     visableConnObj2.transform.localScale = new Vector3(length, visableConnObj2.transform.localScale.y, visableConnObj2.transform.localScale.z);
-                    ChangeFillMaterialTexture(visableConnObj2.transform, vendayTempX2, length);
+                    ChangeFillMaterialTexture(visableConnObj2.transform, orgScaleX2, length);
                     visableConnObj2.transform.localPosition = startPos - visableConnObj2.transform.right * length;
                     AddHallTempList(HallAreaType.Wall, visableConnObj2);
                     if (isAddConern)
                     {
                         //添加角上模型
                         //创建墙体修补角填充砖
-                        GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj2, parent) as GameObject;
-                        float vendayTempX1 = visableConnObj1.transform.localScale.x;
+                        GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj2, parent);
+                        float orgScaleX1 = visableConnObj1.transform.localScale.x;
                         visableConnObj1.transform.localScale = new Vector3(0.2f, visableConnObj1.transform.localScale.y, visableConnObj1.transform.localScale.z);
-                        ChangeFillMaterialTexture(visableConnObj1.transform, vendayTempX1, 0.2f);
+                        ChangeFillMaterialTexture(visableConnObj1.transform, orgScaleX1, 0.2f);
                         visableConnObj1.transform.localPosition = startPos;
                         AddHallTempList(HallAreaType.WallFill, visableConnObj1);
                     }
@@ -1899,9 +1899,9 @@ public class Hall3D : MonoBehaviour
                         GameObject newPrefab_1 = ComputeLayoutProperty(Tpl1, parent, rot, height, isHall);
                         GameObject newPrefab_2 = ComputeLayoutProperty(Tpl2, parent, rot, height, isHall);
                         GameObject visableConnObj = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                        float vendayTempX = visableConnObj.transform.localScale.x;
+                        float orgScaleX = visableConnObj.transform.localScale.x;
                         visableConnObj.transform.localScale = new Vector3(wallSubValue * 0.5f, visableConnObj.transform.localScale.y, visableConnObj.transform.localScale.z);
-                        ChangeFillMaterialTexture(visableConnObj.transform, vendayTempX, wallSubValue * 0.5f);
+                        ChangeFillMaterialTexture(visableConnObj.transform, orgScaleX, wallSubValue * 0.5f);
                         visableConnObj.transform.localPosition = startPos - visableConnObj.transform.right * wallSubValue * 0.5f;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj);
@@ -1920,10 +1920,10 @@ public class Hall3D : MonoBehaviour
                             {
                                 if (isAddConern)
                                 {
-                                    GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
-                                    float vendayTempX1 = visableConnObj1.transform.localScale.x;
+                                    GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent);
+                                    float orgScaleX1 = visableConnObj1.transform.localScale.x;
                                     visableConnObj1.transform.localScale = new Vector3(0.2f, visableConnObj1.transform.localScale.y, visableConnObj1.transform.localScale.z);
-                                    ChangeFillMaterialTexture(visableConnObj1.transform, vendayTempX1, 0.2f);
+                                    ChangeFillMaterialTexture(visableConnObj1.transform, orgScaleX1, 0.2f);
                                     visableConnObj1.transform.localPosition = startPos;
                                     AddHallTempList(HallAreaType.WallFill, visableConnObj1);
                                 }
@@ -1960,7 +1960,7 @@ public class Hall3D : MonoBehaviour
                                     {
                                         if (j > 1)
                                         {
-                                            GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent) as GameObject;
+                                            GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent);
 
                                             newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue - w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
                                             AddHallTempList(HallAreaType.WallPillar, newPillarPrefab);
@@ -1977,7 +1977,7 @@ public class Hall3D : MonoBehaviour
                                     }
                                     if (newPillarPrefab_1 != null)
                                     {
-                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent) as GameObject;
+                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent);
 
                                         newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue + w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
                                         AddHallTempList(HallAreaType.WallPillar, newPillarPrefab);
@@ -1990,7 +1990,7 @@ public class Hall3D : MonoBehaviour
                                     {
                                         if (j > 1)
                                         {
-                                            GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent) as GameObject;
+                                            GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent);
 
                                             newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue - w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
                                             AddHallTempList(HallAreaType.WallPillar, newPillarPrefab);
@@ -2006,7 +2006,7 @@ public class Hall3D : MonoBehaviour
                                     }
                                     if (newPillarPrefab_1 != null)
                                     {
-                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent) as GameObject;
+                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent);
 
                                         newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue + w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
                                         AddHallTempList(HallAreaType.WallPillar, newPillarPrefab);
@@ -2028,7 +2028,7 @@ public class Hall3D : MonoBehaviour
 
                             if (newPillarPrefab_1 != null)
                             {
-                                GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent) as GameObject;
+                                GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent);
 
                                 newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * currValue + newPillarPrefab.transform.forward * 0.2f;
 
@@ -2046,7 +2046,7 @@ public class Hall3D : MonoBehaviour
                             {
                                 if (count > 0)
                                 {
-                                    GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent) as GameObject;
+                                    GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent);
                                     newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * currValue + newPillarPrefab.transform.forward * 0.2f;
                                     AddHallTempList(HallAreaType.WallPillar, newPillarPrefab);
                                 }
@@ -2058,7 +2058,7 @@ public class Hall3D : MonoBehaviour
                             }
                             if (newPillarPrefab_1 != null)
                             {
-                                GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent) as GameObject;
+                                GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent);
 
                                 newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue + w2) + newPillarPrefab.transform.forward * 0.2f;
 
@@ -2072,7 +2072,7 @@ public class Hall3D : MonoBehaviour
                             AddHallTempList(HallAreaType.Wall, newPrefab_5.gameObject);
                             currValue += w;
                         }
-                        GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
+                        GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent);
                         visableConnObj2.transform.localPosition = startPos - visableConnObj2.transform.right * currValue - newPrefab_2.transform.right * wallSubValue * 0.5f;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj2);
@@ -2098,9 +2098,9 @@ public class Hall3D : MonoBehaviour
 
 
                         GameObject visableConnObj = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                        float vendayTempX = visableConnObj.transform.localScale.x;
+                        float orgScaleX = visableConnObj.transform.localScale.x;
                         visableConnObj.transform.localScale = new Vector3(wallSubValue * 0.5f, visableConnObj.transform.localScale.y, visableConnObj.transform.localScale.z);
-                        ChangeFillMaterialTexture(visableConnObj.transform, vendayTempX, wallSubValue * 0.5f);
+                        ChangeFillMaterialTexture(visableConnObj.transform, orgScaleX, wallSubValue * 0.5f);
 
                         visableConnObj.transform.localPosition = startPos - visableConnObj.transform.right * wallSubValue * 0.5f;
                         AddHallTempList(HallAreaType.Wall, visableConnObj);
@@ -2112,10 +2112,10 @@ public class Hall3D : MonoBehaviour
                             {
                                 if (isAddConern)
                                 {
-                                    GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
-                                    float vendayTempX1 = visableConnObj1.transform.localScale.x;
+                                    GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent);
+                                    float orgScaleX1 = visableConnObj1.transform.localScale.x;
                                     visableConnObj1.transform.localScale = new Vector3(0.2f, visableConnObj1.transform.localScale.y, visableConnObj1.transform.localScale.z);
-                                    ChangeFillMaterialTexture(visableConnObj1.transform, vendayTempX1, 0.2f);
+                                    ChangeFillMaterialTexture(visableConnObj1.transform, orgScaleX1, 0.2f);
                                     visableConnObj1.transform.localPosition = startPos;
                                     AddHallTempList(HallAreaType.WallFill, visableConnObj1);
                                 }
@@ -2148,14 +2148,14 @@ public class Hall3D : MonoBehaviour
                                 {
                                     if (newPillarPrefab_2 != null)
                                     {
-                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent) as GameObject;
+                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent);
 
                                         newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue - w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
                                         AddHallTempList(HallAreaType.WallPillar, newPillarPrefab);
                                     }
                                     if (newPillarPrefab_1 != null)
                                     {
-                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent) as GameObject;
+                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent);
 
                                         newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue + w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
 
@@ -2169,7 +2169,7 @@ public class Hall3D : MonoBehaviour
                                     {
                                         if (i > 1)
                                         {
-                                            GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent) as GameObject;
+                                            GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_2, parent);
 
                                             newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue + -w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
                                             AddHallTempList(HallAreaType.WallPillar, newPillarPrefab);
@@ -2184,7 +2184,7 @@ public class Hall3D : MonoBehaviour
                                     }
                                     if (newPillarPrefab_1 != null)
                                     {
-                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent) as GameObject;
+                                        GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent);
 
                                         newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * (currValue + w1 * 0.5f) + newPillarPrefab.transform.forward * 0.2f;
 
@@ -2202,7 +2202,7 @@ public class Hall3D : MonoBehaviour
                         {
                             if (newPillarPrefab_1 != null)
                             {
-                                GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent) as GameObject;
+                                GameObject newPillarPrefab = GameObject.Instantiate(newPillarPrefab_1, parent);
 
                                 newPillarPrefab.transform.localPosition = startPos - newPillarPrefab.transform.right * currValue + newPillarPrefab.transform.forward * 0.2f;
 
@@ -2216,7 +2216,7 @@ public class Hall3D : MonoBehaviour
 
 
                         }
-                        GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
+                        GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent);
                         visableConnObj2.transform.localPosition = startPos - visableConnObj2.transform.right * currValue - newPrefab_1.transform.right * wallSubValue * 0.5f;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj2);
@@ -2229,9 +2229,9 @@ public class Hall3D : MonoBehaviour
                         float wallSubValue = length - w1;
                         GameObject newPrefab_1 = ComputeLayoutProperty(Tpl1, parent, rot, height, isHall);
                         GameObject visableConnObj = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                        float vendayTempX = visableConnObj.transform.localScale.x;
+                        float orgScaleX = visableConnObj.transform.localScale.x;
                         visableConnObj.transform.localScale = new Vector3(wallSubValue * 0.5f, visableConnObj.transform.localScale.y, visableConnObj.transform.localScale.z);
-                        ChangeFillMaterialTexture(visableConnObj.transform, vendayTempX, wallSubValue * 0.5f);
+                        ChangeFillMaterialTexture(visableConnObj.transform, orgScaleX, wallSubValue * 0.5f);
                         visableConnObj.transform.localPosition = startPos - visableConnObj.transform.right * wallSubValue * 0.5f;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj);
@@ -2241,13 +2241,13 @@ public class Hall3D : MonoBehaviour
                         AddHallTempList(HallAreaType.Wall, newPrefab_1);
                         currValue += w1 * 0.5f;
 
-                        GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
+                        GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent);
                         visableConnObj1.transform.localPosition = startPos - visableConnObj1.transform.right * currValue - newPrefab_1.transform.right * wallSubValue * 0.5f;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj1);
                         if (isAddConern)
                         {
-                            GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
+                            GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent);
                             visableConnObj2.transform.localScale = new Vector3(0.2f, visableConnObj2.transform.localScale.y, visableConnObj2.transform.localScale.z);
                             visableConnObj2.transform.localPosition = startPos;
                             AddHallTempList(HallAreaType.WallFill, visableConnObj2);
@@ -2258,9 +2258,9 @@ public class Hall3D : MonoBehaviour
                         float wallSubValue = length - w2;
                         GameObject newPrefab_2 = ComputeLayoutProperty(Tpl2, parent, rot, height, isHall);
                         GameObject visableConnObj = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                        float vendayTempX = visableConnObj.transform.localScale.x;
+                        float orgScaleX = visableConnObj.transform.localScale.x;
                         visableConnObj.transform.localScale = new Vector3(wallSubValue * 0.5f, visableConnObj.transform.localScale.y, visableConnObj.transform.localScale.z);
-                        ChangeFillMaterialTexture(visableConnObj.transform, vendayTempX, wallSubValue * 0.5f);
+                        ChangeFillMaterialTexture(visableConnObj.transform, orgScaleX, wallSubValue * 0.5f);
                         visableConnObj.transform.localPosition = startPos - visableConnObj.transform.right * wallSubValue * 0.5f;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj);
@@ -2270,17 +2270,17 @@ public class Hall3D : MonoBehaviour
                         AddHallTempList(HallAreaType.Wall, newPrefab_2);
                         currValue += w2 * 0.5f;
 
-                        GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
+                        GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj, parent);
                         visableConnObj1.transform.localPosition = startPos - visableConnObj1.transform.right * currValue - newPrefab_2.transform.right * wallSubValue * 0.5f;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj1);
 
                         if (isAddConern)
                         {
-                            GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent) as GameObject;
-                            float vendayTempX2 = visableConnObj2.transform.localScale.x;
+                            GameObject visableConnObj2 = GameObject.Instantiate(visableConnObj, parent);
+                            float orgScaleX2 = visableConnObj2.transform.localScale.x;
                             visableConnObj2.transform.localScale = new Vector3(0.2f, visableConnObj2.transform.localScale.y, visableConnObj2.transform.localScale.z);
-                            ChangeFillMaterialTexture(visableConnObj2.transform, vendayTempX2, 0.2f);
+                            ChangeFillMaterialTexture(visableConnObj2.transform, orgScaleX2, 0.2f);
                             visableConnObj2.transform.localPosition = startPos;
                             AddHallTempList(HallAreaType.WallFill, visableConnObj2);
                         }
@@ -2290,18 +2290,18 @@ public class Hall3D : MonoBehaviour
                     else
                     {
                         GameObject visableConnObj2 = ComputeLayoutProperty(filltemple, parent, rot, height, isHall);
-                        float vendayTempX2 = visableConnObj2.transform.localScale.x;
+                        float orgScaleX2 = visableConnObj2.transform.localScale.x;
                         visableConnObj2.transform.localScale = new Vector3(length, visableConnObj2.transform.localScale.y, visableConnObj2.transform.localScale.z);
-                        ChangeFillMaterialTexture(visableConnObj2.transform, vendayTempX2, length);
+                        ChangeFillMaterialTexture(visableConnObj2.transform, orgScaleX2, length);
                         visableConnObj2.transform.localPosition = startPos - visableConnObj2.transform.right * length;
 
                         AddHallTempList(HallAreaType.Wall, visableConnObj2);
                         if (isAddConern)
                         {
-                            GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj2, parent) as GameObject;
-                            float vendayTempX1 = visableConnObj1.transform.localScale.x;
+                            GameObject visableConnObj1 = GameObject.Instantiate(visableConnObj2, parent);
+                            float orgScaleX1 = visableConnObj1.transform.localScale.x;
                             visableConnObj1.transform.localScale = new Vector3(0.2f, visableConnObj1.transform.localScale.y, visableConnObj1.transform.localScale.z);
-                            ChangeFillMaterialTexture(visableConnObj1.transform, vendayTempX1, 0.2f);
+                            ChangeFillMaterialTexture(visableConnObj1.transform, orgScaleX1, 0.2f);
                             visableConnObj1.transform.localPosition = startPos;
                             AddHallTempList(HallAreaType.WallFill, visableConnObj1);
                         }
